@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScriptBranchMessage : ScriptBaseControl
+{
+    public void Init(BranchMessageData data)
+    {
+        SingletonMonoBehaviourFast<StoryViewManager>.Instance.OpenBranchMessageWindow(data);
+
+        SingletonMonoBehaviourFast<StoryViewManager>.Instance.SeachObjectAndDelete(gameObject);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextAndColorChangeConfig : BaseConfig {
+    public InputField _objectNameInput = null;
+    public InputField _messageInput = null;
+    public InputField _colorChangeInput = null;
+    public InputField _speed = null;
+    public InputField _fontSize = null;
+    public Toggle _addLog = null;
+
+    public void Init(int editIndex = -1) {
+        _ID = ScriptDataManager.SCRIPT_ID.TEXT_AND_COLOR_CHANGE;
+        _editIndex = editIndex;
+        EditOrAddButtonChange();
+    }
+}
