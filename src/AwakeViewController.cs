@@ -3,7 +3,6 @@ using Manager;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 
 public class AwakeViewController : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using Entity;
 using Helper;
 using uTools;
 using Manager;
-using Master.EnumCollection;
 
 /// <summary>
 /// One unit row on the result screen: level text, an experience gauge that refills once for each

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using Entity;
 using Helper;
 using Manager;
-using Master.EnumCollection;
-using Common.Enum;
 using System;
 using UniRx;
 using uTools;

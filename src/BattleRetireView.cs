@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Entity;
 using Manager;
-using Master.EnumCollection;
-using Common.Enum;
 
 public class BattleRetireView : SingletonMonoBehaviourFast<BattleRetireView> {
 	

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Common.Enum;
 using Entity;
 using Manager;
-using Master.EnumCollection;
 using Spine;
 using Spine.Unity;
 

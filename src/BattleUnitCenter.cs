@@ -1,6 +1,5 @@
 using UnityEngine;
 using uTools;
-using DG.Tweening;
 
 public class BattleUnitCenter : SingletonMonoBehaviourFast<BattleUnitCenter>
 {

@@ -5,7 +5,6 @@ using Manager;
 using UniRx;
 using uTools;
 using Helper;
-using DG.Tweening;
 
 /// <summary>
 /// _setSkillTypeId holds the pending choice: 0 none, 1 special, 2 active skill 1, 3 active skill 2.

@@ -8,7 +8,6 @@ using Manager;
 using Spine.Unity;
 using SPFX;
 using Entity;
-using SimpleHttp;
 using UniRx;
 using Helper;
 

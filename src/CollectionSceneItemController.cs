@@ -1,5 +1,5 @@
 using Entity;
-using Entity.ItemEntity;
+using static Entity.ItemEntity;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using Entity;
-using Entity.UserListDto;
-using Entity.UnitEntity;
+using static Entity.UserListDto;
+using static Entity.UnitEntity;
 using Manager;
 using System;
 using System.Collections.Generic;

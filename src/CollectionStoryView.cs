@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Entity.UserListDto;
+using static Entity.UserListDto;
 
 public class CollectionStoryView : MonoBehaviour {
 

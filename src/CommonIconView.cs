@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Manager;
 using UniRx;
-using DG.Tweening;
 using UniRx.Triggers;
 
 /// <summary>

@@ -1,12 +1,10 @@
 using Manager;
-using Nornevel.Ui;
 using Entity;
 using Manager;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UniRx;
-using DG.Tweening;
 using UnityEngine.Events;
 using LitJson;
 using UnityEngine.Purchasing;

@@ -1,5 +1,3 @@
-using Nornevel.Ui;
-using DG.Tweening;
 using Entity;
 using Manager;
 using UnityEngine;

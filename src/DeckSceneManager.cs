@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Entity;
 using Manager;
-using Module;
-using Utility;
 
 /// <summary>
 /// Scene controller for party formation. It holds the selected party, unit slot, weapon storage and

@@ -4,10 +4,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
 
-using Module;
 using Manager;
 using Entity;
-using Data;
 
 /// <summary>
 /// items map by index to the party's unit_list. Slots past the end of the list hide their first

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 
 using Manager;
-using Common;
 
 /// <summary>
 /// 武器デッキデータを保持

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using uTools;
-using DG.Tweening;
 using Entity;
 using Manager;
 

@@ -8,7 +8,7 @@ using Spine.Unity;
 using Spine;
 using uTools;
 using Entity;
-using Entity.UserGachaDto;
+using static Entity.UserGachaDto;
 using Manager;
 using Helper;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Helper;
-using DG.Tweening;
 using Entity;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Helper;
-using DG.Tweening;
 using Manager;
 using Entity;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using TMPro;
 using Manager;
 
 public class HomeBannerPanel : MonoBehaviour

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UniRx;
-using TMPro;
 using uTools;
 using Manager;
 

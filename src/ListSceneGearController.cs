@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Entity;
-using Entity.WeaponEntity;
+using static Entity.WeaponEntity;
 using UI;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,5 @@
 using Entity;
-using Entity.UserListDto;
+using static Entity.UserListDto;
 using UI;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Entity;
-using Entity.UnitEntity;
-using Entity.WeaponEntity;
+using static Entity.UnitEntity;
+using static Entity.WeaponEntity;
 using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;

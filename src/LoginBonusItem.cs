@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using TMPro;
 using Spine;
 using Spine.Unity;
 using uTools;
-using DG.Tweening;
 using Manager;
 
 public class LoginBonusItem : MonoBehaviour

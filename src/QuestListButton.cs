@@ -1,6 +1,6 @@
 using Entity;
 using Entity.Common;
-using Entity.UserQuestDto;
+using static Entity.UserQuestDto;
 using Manager;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using Entity;
 using Entity.Common;
-using Entity.UnitEntity;
+using static Entity.UnitEntity;
 using Manager;
 using UnityEngine;
 using UnityEngine.UI;

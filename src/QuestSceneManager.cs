@@ -1,7 +1,7 @@
 using System.Linq;
 using Entity;
-using Entity.UserInfoEntity;
-using Entity.UserQuestDto;
+using static Entity.UserInfoEntity;
+using static Entity.UserQuestDto;
 using Manager;
 using uTools;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Entity;
-using Entity.UserInfoEntity;
-using Entity.UserQuestDto;
+using static Entity.UserInfoEntity;
+using static Entity.UserQuestDto;
 using Manager;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Entity.WeaponEntity;
+using static Entity.WeaponEntity;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

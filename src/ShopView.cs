@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Entity;
-using Entity.TorvatraEntity;
-using Entity.MobageEntity;
-using Entity.PaymentEntity;
-using Entity.HangameEntity;
+using static Entity.TorvatraEntity;
+using static Entity.MobageEntity;
+using static Entity.PaymentEntity;
+using static Entity.HangameEntity;
 using Manager;
-using Master;
 using Helper;
-using AnimateObject;
 using UnityEngine.Purchasing;
 
 /// <summary>

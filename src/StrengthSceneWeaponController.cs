@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System;
-using VoltsDataApi;
 using Entity;
 using System.Linq;
 using Manager;

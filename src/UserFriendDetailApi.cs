@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Entity;
-using Entity.UserFriendDto;
+using static Entity.UserFriendDto;
 using Manager;
 
 /// <summary>

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Entity;
-using Entity.UserFriendDto;
-using Entity.UserProfileDto;
+using static Entity.UserFriendDto;
+using static Entity.UserProfileDto;
 using Manager;
 
 /// <summary>

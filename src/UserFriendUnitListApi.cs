@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Entity;
-using Entity.UserProfileDto;
+using static Entity.UserProfileDto;
 using Manager;
 
 public class UserFriendUnitListApi : SingletonMonoBehaviourFast<UserFriendUnitListApi>

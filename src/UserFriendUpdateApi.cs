@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Entity;
-using Entity.UserFriendDto;
-using Entity.UserInfoEntity;
+using static Entity.UserFriendDto;
+using static Entity.UserInfoEntity;
 using Manager;
 
 public class UserFriendUpdateApi : SingletonMonoBehaviourFast<UserFriendUpdateApi>

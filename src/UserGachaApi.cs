@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Entity;
-using Entity.UserInfoEntity;
-using Entity.UserGachaDto;
+using static Entity.UserInfoEntity;
+using static Entity.UserGachaDto;
 using Manager;
 
 /// <summary>

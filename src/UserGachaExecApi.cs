@@ -3,9 +3,9 @@ using UnityEngine.Events;
 using System;
 using System.Collections.Generic;
 using Entity;
-using Entity.UserInfoEntity;
-using Entity.UserGachaDto;
-using Entity.PaymentEntity;
+using static Entity.UserInfoEntity;
+using static Entity.UserGachaDto;
+using static Entity.PaymentEntity;
 using Manager;
 
 /// <summary>

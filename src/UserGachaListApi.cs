@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Entity;
-using Entity.UserGachaDto;
+using static Entity.UserGachaDto;
 using Manager;
 
 /// <summary>

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Entity;
-using Entity.UserProfileDto;
-using Entity.UserInfoEntity;
+using static Entity.UserProfileDto;
+using static Entity.UserInfoEntity;
 using Manager;
 
 /// <summary>

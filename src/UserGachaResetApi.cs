@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Entity;
-using Entity.ApiCommonDto;
-using Entity.CharacterEntity;
+using static Entity.ApiCommonDto;
 using Manager;
 using UnityEngine;
 

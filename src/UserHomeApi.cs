@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Entity;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 using Manager;
 using UnityEngine;
 using UnityEngine.SceneManagement;

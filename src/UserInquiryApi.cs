@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using Entity;
-using Entity.ApiCommonDto;
-using Entity.UserDeviceDto;
+using static Entity.ApiCommonDto;
+using static Entity.UserDeviceDto;
 using Manager;
-using Stores;
 using UnityEngine;
 
 /// <summary>

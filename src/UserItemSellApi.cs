@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using TORVATRA.Unity.Json;
 using Entity;
-using Entity.ApiCommonDto;
-using Entity.ButtonPutDto;
-using Entity.CharacterEntity;
-using Entity.DiaryEntity;
-using Entity.GuildEntity;
-using Entity.UserListDto;
-using Entity.WeaponEntity;
+using static Entity.ApiCommonDto;
+using static Entity.UserListDto;
+using static Entity.WeaponEntity;
 using Manager;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;

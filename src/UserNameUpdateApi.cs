@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
+using static Entity.UserHomeDto;
 using Manager;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Sends a new player name. On success the returned user_info replaces the profile copy, and the

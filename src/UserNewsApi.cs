@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
+using static Entity.UserHomeDto;
 using Manager;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Loads the news list and hands control to NewsView once userNewsInfo is stored.

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
+using static Entity.UserHomeDto;
 using Manager;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Sets the profile icon to the given unit. On success only user_info in userHomeInfo is replaced;

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
+using static Entity.UserHomeDto;
 using Manager;
 using UnityEngine.SceneManagement;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Loads the quests of the group in _questGroupId, which must be set before PostData, and opens the

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
+using static Entity.UserHomeDto;
 using Manager;
 using UnityEngine.SceneManagement;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Continues the quest in _questId and tells BattleContinueView when the server accepts it.

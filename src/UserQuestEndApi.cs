@@ -1,11 +1,11 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Entity.UserHomeDto;
-using Entity.UserBattleDto;
+using static Entity.UserHomeDto;
+using static Entity.UserBattleDto;
 using Manager;
 using UnityEngine.SceneManagement;
-using Entity.ApiCommonDto;
+using static Entity.ApiCommonDto;
 
 /// <summary>
 /// Reports a quest's end with its battle log. Failure popups offer a resend of the same data or a

@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
 
 /// <summary>
 /// Requests the quest map for the chapter id saved in PlayerPrefs. On success it stores the map and

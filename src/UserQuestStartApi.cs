@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
 
 
 /// <summary>

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
 
 /// <summary>
 /// Redeems a serial code. On success it stores the returned gift info, notifies PresentView and

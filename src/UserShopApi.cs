@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
 
 /// <summary>
 /// Fetches the shop list and, on success, switches the gacha scene to the shop view.

@@ -7,8 +7,7 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
-using Entity.PaymentEntity;
+using static Entity.PaymentEntity;
 
 /// <summary>
 /// Buys a shop item, or with requestTypeId 3 reloads the shop list. It then refreshes the header

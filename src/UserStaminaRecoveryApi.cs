@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Manager;
-using MyStaticValues;
 
 /// <summary>
 /// Uses an item to recover stamina. On success it updates the stored user info, the item list and

@@ -1,6 +1,6 @@
 using TORVATRA;
 using TORVATRA.Unity;
-using Entity.TorvatraEntity;
+using static Entity.TorvatraEntity;
 using Manager;
 using System;
 using UniRx;

@@ -1,6 +1,5 @@
 namespace Manager
 {
-	using Common;
 	using TORVATRA.Unity.Json;
 	using Helper;
 	using Entity;
@@ -137,10 +136,10 @@ namespace Manager
 			Application.OpenURL(_storeUrl);
 		}
 
-		public void Request(Dictionary<string, string> sendValue, bool sendUserId = true)
+		public void Request(Dictionary<string, string> sendValue, bool isApi = true)
 		{
 			HTTPRequest request = new HTTPRequest(new Uri(EnvironmentManager.ApiURI(string.Empty)), HTTPMethods.Post, ApiResult);
-			if (_userId == string.Empty && sendUserId)
+			if (_userId == string.Empty && isApi)
 			{
 				CommonLoading.Instance.SystemPopup("確認", "正常に情報が送信されませんでした", CallbackError, null);
 				return;

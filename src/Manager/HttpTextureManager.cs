@@ -1,6 +1,5 @@
 namespace Manager
 {
-	using Common;
 	using Helper;
 	using Entity;
 	using UnityEngine;

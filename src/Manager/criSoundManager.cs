@@ -1,5 +1,3 @@
-using PlayFab.Json;
-using Stores.JSON;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -460,8 +458,8 @@ namespace Manager
             }
             else
             {//その他のサウンドはreadWriteにダウンロードして格納してある
-                acbFile = Manager.EnvironmentManager.AppLocalPath(((int)Helper.FileManager.FileType.SOUND), sheetName, ".acb", Manager.EnvironmentManager.PlatformId().ToString());
-                awbFile = Manager.EnvironmentManager.AppLocalPath(((int)Helper.FileManager.FileType.SOUND), sheetName, ".awb", Manager.EnvironmentManager.PlatformId().ToString());
+                acbFile = Manager.EnvironmentManager.AppLocalPath(((int)FileType.Sound), sheetName, ".acb", Manager.EnvironmentManager.PlatformId().ToString());
+                awbFile = Manager.EnvironmentManager.AppLocalPath(((int)FileType.Sound), sheetName, ".awb", Manager.EnvironmentManager.PlatformId().ToString());
             }
 
             CriAtomCueSheet sheet = CriAtom.GetCueSheet(sheetName);

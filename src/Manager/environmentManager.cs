@@ -1,5 +1,3 @@
-using Entity.GooglePayEntity;
-using PlayFab.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,0 +1,13 @@
+namespace Entity
+{
+    /// <summary>
+    /// The deck reply.
+    /// </summary>
+    public class UserDeckDto
+    {
+        [System.Serializable]
+        public class UserDeckInfo
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Entity
+{
+    /// <summary>
+    /// The present box reply.
+    /// </summary>
+    public class UserGiftDto
+    {
+        [System.Serializable]
+        public class UserGiftInfo
+        {
+        }
+    }
+}
