@@ -10,7 +10,7 @@ namespace Manager
     /// Persistent owner of every CRI Atom playback source. Nothing can play until SetCriWare has
     /// created the sources.
     /// </summary>
-    public class CriSoundManager : SingletonMonoBehaviourFast<CriSoundManager>
+    public partial class CriSoundManager : SingletonMonoBehaviourFast<CriSoundManager>
     {
         [SerializeField]
         private GameObject _criWare;
