@@ -1,0 +1,175 @@
+// The game server's stand-in: a small HTTP server on 127.0.0.1. POST /app_gear/request_api takes
+// the form field json_data, decrypts it with the game's own AES256Cipher, and answers its api_name
+// with the game's result shape (errorCode, errorMsg, data as a JSON string, store_url) read from
+// one data file per api_name under data/. What a job writes and the next screen reads back is kept
+// in memory for the run.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace StandIn.Server
+{
+    public sealed class GameServer : IDisposable
+    {
+        /// <summary>The request API's key, as HttpManager.Request encrypts with it.</summary>
+        const string RequestKey = "YOUR_32_CHARACTER_AES_KEY_HERE__";
+
+        readonly HttpListener m_Listener = new HttpListener();
+        readonly CancellationTokenSource m_Stop = new CancellationTokenSource();
+        readonly ConcurrentQueue<string> m_Log = new ConcurrentQueue<string>();
+        readonly object m_Lock = new object();
+        Task m_Loop;
+
+        /// <summary>The data folder: the setting STANDIN_SERVER_DATA, else data/ beside the program.</summary>
+        public string DataFolder { get; }
+        public int Port { get; }
+        /// <summary>Which answer file an api_name gets: api_name -> variant, for data/api_name.variant.json.
+        /// Read from the setting STANDIN_SERVER_VARIANTS ("user_device=returning,..."); a test may set it.</summary>
+        public ConcurrentDictionary<string, string> Variants { get; } = new ConcurrentDictionary<string, string>();
+        /// <summary>The player's state, as the requests of this run changed it.</summary>
+        public PlayerState State { get; } = new PlayerState();
+
+        public GameServer(int port = 0, string dataFolder = null)
+        {
+            DataFolder = dataFolder ?? Environment.GetEnvironmentVariable("STANDIN_SERVER_DATA") ?? Path.Combine(AppContext.BaseDirectory, "data");
+            Port = port > 0 ? port : FreePort();
+            foreach (var pair in (Environment.GetEnvironmentVariable("STANDIN_SERVER_VARIANTS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var kv = pair.Split('=', 2);
+                if (kv.Length == 2) Variants[kv[0].Trim()] = kv[1].Trim();
+            }
+            m_Listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+        }
+
+        /// <summary>The address for the engine stand-in's STANDIN_HOSTS setting.</summary>
+        public string Address => "127.0.0.1:" + Port;
+
+        /// <summary>The api_name of every request answered so far, in order.</summary>
+        public IReadOnlyList<string> Requests => m_Log.ToArray();
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public GameServer Start()
+        {
+            m_Listener.Start();
+            m_Loop = Task.Run(async () =>
+            {
+                while (!m_Stop.IsCancellationRequested)
+                {
+                    HttpListenerContext context;
+                    try { context = await m_Listener.GetContextAsync(); }
+                    catch { break; }
+                    _ = Task.Run(() => Handle(context));
+                }
+            });
+            return this;
+        }
+
+        public void Dispose()
+        {
+            m_Stop.Cancel();
+            try { m_Listener.Stop(); m_Listener.Close(); } catch { }
+        }
+
+        void Handle(HttpListenerContext context)
+        {
+            var response = context.Response;
+            try
+            {
+                var path = context.Request.Url.AbsolutePath;
+                byte[] body;
+                if (context.Request.HttpMethod == "POST" && path.EndsWith("/request_api"))
+                {
+                    string form;
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) form = reader.ReadToEnd();
+                    body = Encoding.UTF8.GetBytes(Answer(FormField(form, "json_data")));
+                    response.ContentType = "application/json; charset=utf-8";
+                }
+                else
+                {
+                    body = Contents(path);
+                    if (body == null) { response.StatusCode = 404; body = Array.Empty<byte>(); }
+                    else response.ContentType = "application/octet-stream";
+                }
+                response.ContentLength64 = body.Length;
+                response.OutputStream.Write(body, 0, body.Length);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("[server] " + e);
+                response.StatusCode = 500;
+            }
+            finally { response.Close(); }
+        }
+
+        static string FormField(string form, string name)
+        {
+            foreach (var pair in form.Split('&'))
+            {
+                var kv = pair.Split('=', 2);
+                if (kv.Length == 2 && WebUtility.UrlDecode(kv[0]) == name) return WebUtility.UrlDecode(kv[1]);
+            }
+            return null;
+        }
+
+        /// <summary>Answers one request of the request API.</summary>
+        public string Answer(string jsonData)
+        {
+            var request = JsonNode.Parse(AES256Cipher.AES_decrypt(jsonData, RequestKey)).AsObject();
+            var fields = request.ToDictionary(p => p.Key, p => p.Value?.ToString() ?? "");
+            var api = fields.TryGetValue("api_name", out var a) ? a : "";
+            m_Log.Enqueue(api);
+            JsonObject result;
+            lock (m_Lock) result = Handlers.Answer(this, api, fields);
+            var data = result["data"];
+            var answer = new JsonObject
+            {
+                ["errorCode"] = result["errorCode"]?.ToString() ?? "0",
+                ["errorMsg"] = result["errorMsg"]?.ToString() ?? "",
+                ["data"] = data == null ? "" : data.ToJsonString(),
+                ["store_url"] = result["store_url"]?.ToString() ?? "",
+            };
+            return answer.ToJsonString();
+        }
+
+        /// <summary>The answer file of an api_name (the variant's when one is set), as a JSON object.</summary>
+        public JsonObject Load(string api)
+        {
+            var name = Variants.TryGetValue(api, out var v) && !string.IsNullOrEmpty(v) ? api + "." + v : api;
+            var file = Path.Combine(DataFolder, name + ".json");
+            if (!File.Exists(file))
+                return new JsonObject { ["errorCode"] = "1", ["errorMsg"] = "no answer for " + api };
+            return JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        }
+
+        /// <summary>A content file (a blank placeholder) under data/contents, by its path.</summary>
+        byte[] Contents(string path)
+        {
+            var file = Path.GetFullPath(Path.Combine(DataFolder, "contents", Uri.UnescapeDataString(path).TrimStart('/')));
+            var root = Path.GetFullPath(Path.Combine(DataFolder, "contents")) + Path.DirectorySeparatorChar;
+            return file.StartsWith(root) && File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+    }
+
+    /// <summary>What the requests of a run have changed.</summary>
+    public sealed class PlayerState
+    {
+        public int? TutorialId;
+        public string UserName;
+    }
+}
