@@ -303,7 +303,7 @@ public class GachaDetailView : SingletonMonoBehaviourFast <GachaDetailView> {
 		}
 
 		// リセット
-		if(_UserGachaInfo.gacha_reset_flag == 1)
+		if(_UserGachaInfo.gacha_reset_flag == "1")
 		{
 			_ResetButton.SetActive(true);
 		}

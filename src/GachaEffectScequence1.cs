@@ -132,7 +132,7 @@ public class GachaEffectScequence1 : MonoBehaviour
             if(_GachaCircleCount == 0)
             {
                 // 数値によって使うサウンドを変更
-                int gachaExecCount = ApiCommonDto.userGachaExec.gacha_exec_list.Count;
+                int gachaExecCount = Entity.ApiCommonDto.userGachaExec.gacha_exec_list.Count;
                 // Cue by draw count: 1 to 2, 3 to 4, 5 to 6, 7 to 9, and 10 or more. A count of 0
                 // plays nothing.
                 if(1 <= gachaExecCount && 3 > gachaExecCount)

@@ -237,5 +237,14 @@ namespace Entity
             public int agi;
             public int cri_rate;
         }
+
+        /// <summary>
+        /// Why a monster's HP changes, passed to BattleMonster.UpdateHp as its popup count: a
+        /// chain hit shows one popup per target and adds one to the log's chain_count.
+        /// </summary>
+        public static class UpdateHpReasonType
+        {
+            public const int HSKL_CHAIN = 1;
+        }
     }
 }

@@ -5,6 +5,25 @@ namespace Entity
 {
     public class UserShopDto
     {
+        /// <summary>
+        /// The shop_group_id of each tab, as ShopGroup numbers them.
+        /// </summary>
+        public enum ShopGroupType
+        {
+            Core = ShopGroup.Core,
+            Item = ShopGroup.Item,
+            Change = ShopGroup.Swap,
+            Event = ShopGroup.Event,
+        }
+
+        /// <summary>
+        /// The buy_type_id of an item bought with real money (ShopBuyType.PT).
+        /// </summary>
+        public enum BuyType
+        {
+            Money = ShopBuyType.PT,
+        }
+
         #region Object
 
         [System.Serializable]
