@@ -156,8 +156,8 @@ public class AwakeEffectController : MonoBehaviour
         // "123" puts "3" in slot "1", "2" in "10" and "1" in "100". The skeleton needs one slot
         // per digit, or SetColor fails on a null slot.
         var source = targetLevel.ToCharArray().Reverse()
-                     .Select((char value, int index) => new fu<char, int>(value, index));
-        foreach (fu<char, int> item2 in source)
+                     .Select((char value, int index) => new { value, index });
+        foreach (var item2 in source)
         {
             Slot slot = awakeAnimation.Skeleton.FindSlot(text);
             awakeNumberSlot.Add(text);

@@ -5,6 +5,8 @@ using System.Linq;
 using uTools;
 using Manager;
 using Entity;
+using static Entity.UnitEntity;
+using static Entity.WeaponEntity;
 using Spine.Unity;
 
 /// <summary>
