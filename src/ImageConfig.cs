@@ -61,8 +61,8 @@ public class ImageConfig : BaseConfig {
         } else {
             string psath = Manager.HttpManager.CreateContentsPath(0, int.Parse(_fileTypeID.text), _filename.text, ".png", _subFolder.text, _fileOption.text);
             Debug.Log(psath);
-            new Manager.HttpTextureManager(this).LoadTexture(load_kind: 0, path: psath, set_object: _ControlObject,
-                                      is_resize: false, callback: LoadFinishCallback);
+            new Manager.HttpTextureManager(this).LoadTexture(0, psath, _ControlObject,
+                                      false, LoadFinishCallback);
         }
     }
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using StoryValueManager = StoryAnalyzeManager.StoryValueManager;
-using StoryEndStatus = StoryAnalyzeManager.StoryAnalyzeCore.StoryEndStatus;
 
 /// <summary>
 /// 会話選択肢の保存スクリプト

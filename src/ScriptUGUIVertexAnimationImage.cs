@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using StoryValueManager = StoryAnalyzeManager.StoryValueManager;
-using StoryEndStatus = StoryAnalyzeManager.StoryAnalyzeCore.StoryEndStatus;
 
 /// <summary>
 /// UGUIVertexAnimationImageタグのスクリプト

@@ -9,6 +9,7 @@ using UniRx;
 using System.Threading;
 using Entity;
 using Manager;
+using CRIWARE;
 
 ///ストーリーの管理
 public class StoryViewManager : SingletonMonoBehaviourFast<StoryViewManager> {
