@@ -6,6 +6,7 @@ using Manager;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using CRIWARE;
 
 /// <summary>
 /// Preview gallery: a thumbnail per entry plus a large view of the entry at _pickupIndex.

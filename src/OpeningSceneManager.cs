@@ -7,6 +7,7 @@ using Manager;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UniRx;
+using CRIWARE;
 
 /// <summary>
 /// Drives the tutorial. It plays the opening movie, reports the tutorial step to the server, and

@@ -143,6 +143,7 @@ namespace CRIWARE
     {
         public static float MovieLength = 3f;
         public UnityEngine.UI.Graphic target;
+        public bool additiveMode;
         public bool useOriginalMaterial;
     }
 }
