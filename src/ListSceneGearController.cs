@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Entity;
 using static Entity.WeaponEntity;
-using UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Linq;
 using Entity;
 using static Entity.ItemEntity;
 using static Entity.WeaponEntity;
-using UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

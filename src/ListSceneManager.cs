@@ -1,6 +1,5 @@
 using Entity;
 using static Entity.UserListDto;
-using UI;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Entity;
 using static Entity.UnitEntity;
 using static Entity.WeaponEntity;
-using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
