@@ -1,3 +1,5 @@
+using TORVATRA.OLGID.Unity.Model;
+
 namespace TORVATRA.Unity
 {
 	/// <summary>

@@ -11,6 +11,7 @@ namespace TORVATRA.OLGID.Unity.Net
 		None = 0,
 		TwoLegged,
 		ThreeLegged,
+		Container,
 	}
 
 	/// <summary>
