@@ -103,11 +103,14 @@ namespace UnityEngine.Networking
             if (body != null)
             {
                 message.Content = new ByteArrayContent(body);
-                message.Content.Headers.TryAddWithoutValidation("Content-Type", m_FormType ?? "application/octet-stream");
+                message.Content.Headers.TryAddWithoutValidation("Content-Type", m_FormType ?? (uploadHandler as UploadHandlerRaw)?.contentType ?? "application/octet-stream");
             }
             foreach (var h in m_Headers)
-                if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value) && message.Content != null)
-                    message.Content.Headers.Remove(h.Key);
+            {
+                if (message.Headers.TryAddWithoutValidation(h.Key, h.Value) || message.Content == null) continue;
+                message.Content.Headers.Remove(h.Key);
+                message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+            }
             HttpResponseMessage response = null; byte[] data = null; Exception failure = null;
             var task = Task.Run(async () =>
             {
