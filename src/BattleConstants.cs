@@ -64,11 +64,26 @@ public static class BattleConstants
     /// </summary>
     public const int SP_POINT_MAX = 800;
 
-    public const string ACTION_ATTACK = "attack";
+    public const int ACTION_ATTACK = (int)GumbitActionType.ATTACK;
     public const string ACTION_MOVE = "move";
     public const string ACTION_SKILL = "skill";
     public const string ACTION_WAIT = "wait";
     public const string ACTION_DOWN = "down";
+
+    /// <summary>
+    /// A unit's action in its turn (GumbitActionType), and the side it fights on (UnitType).
+    /// </summary>
+    public const int ACTION_ACTIVE_SKILL = (int)GumbitActionType.ACTIVE_SKILL;
+    public const int ACTION_SP_SKILL = (int)GumbitActionType.SP_SKILL;
+    public const int ACTION_NONE = (int)GumbitActionType.NONE;
+    public const int UNIT_TYPE_PARTY = (int)UnitType.UNIT;
+    public const int UNIT_TYPE_ENEMY = (int)UnitType.MONSTER;
+    /// <summary>
+    /// What BattleView's party check returns when no unit is left standing.
+    /// </summary>
+    public const int ALIVE_ERROR = -1;
+    public const int UPDATE_DAMAGE_DOWN = (int)HpType.DAMAGE;
+    public const int UPDATE_HEAL_UP = (int)HpType.RECOVERY;
 
     public const string EVENT_ATTACK = "action-";
     public const string EVENT_MOVE = "move";

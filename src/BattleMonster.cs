@@ -231,7 +231,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
     {
         // パス生成(UNITか判断して分ける必要があった)
         string path = Manager.HttpManager.CreateContentsPath(
-            (int)Manager.HttpManager.API_MODE.STATIC_DATA,
+            (int)FileLoadType.LOCAL,
             10,
             monsterInfo.image_id,
             ".aba",
@@ -277,7 +277,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
     {
         // パス生成(通常データからは何か違う)
         string path = Manager.HttpManager.CreateContentsPath(
-            (int)Manager.HttpManager.API_MODE.STATIC_DATA,
+            (int)FileLoadType.LOCAL,
             20,
             monsterInfo.image_id,
             ".png");
@@ -287,13 +287,13 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
 
         Manager.HttpTextureManager httpTextureManager = new Manager.HttpTextureManager(this);
 
-        httpTextureManager.LoadTexture((int)Manager.HttpManager.API_MODE.STATIC_DATA, path, _MonsterImage);
+        httpTextureManager.LoadTexture((int)FileLoadType.LOCAL, path, _MonsterImage);
 
         // SPFX
         string id = monsterInfo.image_id.Substring(0, 2) + "000";
         // image_id must have at least two characters to build the shared effect id.
         path = Manager.HttpManager.CreateContentsPath(
-            (int)Manager.HttpManager.API_MODE.STATIC_DATA,
+            (int)FileLoadType.LOCAL,
             11,
             id,
             ".aba",

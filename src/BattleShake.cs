@@ -4,6 +4,11 @@ using UnityEngine;
 
 public class BattleShake : SingletonMonoBehaviourFast<BattleShake>
 {
+	/// <summary>
+	/// BattleMonster's names for the Play sizes of its hits on the party.
+	/// </summary>
+	public enum SIDE_TYPE { ENEMY = 1, ENEMY_ACTIVE_SKILL = 2, ENEMY_SP_SKIL = 3 }
+
 	[SerializeField]
 	private GameObject _Background;
 	[SerializeField]

@@ -4,6 +4,7 @@ using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using AnimationState = Spine.AnimationState;
 
 /// <summary>
 /// Runs tutorial steps 1 to 15. SetTutorial shows a step and OnNext handles the tap. Steps 1, 3, 6,

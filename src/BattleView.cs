@@ -10,6 +10,7 @@ using SPFX;
 using Entity;
 using UniRx;
 using Helper;
+using BattleAction = GumbitActionType;
 
 public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 	// 背景
@@ -90,6 +91,14 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 	public int _chainAttributeId = 0;
 	public List<GameObject> _chainTargetList = new List<GameObject>();
 
+	/// <summary>
+	/// BattleMonster's names for an action (BattleConstants.ACTION_*; CHAIN is the party chain), a
+	/// side (UnitType) and an HP change (HpType).
+	/// </summary>
+	public enum EXIT_TYPE { ATTACK = BattleConstants.ACTION_ATTACK, ACTIVE_SKILL = BattleConstants.ACTION_ACTIVE_SKILL, SP_SKIL = BattleConstants.ACTION_SP_SKILL, CHAIN = 5 }
+	public enum TARGET_TYPE { UNIT = BattleConstants.UNIT_TYPE_PARTY, MONSTER = BattleConstants.UNIT_TYPE_ENEMY }
+	public enum UPDATE_HP_TYPE { RECOCERY = (int)HpType.RECOVERY }
+
 	// ターン制御
 	public class ActiveInfo {
 	    public int unitType;
@@ -130,13 +139,13 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 
     // 背景
     public void SetBackground() {
-    	string contentsPath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_BATTLE, ApiCommonDto.userBattleInfo.view_info.battle_bg_id, ".png", "battle", "");
+    	string contentsPath = HttpManager.CreateContentsPath(0, (int)FileType.Background, ApiCommonDto.userBattleInfo.view_info.battle_bg_id, ".png", "battle", "");
 		new HttpTextureManager(this).LoadTexture(0, contentsPath, _CenterBg, true, null);
 
 		// The loop background is shown only by NextBattleMove when moving to a later wave, so
 		// single-wave battles never load it.
 		if (1 < ApiCommonDto.userBattleInfo.battle_wave_info.Count) {
-    		contentsPath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_BATTLE, ApiCommonDto.userBattleInfo.view_info.battle_bg_id, ".png", "battle", "_loop");
+    		contentsPath = HttpManager.CreateContentsPath(0, (int)FileType.Background, ApiCommonDto.userBattleInfo.view_info.battle_bg_id, ".png", "battle", "_loop");
 			new HttpTextureManager(this).LoadTexture(0, contentsPath, _MoveBg, false, null);
 		}
     }
@@ -221,13 +230,13 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 			hp = tmpMonsterInfo.hp;
 			if (tmpMonsterInfo.sp_skill_info.sp_skill_id != null) { sp = tmpMonsterInfo.sp_skill_info.active_param; }
 
-    		string monsterImagePath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_MONSTER, imageId, ".png", "", "");
+    		string monsterImagePath = HttpManager.CreateContentsPath(0, (int)FileType.Monster, imageId, ".png", "", "");
 			new HttpTextureManager(this).LoadTexture(0, monsterImagePath, _AppearImage, false, null);
 			_BossAppear.SetActive(true);
 
 			// ボス系モンスターの場合はテクスチャ取得
 			if (BigBossBattle()) {
-	    		monsterImagePath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_MONSTER, imageId, ".png", "", "_icon");
+	    		monsterImagePath = HttpManager.CreateContentsPath(0, (int)FileType.Monster, imageId, ".png", "", "_icon");
 				new HttpTextureManager(this).LoadTexture(0, monsterImagePath, _MonsterIcon, true, null);
 
 				_maxBossHp = hp;
@@ -703,7 +712,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 
     		tmpUnitDeckObject.SetActive(true);
 			tmpUnitDeckDummyObject.SetActive(true);
-			string resourcePath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_UNIT_DECK, tmpUnitId, ".png", tmpUnitId, "_deck");
+			string resourcePath = HttpManager.CreateContentsPath(0, (int)FileType.Unit, tmpUnitId, ".png", tmpUnitId, "_deck");
 			new HttpTextureManager(this).LoadTexture(0, resourcePath, tmpUnitDeckObject, true, null);
 			new HttpTextureManager(this).LoadTexture(0, resourcePath, tmpUnitDeckDummyObject, false, null);
 
@@ -1517,12 +1526,12 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 			hp = tmpMonsterInfo.hp;
 			if (tmpMonsterInfo.sp_skill_info.sp_skill_id != null) { sp = tmpMonsterInfo.sp_skill_info.active_param; }
 
-    		string monsterImagePath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_MONSTER, imageId, ".png", "", "");
+    		string monsterImagePath = HttpManager.CreateContentsPath(0, (int)FileType.Monster, imageId, ".png", "", "");
 			new HttpTextureManager(this).LoadTexture(0, monsterImagePath, _AppearImage, false, null);
 
 			// ボス系モンスターの場合はテクスチャ取得
 			if (BigBossBattle()) {
-	    		monsterImagePath = HttpManager.CreateContentsPath(0, HttpManager.CONTENTS_MONSTER, imageId, ".png", "", "_icon");
+	    		monsterImagePath = HttpManager.CreateContentsPath(0, (int)FileType.Monster, imageId, ".png", "", "_icon");
 				new HttpTextureManager(this).LoadTexture(0, monsterImagePath, _MonsterIcon, true, null);
 
 				_maxBossHp = hp;
