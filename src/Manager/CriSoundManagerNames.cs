@@ -104,6 +104,12 @@ public static class SeDefine
     public const int UnitBattleVoice3 = SoundConstants.UNIT_LIMIT_ON;
 }
 
+public static class BgmDefine
+{
+    public const int BattleBoss = SoundConstants.BGM_BATTLE;
+    public const int Result = SoundConstants.BGM_BATTLE_CLEAR;
+}
+
 public static class SENameList { public const int PermitSE = SoundConstants.SYSTEM_CLICK; }
 
 public static class CriCueKind

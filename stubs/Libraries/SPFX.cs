@@ -19,3 +19,28 @@ namespace SPFX
             eDebugInfoType debugInfo, bool wireframe, float lightScale, float ambientScale) { }
     }
 }
+
+namespace SPFX
+{
+    /// <summary>An effect: it draws nothing, but a play (its enabling or a trigger) lasts EffectLength
+    /// seconds of game time, then StoppedEvent fires.</summary>
+    public class SPFXInstance : MonoBehaviour
+    {
+        public static float EffectLength = 1f;
+        float m_End = -1f;
+        public TextAsset VfxbTextAsset { get; private set; }
+        public event Action<GameObject> StoppedEvent;
+        public bool IsPlaying => m_End >= 0f;
+        public void SetVfxbTextAsset(string name, TextAsset asset) => VfxbTextAsset = asset;
+        public void KickTrigger(int trigger) => m_End = Time.time + EffectLength;
+        public void KickTrigger(uint trigger) => KickTrigger((int)trigger);
+        void OnEnable() => m_End = Time.time + EffectLength;
+        void OnDisable() => m_End = -1f;
+        void Update()
+        {
+            if (m_End < 0f || Time.time < m_End) return;
+            m_End = -1f;
+            StoppedEvent?.Invoke(gameObject);
+        }
+    }
+}

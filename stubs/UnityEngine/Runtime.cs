@@ -39,6 +39,7 @@ namespace UnityEngine
         internal static void ResetState()
         {
             targetFrameRate = -1;
+            Time.timeScale = 1f;
             isQuitting = false;
             PlayerPrefs.Reload();
         }
@@ -195,6 +196,7 @@ namespace UnityEngine
         public static int systemMemorySize => 4096;
         public static int graphicsMemorySize => 1024;
         public static string graphicsDeviceName => "none";
+        public static Rendering.GraphicsDeviceType graphicsDeviceType => Rendering.GraphicsDeviceType.Null;
         public static string processorType => "standin";
         public static int processorCount => 2;
         public static DeviceType deviceType => DeviceType.Handheld;
