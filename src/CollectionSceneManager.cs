@@ -41,9 +41,9 @@ public class CollectionSceneManager : SingletonMonoBehaviourFast<CollectionScene
 
         // These keys match the ones used by the character, character story and weapon controllers,
         // so each entry to the scene starts with reset filters.
-        SingletonMonoBehaviourFast<UnitFilterController>.instance.Ctrl.ResetSave("CollectionChara");
-        SingletonMonoBehaviourFast<UnitFilterController>.instance.Ctrl.ResetSave("CollectionCharaStory");
-        SingletonMonoBehaviourFast<UnitFilterController>.instance.Ctrl.ResetSave("CollectionWeapon");
+        SingletonMonoBehaviourFast<UnitFilterController>.Instance.Ctrl.ResetSave("CollectionChara");
+        SingletonMonoBehaviourFast<UnitFilterController>.Instance.Ctrl.ResetSave("CollectionCharaStory");
+        SingletonMonoBehaviourFast<UnitFilterController>.Instance.Ctrl.ResetSave("CollectionWeapon");
 
         SingletonMonoBehaviourFast<GameObjectManager>.Instance.CreateGameObject();
 

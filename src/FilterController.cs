@@ -5,8 +5,32 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+/// <summary>
+/// The sort direction held in the filter data's order.
+/// </summary>
+public enum OrderBy
+{
+    Ascending = 0,
+    Descending = 1,
+}
+
 public class FilterController : MonoBehaviour
 {
+    /// <summary>
+    /// The sort kinds held in the filter data's mode, in the order of the sort toggles.
+    /// </summary>
+    public enum FilterNoEnum
+    {
+        FILTER_LV = 0,
+        FILTER_TOTAL,
+        FILTER_ATK,
+        FILTER_HIT,
+        FILTER_RARITY,
+        FILTER_AWAKE,
+        FILTER_PERIOD,
+        FILTER_ATTR,
+    }
+
     [SerializeField] private GameObject visible = default;
 
     [SerializeField] private List<Toggle> togglerRaityList = new List<Toggle>();

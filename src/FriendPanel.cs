@@ -149,7 +149,7 @@ public class FriendPanel : MonoBehaviour
 	private void FriendCancelApi()
 	{
 		// The request kind is sent as the enum's integer in text form.
-		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.FRIEND_UPDATE_REQUEST.CANCEL).ToString());
+		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.UpdateType.FRIEND_DELETE).ToString());
 	}
 
 	//フレンド申請取り消し
@@ -168,7 +168,7 @@ public class FriendPanel : MonoBehaviour
 
 	private void SendFriendCancelApi()
 	{
-		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.FRIEND_UPDATE_REQUEST.SEND_CANCEL).ToString());
+		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.UpdateType.FRIEND_APPLY_CANCEL).ToString());
 	}
 
 	//フレンド申請
@@ -187,7 +187,7 @@ public class FriendPanel : MonoBehaviour
 
 	private void SendFriendApi()
 	{
-		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.FRIEND_UPDATE_REQUEST.SEND).ToString());
+		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.UpdateType.FRIEND_APPLY_SEND).ToString());
 	}
 
 	//フレンド却下
@@ -206,7 +206,7 @@ public class FriendPanel : MonoBehaviour
 	
 	private void FriendReceiveRejectApi()
 	{
-		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.FRIEND_UPDATE_REQUEST.RECEIVE_REJECT).ToString());
+		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.UpdateType.FRIEND_APPLY_NG).ToString());
 	}
 
 	//フレンド承認
@@ -225,7 +225,7 @@ public class FriendPanel : MonoBehaviour
 	
 	private void FriendReceiveOK()
 	{
-		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.FRIEND_UPDATE_REQUEST.RECEIVE).ToString());
+		FriendSceneManager.Instance.gameObject.GetComponent<UserFriendUpdateApi>().PostData(_data.user_id , ((int)UserFriendUpdateApi.UpdateType.FRIEND_APPLY_OK).ToString());
 	}
 
 	/// <summary>

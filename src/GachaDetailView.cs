@@ -94,7 +94,7 @@ public class GachaDetailView : SingletonMonoBehaviourFast <GachaDetailView> {
 		// The buttons and banners are built later in CallbackGachaApi, when this request answers.
 		SingletonMonoBehaviourFast<GachaSceneManager>.Instance.GetComponent<UserGachaApi>().PostData();
 
-		SingletonMonoBehaviourFast<GachaSceneManager>.Instance.ToGachaList();
+		SingletonMonoBehaviourFast<GachaSceneManager>.Instance.OnClickToGacha();
 	}
 
 	public void CallbackGachaApi(UserGachaDto.UserGachaInfo userGachaInfo)
@@ -134,7 +134,7 @@ public class GachaDetailView : SingletonMonoBehaviourFast <GachaDetailView> {
 
 		_GachaRateView.SetActive(true);
 
-		SingletonMonoBehaviourFast<GachaRateView>.Instance.Init(_UserGachaInfo.gacha_rate_info , _GachaGroupInfo);
+		SingletonMonoBehaviourFast<GachaRateView>.Instance.Init(_GachaGroupInfo.name);
 	}
 
 	// ピックアップ.
@@ -183,7 +183,7 @@ public class GachaDetailView : SingletonMonoBehaviourFast <GachaDetailView> {
 
 		_GachaBoxView.SetActive(true);
 
-		SingletonMonoBehaviourFast<GachaBoxView>.Instance.Init(_UserGachaInfo.gacha_rate_info , _GachaGroupInfo);
+		SingletonMonoBehaviourFast<GachaBoxView>.Instance.Init(_UserGachaInfo.gacha_rate_info , _GachaGroupInfo.name);
 	}
 
 	/// <summary>

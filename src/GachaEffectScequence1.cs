@@ -1,4 +1,5 @@
-using UnityEngine; 
+using UnityEngine;
+using Manager; 
 using Spine.Unity;
 using Spine;
 using System;

@@ -1,5 +1,6 @@
 using System;
-using UnityEngine; 
+using UnityEngine;
+using Manager; 
 using Spine.Unity;
 using Spine;
 using UniRx;

@@ -85,7 +85,7 @@ public class GachaExecButton : MonoBehaviour {
 
 		// ガチャ選択確認ポップアップへ遷移.
 		_GachaExecView.SetActive(true);
-		SingletonMonoBehaviourFast<GachaExecView>.Instance.Init(_GachaInfo);
+		SingletonMonoBehaviourFast<GachaExecView>.Instance.Init();
 	}
 
 	// ステップ数更新

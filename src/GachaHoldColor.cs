@@ -4,10 +4,11 @@
 public enum GachaHoldColor
 {
     /// <summary>
-    /// Same values as GachaCardColor 1 to 4, but there is no Rainbow.
+    /// Same values as GachaCardColor.
     /// </summary>
     White = 1,
     Blue,
     Green,
     Red,
+    Rainbow = GachaCardColor.Rainbow,
 }

@@ -584,7 +584,7 @@ public class GachaView : SingletonMonoBehaviourFast<GachaView>
 		{
 			Entity.TorvatraEntity.PaymentItemInfo paymentItemInfo = new Entity.TorvatraEntity.PaymentItemInfo();
 			paymentItemInfo.itemId = gachaInfo.gacha_id;
-			paymentItemInfo.itemTypeId = (int)TorvatraApi.ITEM_TYPE.GACHA;
+			paymentItemInfo.itemTypeId = 3;
 			// For more than one draw the count is prefixed, for example "10連" plus the name. A
 			// single draw uses the plain name.
 			if (gachaInfo.exec_count != "1")
@@ -612,7 +612,7 @@ public class GachaView : SingletonMonoBehaviourFast<GachaView>
 		{
 			Entity.MobageEntity.PaymentItemInfo paymentItemInfo = new Entity.MobageEntity.PaymentItemInfo();
 			paymentItemInfo.itemId = gachaInfo.gacha_id;
-			paymentItemInfo.itemTypeId = (int)MobageApi.ITEM_TYPE.GACHA;
+			paymentItemInfo.itemTypeId = 3;
 			if (gachaInfo.exec_count != "1")
 			{
 				paymentItemInfo.itemName = gachaInfo.exec_count + "連" + gachaInfo.gachaName;

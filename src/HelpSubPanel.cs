@@ -1,4 +1,5 @@
 using UnityEngine;
+using Manager;
 using UnityEngine.UI;
 
 public class HelpSubPanel : MonoBehaviour{

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Manager;
 using UnityEngine.UI;
 using Helper;
 using Entity;

@@ -84,19 +84,19 @@ public class HomeView : SingletonMonoBehaviourFast<HomeView>
 	{
 		//背景マップ
 		string dataPath = HttpManager.CreateContentsPath(
-			HttpManager.CONTENTS_TYPE_SD,
-			HttpManager.FILE_TYPE_BACKGROUND,
+			(int)FileLoadType.LOCAL,
+			(int)FileType.Background,
 			Entity.ApiCommonDto.userHomeInfo.view_info.home_bg_id, ".png", "home"
 		);
-		new HttpTextureManager(this).LoadTexture(HttpManager.CONTENTS_TYPE_SD, dataPath, _Background, true, null);
+		new HttpTextureManager(this).LoadTexture((int)FileLoadType.LOCAL, dataPath, _Background, true, null);
 		//ユニット画像
 		dataPath = HttpManager.CreateContentsPath(
-			HttpManager.CONTENTS_TYPE_SD,
-			HttpManager.FILE_TYPE_UNIT,
+			(int)FileLoadType.LOCAL,
+			(int)FileType.Unit,
 			Entity.ApiCommonDto.userHomeInfo.user_info.unit_id,
 			".png", Entity.ApiCommonDto.userHomeInfo.user_info.unit_id,"_m"
 		);
-		new HttpTextureManager(this).LoadTexture(HttpManager.CONTENTS_TYPE_SD, dataPath, _UnitImage, true, null);
+		new HttpTextureManager(this).LoadTexture((int)FileLoadType.LOCAL, dataPath, _UnitImage, true, null);
 
 
 		//バッヂ

@@ -40,7 +40,7 @@ public class ItemSellWindowController : MonoBehaviour
 		itemCount = 0;
 		totalPrice = 0;
 		
-        string contentsPath = Manager.HttpManager.CreateContentsPath(0, 40, item.image_id);
+        string contentsPath = Manager.HttpManager.CreateContentsPath(0, 40, item.image_id, ".png");
     	new Manager.HttpTextureManager(this).LoadTexture(0, contentsPath, image, true, (bool arg0) =>
     	{
     	});

@@ -60,7 +60,7 @@ public class ListItemView : MonoBehaviour
 		if (image != null)
 		{
 			//画像
-			string contentsPath = Manager.HttpManager.CreateContentsPath(0, 40, _image_id);
+			string contentsPath = Manager.HttpManager.CreateContentsPath(0, 40, _image_id, ".png");
             // Cached textures are keyed by the "Item" category plus the content path; a cache hit
             // skips the download.
             if(infinitScrollOwner != null && infinitScrollOwner.ContainsTextureCash("Item", contentsPath)){

@@ -37,11 +37,11 @@ public class QuestEventView : SingletonMonoBehaviourFast<QuestEventView>
         {
             // Only the EVENT and CHARACTERQUEST view types change the stored tab. Any other view
             // type keeps the tab id already stored.
-            if(Entity.ApiCommonDto.questViewTypeId == (int)QuestViewType.EVENT)
+            if(Entity.ApiCommonDto.questViewTypeId == (int)QuestType.QUEST_EVENT)
             {
                 Entity.ApiCommonDto.questTabTypeId = (int)QuestTabType.EVENT;
             }
-            else if(Entity.ApiCommonDto.questViewTypeId == (int)QuestViewType.CHARACTERQUEST)
+            else if(Entity.ApiCommonDto.questViewTypeId == (int)QuestType.QUEST_SP)
             {
                 Entity.ApiCommonDto.questTabTypeId = (int)QuestTabType.MATERIAL;
             }

@@ -42,7 +42,7 @@ public class QuestListView : SingletonMonoBehaviourFast<QuestListView>
             _QuestListButtonList.Add(questListButton);
         }        
 
-        if(Entity.ApiCommonDto.questViewTypeId != (int)QuestViewType.SCENARIO)
+        if(Entity.ApiCommonDto.questViewTypeId != (int)QuestType.QUEST_NORMAL)
         {
             SetSideMenu();   
         }    

@@ -87,7 +87,7 @@ public class QuestSupportSelectView : SingletonMonoBehaviourFast<QuestSupportSel
 
 	private void SetElementView() {
 		// Enum.ToObject does not check the value, so an undefined id shows as its number.
-		_SelectElementText.text = ((AttributeType)System.Enum.ToObject(typeof(AttributeType), _ElementType)).ToString();
+		_SelectElementText.text = CommonConstants.AttributeNameList[_ElementType];
 		foreach (GameObject item in _CurrentElemenList) {
 			item.SetActive(false);
 		}

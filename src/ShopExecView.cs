@@ -182,7 +182,7 @@ public class ShopExecView : SingletonMonoBehaviourFast<ShopExecView>
         _ItemDescription.text = _ShopInfo.description;
 
         string filePath = string.Empty;
-        if (_ShopInfo.file_type_id == (int)FileType.WEAPON)
+        if (_ShopInfo.file_type_id == (int)FileType.Weapon)
         {
             // Weapon images take the image id plus the "_s" suffix in the path. Other file types
             // pass empty strings for both.
@@ -193,7 +193,7 @@ public class ShopExecView : SingletonMonoBehaviourFast<ShopExecView>
             filePath = HttpManager.CreateContentsPath(0, _ShopInfo.file_type_id, _ShopInfo.image_id, ".png", string.Empty, string.Empty);
         }
         HttpTextureManager httpTextureManager = new HttpTextureManager(this);
-        httpTextureManager.LoadTexture((int)HttpTextureManager.TextureType.Contents, filePath, _ItemImage.transform.Find("Icon").gameObject, true, null);
+        httpTextureManager.LoadTexture((int)FileLoadType.LOCAL, filePath, _ItemImage.transform.Find("Icon").gameObject, true, null);
         // The frame sprite is picked by rarity, for example rarity 3 gives "frame_3".
         _ItemImage.transform.Find("Frame").GetComponent<Image>().sprite = Resources.GetSprite("MainTexture/Common/CommonAtlas", "frame_" + _ShopInfo.rarity);
         _ItemImage.transform.Find("Frame").gameObject.SetActive(true);
@@ -202,12 +202,12 @@ public class ShopExecView : SingletonMonoBehaviourFast<ShopExecView>
         _BuyItemName.text = _ShopInfo.buy_type_name;
         _BuyItemDescription.text = _ShopInfo.item_description;
 
-        if (_ShopInfo.buy_file_type_id == (int)FileType.PART)
+        if (_ShopInfo.buy_file_type_id == (int)FileType.Item)
         {
             _BuyItemImage.GetComponent<CommonIconView>().SetItemIcon(_ShopInfo.buy_type_id, _ShopInfo.buy_type_rarity, true);
             _BuyItemImage.SetActive(true);
         }
-        else if (_ShopInfo.buy_file_type_id == (int)FileType.WEAPON)
+        else if (_ShopInfo.buy_file_type_id == (int)FileType.Weapon)
         {
             _BuyItemImage.GetComponent<CommonIconView>().SetWeaponIcon(_ShopInfo.buy_type_id, _ShopInfo.buy_type_rarity, null, null, true);
             _BuyItemImage.SetActive(true);

@@ -134,7 +134,7 @@ public class ShopListItem : MonoBehaviour
         UpdateView(_ShopInfo);
 
         string filePath = string.Empty;
-        if (_ShopInfo.file_type_id == (int)FileType.WEAPON)
+        if (_ShopInfo.file_type_id == (int)FileType.Weapon)
         {
             filePath = HttpManager.CreateContentsPath(0, _ShopInfo.file_type_id, _ShopInfo.image_id, ".png", _ShopInfo.image_id, "_s");
         }
@@ -143,7 +143,7 @@ public class ShopListItem : MonoBehaviour
             filePath = HttpManager.CreateContentsPath(0, _ShopInfo.file_type_id, _ShopInfo.image_id, ".png", string.Empty, string.Empty);
         }
         HttpTextureManager httpTextureManager = new HttpTextureManager(this);
-        httpTextureManager.LoadTexture((int)HttpTextureManager.TextureType.Contents, filePath, _ItemImage.transform.Find("Icon").gameObject, true, null);
+        httpTextureManager.LoadTexture((int)FileLoadType.LOCAL, filePath, _ItemImage.transform.Find("Icon").gameObject, true, null);
         _ItemImage.transform.Find("Frame").GetComponent<Image>().sprite = Resources.GetSprite("MainTexture/Common/CommonAtlas", "frame_" + _ShopInfo.rarity);
         _ItemImage.transform.Find("Frame").gameObject.SetActive(true);
         _ItemImage.SetActive(true);
@@ -167,12 +167,12 @@ public class ShopListItem : MonoBehaviour
             // Items bought with other items show only the number. The currency is shown by the
             // icon, which stays hidden for file types other than PART or WEAPON.
             _ItemCount.GetComponent<Text>().text = _ShopInfo.price;
-            if (_ShopInfo.buy_file_type_id == (int)FileType.PART)
+            if (_ShopInfo.buy_file_type_id == (int)FileType.Item)
             {
                 _BuyItemIcon.GetComponent<CommonIconView>().SetItemIcon(_ShopInfo.buy_type_id, _ShopInfo.buy_type_rarity, true);
                 _BuyItemIcon.SetActive(true);
             }
-            else if (_ShopInfo.buy_file_type_id == (int)FileType.WEAPON)
+            else if (_ShopInfo.buy_file_type_id == (int)FileType.Weapon)
             {
                 _BuyItemIcon.GetComponent<CommonIconView>().SetWeaponIcon(_ShopInfo.buy_type_id, _ShopInfo.buy_type_rarity, null, null, true);
                 _BuyItemIcon.SetActive(true);

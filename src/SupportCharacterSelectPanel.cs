@@ -101,10 +101,10 @@ public class SupportCharacterSelectPanel : MonoBehaviour
 			//キャラ画像
 			if (_charaImage != null)
 			{
-				string path = HttpManager.CreateContentsPath(Resource_Type.UNIT, Image_Type.DECK, _data.unit_info.unit_id, ".png", _data.unit_info.unit_id, "_deck");
+				string path = HttpManager.CreateContentsPath((int)FileLoadType.LOCAL, (int)FileType.Unit, _data.unit_info.unit_id, ".png", _data.unit_info.unit_id, "_deck");
 
 				var tex = new HttpTextureManager(this);
-				tex.LoadTexture(Resource_Type.NONE, path, _charaImage, true, success => { });
+				tex.LoadTexture((int)FileLoadType.LOCAL, path, _charaImage, true, success => { });
 			}
 			return true;
 		}
@@ -120,7 +120,7 @@ public class SupportCharacterSelectPanel : MonoBehaviour
 		if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "SCENE_PROFILE")
         {
 			if (!ClickManager.Instance.isClickEvent()) return;
-			CriSoundManager.Instance.PlayCue(SEInformation.System_SE.WORD_LINK, "CS-SE-System", 102);
+			CriSoundManager.Instance.PlayCue(Cri.SEInformation.System_SE.WORD_LINK, "CS-SE-System", 102);
 
 			SupportCharacterView.Instance.OpenEditCharacterPanel(_constAttributeID);
 			// _data is null when Init found no unit for this attribute.

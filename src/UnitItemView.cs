@@ -387,7 +387,7 @@ public class UnitItemView : MonoBehaviour
 
         if (image != null)
         {
-            var imagePath = Manager.HttpManager.CreateContentsPath(Manager.HttpManager.ResourseServer.IMG, Manager.HttpManager.ResourseCategory.UNIT, _unit_id, ".png", _unit_id, option);
+            var imagePath = Manager.HttpManager.CreateContentsPath((int)FileLoadType.LOCAL, (int)FileType.Unit, _unit_id, ".png", _unit_id, option);
             // Portraits are cached on the owning scroll list under "Unit" plus the path; a miss
             // loads over HTTP and fills the cache when the load completes.
             if(infinitScrollOwner != null && infinitScrollOwner.ContainsTextureCash("Unit", imagePath) == true)
@@ -397,7 +397,7 @@ public class UnitItemView : MonoBehaviour
             else
             {
                 Manager.HttpTextureManager httpTextureManager = new Manager.HttpTextureManager(this);
-                httpTextureManager.LoadTexture(Manager.HttpManager.ResourseServer.IMG,
+                httpTextureManager.LoadTexture((int)FileLoadType.LOCAL,
                                 imagePath, image, true,
                                 (arg0) =>
                                 {

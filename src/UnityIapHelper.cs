@@ -18,6 +18,7 @@ public class UnityIapHelper : SingletonMonoBehaviourFast<UnityIapHelper>, IStore
     public event OnPurchaseDelegate OnPurchaseSuccess;
 
     private IStoreController _storeController;
+    private Product _pendingProduct;
     private bool _isInitializing;
 
     public void InitializePurchasing(List<PaymentEntity.PaymentInfo> paymentList)
@@ -60,12 +61,23 @@ public class UnityIapHelper : SingletonMonoBehaviourFast<UnityIapHelper>, IStore
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
         Product product = e.purchasedProduct;
+        _pendingProduct = product;
         PaymentEntity.PurchaseInfo purchaseInfo = new PaymentEntity.PurchaseInfo();
         purchaseInfo.storeId = product.definition.storeSpecificId;
         purchaseInfo.isoCurrencySymbol = product.metadata.isoCurrencyCode;
         purchaseInfo.priceInLocalCurrency = (int)product.metadata.localizedPrice;
         RaiseResult(true, string.Empty, product.definition.id, product.receipt, purchaseInfo);
-        return PurchaseProcessingResult.Complete;
+        return PurchaseProcessingResult.Pending;
+    }
+
+    /// <summary>
+    /// Called once the server has granted the purchase: the store closes the pending transaction.
+    /// </summary>
+    public void ConfirmPendingPurchase()
+    {
+        if (_storeController == null || _pendingProduct == null) return;
+        _storeController.ConfirmPendingPurchase(_pendingProduct);
+        _pendingProduct = null;
     }
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)

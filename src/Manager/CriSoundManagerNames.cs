@@ -42,6 +42,15 @@ namespace Manager
             public const int CueNamesTypeCSServerConnect = SoundConstants.SYSTEM_CLICK;
         }
         public static class CueSheetType { public const int Battle = (int)PlayType.BATTLE; }
+        public static class CriSeTypeInfo
+        {
+            public const int S03_FORCED = 3;
+            public const int S33_CRACKER = 33;
+            public const int S34_SIGHT = 34;
+            public const int S35_NOON = 35;
+            public const int S36_FLOWER = 36;
+            public const int S37_ELECTRIC = 37;
+        }
         public static class GroupType { public const int NONE = (int)PlayType.SE; }
         public static class SYSTEM_SE_CUE { public const int SYSTEM_SE_SELECT = SoundConstants.SYSTEM_CLICK; }
         public static class BATTLE_SOUND_ID { public const int SE_UNIT_UNT = SoundConstants.BATTLE_CLICK; }
@@ -81,6 +90,19 @@ public static class Definition
     public const string SCENE_NAME_BATTLE = SceneConstants.SCENE_BATTLE;
     public const string SCENE_NAME_QUEST = SceneConstants.SCENE_QUEST;
     public const string SCENE_NAME_PRESENT = SceneConstants.SCENE_PRESENT;
+}
+
+public static class CueSheet
+{
+    public const int CS_BGM = (int)Manager.CriSoundManager.PlayType.BGM;
+    public const int CS_SE_SYSTEM = (int)Manager.CriSoundManager.PlayType.SE;
+    public const int CS_SE_VOICE = (int)Manager.CriSoundManager.PlayType.VOICE;
+}
+
+public static class CueName
+{
+    public const string CN_BGM = SoundConstants.CUESHEET_BGM;
+    public const string CN_SE_SYSTEM = SoundConstants.CUESHEET_SYSTEM;
 }
 
 public static class MusicSE { public const int SYSTEM = (int)Manager.CriSoundManager.PlayType.SE; }

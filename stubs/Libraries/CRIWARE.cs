@@ -99,6 +99,7 @@ namespace CriMana
     public class Player
     {
         public enum Status { Stop, Dechead, WaitPrep, Prep, Ready, Playing, PlayEnd, Error, StopProcessing, ReadyForRendering }
+        public enum SetMode { New, Append, AppendRepeatedly }
         float m_EndTime;
         Status m_Status = Status.Stop;
         bool m_Paused;
@@ -114,7 +115,7 @@ namespace CriMana
         public void Start() { m_Status = Status.Playing; m_Paused = false; m_EndTime = UnityEngine.Time.time + CRIWARE.CriManaMovieControllerForUI.MovieLength; }
         public void Stop() => m_Status = Status.Stop;
         public void Pause(bool sw) => m_Paused = sw;
-        public void SetFile(object binder, string moviePath, int setMode = 0) { }
+        public bool SetFile(object binder, string moviePath, SetMode setMode = SetMode.New) => true;
         public void SetVolume(float v) { }
         public void Prepare() => m_Status = Status.Ready;
         public void SetSeekPosition(int frame) { }

@@ -208,6 +208,18 @@ namespace UniRx
         }
     }
 
+    public sealed class SingleAssignmentDisposable : IDisposable
+    {
+        IDisposable m_Current;
+        public bool IsDisposed { get; private set; }
+        public IDisposable Disposable
+        {
+            get => m_Current;
+            set { m_Current = value; if (IsDisposed) value?.Dispose(); }
+        }
+        public void Dispose() { IsDisposed = true; m_Current?.Dispose(); }
+    }
+
     public class CompositeDisposable : IDisposable
     {
         readonly List<IDisposable> m_Items = new List<IDisposable>();

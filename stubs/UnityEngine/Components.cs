@@ -194,6 +194,22 @@ namespace UnityEngine
     public class Rigidbody : Component { public Vector3 velocity { get; set; } public bool isKinematic { get; set; } public bool useGravity { get; set; } = true; }
     public class Rigidbody2D : Component { public Vector2 velocity { get; set; } public bool isKinematic { get; set; } public float gravityScale { get; set; } = 1f; }
 
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Vector3 point { get; set; }
+        public float distance { get; set; }
+    }
+
+    /// <summary>No physics runs: a ray hits nothing.</summary>
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+    }
+
     public class WWWForm
     {
         internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();

@@ -379,6 +379,7 @@ namespace UnityEngine
         public static void InitState(int seed) => s_Random = new System.Random(seed);
         public static float value => (float)s_Random.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
+        [Obsolete] public static int RandomRange(int min, int max) => Range(min, max);
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
         public static Vector2 insideUnitCircle { get { var a = Range(0f, 2 * Mathf.PI); var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
         public static Vector3 insideUnitSphere => new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized * value;
