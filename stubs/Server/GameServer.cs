@@ -22,6 +22,7 @@ namespace StandIn.Server
         /// <summary>The request API's key, as HttpManager.Request encrypts with it.</summary>
         const string RequestKey = "YOUR_32_CHARACTER_AES_KEY_HERE__";
 
+        static readonly System.Text.Json.JsonSerializerOptions Relaxed = new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly HttpListener m_Listener = new HttpListener();
         readonly CancellationTokenSource m_Stop = new CancellationTokenSource();
         readonly ConcurrentQueue<string> m_Log = new ConcurrentQueue<string>();
@@ -141,10 +142,10 @@ namespace StandIn.Server
             {
                 ["errorCode"] = result["errorCode"]?.ToString() ?? "0",
                 ["errorMsg"] = result["errorMsg"]?.ToString() ?? "",
-                ["data"] = data == null ? "" : data.ToJsonString(),
+                ["data"] = data == null ? "" : data.ToJsonString(Relaxed),
                 ["store_url"] = result["store_url"]?.ToString() ?? "",
             };
-            return answer.ToJsonString();
+            return answer.ToJsonString(Relaxed);
         }
 
         /// <summary>The answer file of an api_name (the variant's when one is set), as a JSON object.</summary>

@@ -75,7 +75,7 @@ namespace StandIn
                     if (t.Name == name || t.FullName == name) return t;
             return null;
         }
-        internal static IEnumerable<Type> SafeTypes(Assembly asm)
+        public static IEnumerable<Type> SafeTypes(Assembly asm)
         {
             try { return asm.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }

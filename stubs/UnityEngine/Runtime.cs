@@ -183,13 +183,16 @@ namespace UnityEngine
         public static string deviceModel => "StandIn";
         public static string deviceName => "standin";
         public static string operatingSystem => "StandIn OS";
+        /// <summary>Made once per data folder and kept in its device-id file.</summary>
         public static string deviceUniqueIdentifier
         {
             get
             {
-                const string key = "__standin_device_id";
-                var id = PlayerPrefs.GetString(key, "");
-                if (id == "") { id = Guid.NewGuid().ToString("N"); PlayerPrefs.SetString(key, id); PlayerPrefs.Save(); }
+                var file = Path.Combine(Application.DataFolder, "device-id");
+                if (File.Exists(file)) return File.ReadAllText(file).Trim();
+                var id = Guid.NewGuid().ToString("N");
+                Directory.CreateDirectory(Application.DataFolder);
+                File.WriteAllText(file, id);
                 return id;
             }
         }
