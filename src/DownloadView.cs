@@ -219,6 +219,7 @@ public class DownloadView : SingletonMonoBehaviourFast<DownloadView> {
 
 	//次へ
 	public void NextView() {
+		PlayerPrefs.SetString(PlayerPrefsConstants.DOWNLOAD_LAST_UPDATE, Entity.ApiCommonDto.downloadInfo.last_update);
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		Application.targetFrameRate = 30;
 

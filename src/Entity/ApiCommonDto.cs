@@ -33,11 +33,12 @@ namespace Entity
         }
 
         /// <summary>
-        /// The content download list.
+        /// The content download list, and the contents' last update that the home screen checks.
         /// </summary>
         [System.Serializable]
         public class DownloadInfo
         {
+            public string last_update;
             public List<ContentsEntity.ContentsInfo> contents_list;
         }
 

@@ -103,6 +103,7 @@ namespace CriMana
         float m_EndTime;
         Status m_Status = Status.Stop;
         bool m_Paused;
+        string m_File;
         public Status status
         {
             get
@@ -112,10 +113,17 @@ namespace CriMana
             }
         }
         public bool IsPaused() => m_Paused;
-        public void Start() { m_Status = Status.Playing; m_Paused = false; m_EndTime = UnityEngine.Time.time + CRIWARE.CriManaMovieControllerForUI.MovieLength; }
+        /// <summary>Plays the file set last for MovieLength seconds; a file that is not there is an error.</summary>
+        public void Start()
+        {
+            m_Paused = false;
+            if (string.IsNullOrEmpty(m_File) || !System.IO.File.Exists(m_File)) { m_Status = Status.Error; return; }
+            m_Status = Status.Playing;
+            m_EndTime = UnityEngine.Time.time + CRIWARE.CriManaMovieControllerForUI.MovieLength;
+        }
         public void Stop() => m_Status = Status.Stop;
         public void Pause(bool sw) => m_Paused = sw;
-        public bool SetFile(object binder, string moviePath, SetMode setMode = SetMode.New) => true;
+        public bool SetFile(object binder, string moviePath, SetMode setMode = SetMode.New) { m_File = moviePath; return true; }
         public void SetVolume(float v) { }
         public void Prepare() => m_Status = Status.Ready;
         public void SetSeekPosition(int frame) { }
@@ -133,13 +141,13 @@ namespace CRIWARE
         public float volume = 1f;
         CriMana.Player m_Player;
         public CriMana.Player player => m_Player ??= new CriMana.Player();
-        protected virtual void OnEnable() { if (playOnStart) player.Start(); }
-        public void Play() => player.Start();
+        protected virtual void Start() { if (playOnStart) Play(); }
+        public void Play() { player.SetFile(null, moviePath); player.Start(); }
         public void Stop() => player.Stop();
         public void Pause(bool sw) => player.Pause(sw);
     }
 
-    /// <summary>A movie for the UI: it starts when active (as the scene's playOnStart) and ends after MovieLength game seconds.</summary>
+    /// <summary>A movie for the UI: it starts on its first frame active (the scene's playOnStart) and ends after MovieLength game seconds.</summary>
     public class CriManaMovieControllerForUI : CriManaMovieController
     {
         public static float MovieLength = 3f;

@@ -27,6 +27,7 @@ namespace StandIn.Player
                 var host = new Host(Console.Out);
                 string line;
                 while (!host.Ended && (line = input.ReadLine()) != null) host.Run(line);
+                host.End();
                 return host.Failures == 0 ? 0 : 1;
             }
             finally { server?.Dispose(); }

@@ -53,7 +53,7 @@ namespace StandIn.Server
         /// <summary>The address for the engine stand-in's STANDIN_HOSTS setting.</summary>
         public string Address => "127.0.0.1:" + Port;
 
-        /// <summary>The api_name of every request answered so far, in order.</summary>
+        /// <summary>The api_name of every request answered so far, in order ("GET path" for a content file).</summary>
         public IReadOnlyList<string> Requests => m_Log.ToArray();
 
         static int FreePort()
@@ -103,7 +103,11 @@ namespace StandIn.Server
                 }
                 else
                 {
-                    body = Contents(path);
+                    var raw = context.Request.RawUrl ?? path;
+                    int q = raw.IndexOf('?');
+                    var filePath = Uri.UnescapeDataString((q >= 0 ? raw.Substring(0, q) : raw).TrimStart('/'));
+                    m_Log.Enqueue("GET " + filePath);
+                    body = Contents(filePath);
                     if (body == null) { response.StatusCode = 404; body = Array.Empty<byte>(); }
                     else response.ContentType = "application/octet-stream";
                 }
@@ -158,13 +162,10 @@ namespace StandIn.Server
             return JsonNode.Parse(File.ReadAllText(file)).AsObject();
         }
 
-        /// <summary>A content file (a blank placeholder) under data/contents, by its path.</summary>
-        byte[] Contents(string path)
-        {
-            var file = Path.GetFullPath(Path.Combine(DataFolder, "contents", Uri.UnescapeDataString(path).TrimStart('/')));
-            var root = Path.GetFullPath(Path.Combine(DataFolder, "contents")) + Path.DirectorySeparatorChar;
-            return file.StartsWith(root) && File.Exists(file) ? File.ReadAllBytes(file) : null;
-        }
+        /// <summary>The content files the download list names, by file_path: blank placeholders.</summary>
+        public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
+
+        byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : null;
     }
 
     /// <summary>What the requests of a run have changed.</summary>

@@ -18,7 +18,7 @@ namespace Game.Tests
     {
         readonly StringWriter m_Output = new StringWriter();
         public readonly GameServer Server;
-        public readonly Host Host;
+        public Host Host { get; private set; }
         public readonly string DataFolder;
 
         public PlayerRun(params string[] variants)
@@ -36,6 +36,19 @@ namespace Game.Tests
             Net.SetHosts(Host.HostsFor(Server.Address));
             Host = new Host(m_Output);
         }
+
+        /// <summary>Starts the game again on the same data folder and server, as a second launch does.</summary>
+        public void Restart()
+        {
+            Host.End();
+            Host = new Host(m_Output);
+        }
+
+        /// <summary>The api_names requested so far (content files left out).</summary>
+        public string[] Apis => Server.Requests.Where(r => !r.StartsWith("GET ")).ToArray();
+
+        /// <summary>The content files fetched so far.</summary>
+        public string[] Fetched => Server.Requests.Where(r => r.StartsWith("GET ")).Select(r => r.Substring(4)).ToArray();
 
         /// <summary>Runs the command lines and returns what they printed.</summary>
         public string Run(params string[] lines)

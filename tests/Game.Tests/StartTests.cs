@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1");
-            Assert.Equal(new[] { "user_device" }, run.Server.Requests);
+            Assert.Equal(new[] { "user_device" }, run.Apis);
             Assert.Contains("_TermsGroup", run.Dump("_DataEntryView"));
 
             var entry = run.Must("tap StartDataEntryView.OnTermsAgree", "dump _DataEntryView");
@@ -32,10 +32,10 @@ namespace Game.Tests
 
             var popup = run.Must("type _NameInput ア", "wait 0.5", "tap StartDataEntryView.OnEntry", "wait 0.5", "dump _SystemPopup");
             Assert.Contains("2文字以上12文字以内で\\n入力してください", popup);
-            Assert.Single(run.Server.Requests);
+            Assert.Single(run.Apis);
 
             run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _NameInput アオイ", "tap StartDataEntryView.OnEntry", "until SCENE_DOWNLOAD 20");
-            Assert.Equal(new[] { "user_device", "user_tutorial_update", "contents_download" }, run.Server.Requests);
+            Assert.Equal(new[] { "user_device", "user_tutorial_update", "contents_download" }, run.Apis);
             Assert.Equal("アオイ", run.Server.State.UserName);
         }
 
@@ -44,7 +44,7 @@ namespace Game.Tests
         {
             using var run = new PlayerRun("user_device=returning");
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_DOWNLOAD 20");
-            Assert.DoesNotContain("user_tutorial_update", run.Server.Requests);
+            Assert.DoesNotContain("user_tutorial_update", run.Apis);
             Assert.Equal("100001", UnityEngine.PlayerPrefs.GetString("common_user_id", ""));
         }
 
@@ -59,7 +59,7 @@ namespace Game.Tests
 
             run.Server.Variants["user_device"] = "";
             run.Must("tap StartButton.OnClick", "wait 1");
-            Assert.Equal(2, run.Server.Requests.Count);
+            Assert.Equal(2, run.Apis.Length);
             Assert.Contains("_TermsGroup", run.Dump("_DataEntryView"));
         }
 
