@@ -166,6 +166,15 @@ namespace StandIn.Server
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
         byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : null;
+
+        /// <summary>The placeholder bytes of a listed content: the data file named by its "source"
+        /// (under data/contents) where it has one, else a blank of its kind (a 1x1 PNG, or nothing).</summary>
+        public byte[] ContentBytes(JsonObject content, string ext)
+        {
+            var source = content["source"]?.ToString();
+            if (!string.IsNullOrEmpty(source)) return File.ReadAllBytes(Path.Combine(DataFolder, "contents", source));
+            return ext == ".png" ? Handlers.BlankPngBytes : Array.Empty<byte>();
+        }
     }
 
     /// <summary>What the requests of a run have changed.</summary>
@@ -173,5 +182,7 @@ namespace StandIn.Server
     {
         public int? TutorialId;
         public string UserName;
+        /// <summary>What a job wrote, by name, for the next screen to read back.</summary>
+        public readonly Dictionary<string, JsonNode> Saved = new Dictionary<string, JsonNode>();
     }
 }
