@@ -165,7 +165,8 @@ namespace StandIn.Server
         /// <summary>The content files the download list names, by file_path: blank placeholders.</summary>
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
-        byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : null;
+        /// <summary>A listed content, or an image the client loads by URL (a blank PNG).</summary>
+        byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : filePath.EndsWith(".png") ? Handlers.BlankPngBytes : null;
 
         /// <summary>The placeholder bytes of a listed content: the data file named by its "source"
         /// (under data/contents) where it has one, else a blank of its kind (a 1x1 PNG, or nothing).</summary>
