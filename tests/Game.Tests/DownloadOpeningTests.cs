@@ -31,10 +31,10 @@ namespace Game.Tests
                 if (text.Length > 0 && (seen.Count == 0 || seen[^2] != text)) { seen.Add(text); seen.Add(slider); }
             }
             Assert.Equal("_LoadingText text=\"Download data check ...\"", seen[0]);
-            string[] fill = { "0.25", "0.5", "0.75", "1" };
-            for (int n = 1; n <= 4; n++)
+            string[] fill = { "0.2", "0.4", "0.6", "0.8", "1" };
+            for (int n = 1; n <= 5; n++)
             {
-                int at = seen.FindIndex(s => s.StartsWith("_LoadingText text=\"Downloading(" + n + "/4)"));
+                int at = seen.FindIndex(s => s.StartsWith("_LoadingText text=\"Downloading(" + n + "/5)"));
                 Assert.True(at >= 0, string.Join("\n", seen));
                 Assert.Equal("_LoadingSlider slider=" + fill[n - 1], seen[at + 1]);
             }
