@@ -53,6 +53,10 @@ namespace StandIn.Server
         /// <summary>The address for the engine stand-in's STANDIN_HOSTS setting.</summary>
         public string Address => "127.0.0.1:" + Port;
 
+        readonly ConcurrentQueue<Dictionary<string, string>> m_Sent = new ConcurrentQueue<Dictionary<string, string>>();
+        /// <summary>The fields of every request of the request API answered so far, in order.</summary>
+        public IReadOnlyList<Dictionary<string, string>> Sent => m_Sent.ToArray();
+
         /// <summary>The api_name of every request answered so far, in order ("GET path" for a content file).</summary>
         public IReadOnlyList<string> Requests => m_Log.ToArray();
 
@@ -139,6 +143,7 @@ namespace StandIn.Server
             var fields = request.ToDictionary(p => p.Key, p => p.Value?.ToString() ?? "");
             var api = fields.TryGetValue("api_name", out var a) ? a : "";
             m_Log.Enqueue(api);
+            m_Sent.Enqueue(fields);
             JsonObject result;
             lock (m_Lock) result = Handlers.Answer(this, api, fields);
             var data = result["data"];
