@@ -429,10 +429,14 @@ namespace StandIn
 
         // ---------------------------------------------------------------- destroy
 
+        /// <summary>Keeps the object's root across scene loads; an object of the scene's content that is
+        /// not a root (a view made by rule 5) is first taken out as a root of its own.</summary>
         internal static void DontDestroyOnLoad(Object target)
         {
             var t = TransformOf(target);
-            if (t != null) t.root.gameObject.m_Scene = DontDestroyScene;
+            if (t == null) return;
+            if (t.m_Parent != null && t.gameObject.m_IsContent && t.m_Parent.m_Parent == null && t.m_Parent.name == ActiveScene) SetParent(t, null, true);
+            t.root.gameObject.m_Scene = DontDestroyScene;
         }
 
         internal static void Destroy(Object obj, float t)

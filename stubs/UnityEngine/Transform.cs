@@ -25,8 +25,11 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) => Engine.SetParent(this, p, worldPositionStays);
 
+        /// <summary>A content object's child that the code looks up by index is made as the scene held it (rule 3).</summary>
         public Transform GetChild(int index)
         {
+            if (index >= 0 && gameObject.m_IsContent)
+                while (m_Children.Count <= index) SceneContent.NewChild(gameObject, "Child" + m_Children.Count);
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
         }

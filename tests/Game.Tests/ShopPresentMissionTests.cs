@@ -1,0 +1,72 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The shop (in SCENE_GACHA), the present box and the missions.</summary>
+    public class ShopPresentMissionTests
+    {
+        static PlayerRun Enter(string handler, string scene)
+        {
+            var run = new PlayerRun("user_device=returning");
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu." + handler, "until " + scene + " 20");
+            return run;
+        }
+
+        [Fact]
+        public void J3_PresentsListByTabAndClaimingShowsWhatCameAndWhatDidNot()
+        {
+            using var run = Enter("OnPresent", "SCENE_PRESENT");
+            var limited = run.Dump("_contentsObject");
+            Assert.Contains("ログインボーナス\\nゴールド×5000\\n2026/12/31 23:59", limited);
+            Assert.DoesNotContain("強化素材×3", limited);
+            run.Must("tap PresentView.OnChangeTabButton 0", "wait 0.4");
+            Assert.Contains("強化素材×3", run.Dump("_contentsObject"));
+
+            run.Must("tap PresentView.OnChangeTabButton 1", "wait 0.4", "tap PresentView.OnSendAllGetApi", "wait 1");
+            Assert.Equal("user_gift_get", run.Apis.Last());
+            Assert.Contains("ゴールド×5000\\nジェム×50", run.Dump("_receiveCheckText"));
+            run.Must("tap PresentView.OnTapPopupCheckCloseButton");
+            Assert.Contains("所持上限のため受け取れませんでした", run.Dump("_receiveCheckText"));
+            Assert.Contains("ロングソード", run.Dump("_receiveCheckText"));
+
+            run.Must("tap PresentView.OnChangeTabButton 0", "wait 0.4", "tap _contentsObject/0:PresentPanel.OnTapPanel", "wait 1", "tap PresentView.OnChangeTabButton 0", "wait 0.4");
+            Assert.Contains("プレゼントはありません", run.Dump("_emptyListText"));
+            run.Must("tap PresentView.OnChangeTabButton 2", "wait 0.4");
+            Assert.Contains("強化素材×3", run.Dump("_contentsObject"));
+        }
+
+        [Fact]
+        public void J4_SerialCodeSendsOnlyACodeAndShowsTheAnswer()
+        {
+            using var run = Enter("OnPresent", "SCENE_PRESENT");
+            run.Must("tap PresentView.OnChangeTabButton 3", "wait 0.4", "tap PresentView.OnSerialCodeSendButton", "wait 0.5");
+            Assert.DoesNotContain("user_serial_entry", run.Apis);
+
+            run.Must("type _serialCodeInputField WRONG", "tap PresentView.OnSerialCodeSendButton", "wait 1");
+            Assert.Contains("シリアルコードが正しくありません", run.Dump("_SystemPopup/_BodyText"));
+            run.Must("click _SystemPopup/_CenterButton", "wait 0.4", "type _serialCodeInputField STANDIN2026", "tap PresentView.OnSerialCodeSendButton", "wait 1");
+            Assert.Contains("報酬を受け取りました", run.Dump("_SystemPopup/_BodyText"));
+            Assert.Contains("ジェム×100", run.Dump("_contentsObject"));
+        }
+
+        [Fact]
+        public void J5_MissionsShowProgressAndGiveTheirRewards()
+        {
+            using var run = Enter("OnMission", "SCENE_MISSION");
+            var list = run.Dump("MissionView/_contentsObject");
+            Assert.Contains("_rateText text=\"<size=90>2</size>/5\"", list);
+            run.Must("tap MissionView/_contentsObject/0:MissionPanel.OnReceiveButton", "wait 1");
+            Assert.Contains("ジェム × 50", run.Dump("_missionRewardText"));
+
+            run.Must("tap MissionView.CloseRewardPanel", "tap MissionView.OnDailyButton", "wait 0.4", "tap MissionView.OnGetMissionRewardAll", "wait 2");
+            Assert.Equal(3, run.Apis.Count(a => a == "user_mission_reward"));
+            Assert.Contains("ゴールド × 1000\\nジェム × 5", run.Dump("_missionRewardText"));
+            run.Must("tap MissionView.CloseRewardPanel", "wait 0.4", "tap MissionView.OnGetMissionRewardAll", "wait 0.5");
+            Assert.Contains("受取り可能な報酬がありません", run.Dump("_SystemPopup/_BodyText"));
+
+            run.Must("click _SystemPopup/_CenterButton", "tap MissionView.OnMissionButton", "wait 0.4", "tap MissionView/_contentsObject/1:MissionPanel.OnChallengeButton", "wait 1.5");
+            Assert.Equal("user_strength", run.Apis.Last());
+        }
+    }
+}
