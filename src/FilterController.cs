@@ -6,12 +6,11 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// The sort direction held in the filter data's order.
+/// The sort direction held in the filter data's order: 0 is ascending, any other value descending.
 /// </summary>
 public enum OrderBy
 {
     Ascending = 0,
-    Descending = 1,
 }
 
 public class FilterController : MonoBehaviour
