@@ -384,8 +384,9 @@ public class CollectionSceneStoryController : MonoBehaviour {
 
     public void StoryEndPlayAction()
     {
-        // Only top-level story_list entries are searched. With no match, nothing is restored.
-        StoryInfo findStoryInfo = ApiCommonDto.userCollectionInfo.story_list.Find(x => x.story_id == ApiCommonDto._storyId);
+        // The story's own entry, or the character or event entry whose list holds it. With no match,
+        // nothing is restored.
+        StoryInfo findStoryInfo = ApiCommonDto.userCollectionInfo.story_list.Find(x => x.story_id == ApiCommonDto._storyId || (x.story_list != null && x.story_list.Exists(c => c.story_id == ApiCommonDto._storyId)));
         if (findStoryInfo == null)
         {
             return;

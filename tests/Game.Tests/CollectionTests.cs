@@ -1,0 +1,144 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>SCENE_COLLECTION: the unit, weapon and item grids, the story lists and a story's replay.</summary>
+    public class CollectionTests
+    {
+        /// <summary>A returning player from the title through the home into the collection.</summary>
+        static PlayerRun Enter(params string[] variants)
+        {
+            var run = new PlayerRun(variants.Append("user_device=returning").ToArray());
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnCollection", "until SCENE_COLLECTION 20");
+            return run;
+        }
+
+        /// <summary>The texts of the named field in a dump, in order.</summary>
+        static string[] Texts(string dump, string field)
+            => Regex.Matches(dump, "\\b" + field + " text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+
+        /// <summary>The unit grid's names (the other unit views of the scene show none before a choice).</summary>
+        static string[] Units(PlayerRun run) => Texts(run.Dump("SCENE_COLLECTION"), "unit_name").Where(t => t.Length > 0).ToArray();
+
+        static object Static(PlayerRun run, string type, string field) => run.Host.Game.GetType(type).GetField(field).GetValue(null);
+
+        /// <summary>What the story scene does at its end: it goes to the scene the caller named.</summary>
+        static void StoryEnds(PlayerRun run)
+        {
+            run.Host.Game.GetType("NextSceneManager").GetField("_nextSceneName").SetValue(null, Static(run, "Entity.ApiCommonDto", "_storyToSceneName"));
+            run.Must("tap NextSceneManager.NextView", "until SCENE_COLLECTION 20");
+        }
+
+        [Fact]
+        public void J1_UnitGridGreysTheUncollectedAndAChoiceShowsItsDetails()
+        {
+            using var run = Enter();
+            Assert.Equal(new[] { "user_device", "contents_download", "user_home", "user_collection" }, run.Apis);
+            Assert.Equal(new[] { "ユニット1", "ユニット2", "ユニット4", "ユニット5", "ユニット3" }, Units(run));
+            Assert.Contains("material=NotAcquiredItem", run.Dump("unitItemViewCtrl/3/image"));
+            Assert.DoesNotContain("material=", run.Dump("unitItemViewCtrl/0/image"));
+
+            run.Must("click unitItemViewCtrl/2/toggle");
+            Assert.Equal("ユニット4", Texts(run.Dump("detailPage/parameter"), "unit_name").Single());
+            Assert.Null(run.Host.Find("unitPage"));
+        }
+
+        [Fact]
+        public void J1_SavedFilterAppliesUntilTheSceneIsEnteredAgain()
+        {
+            using var run = Enter();
+            run.Must("tap CollectionSceneUnitController.OpenFilterDialog", "click UnitFilterController/filterController/togglerRaityList[4]",
+                "tap UnitFilterController/filterController:FilterController.Submit");
+            Assert.Equal(new[] { "ユニット1", "ユニット5" }, Units(run));
+            Assert.Contains("\"5\":true", UnityEngine.PlayerPrefs.GetString("CollectionChara", ""));
+
+            run.Must("wait 0.5", "tap GlobalMenu.OnCollection", "until SCENE_COLLECTION 20");
+            Assert.Equal(5, Units(run).Length);
+        }
+
+        [Fact]
+        public void J1_WeaponAndItemPagesListTheirEntriesAndShowTheChosenOne()
+        {
+            using var run = Enter();
+            run.Must("click gearPageToggle");
+            var weapons = run.Dump("weaponItemViewCtrl");
+            Assert.Equal(new[] { "フレイムソード", "ウィンドボウ", "アイアンランス", "ブロンズソード" }, Texts(weapons, "name"));
+            Assert.Equal(2, Regex.Matches(weapons, "material=NotAcquiredItem").Count);
+            run.Must("click weaponItemViewCtrl/2/toggle");
+            Assert.Equal("アイアンランス", Texts(run.Dump("weaponView"), "name").Single());
+            Assert.Null(run.Host.Find("weaponPage"));
+
+            run.Must("click itemPageToggle");
+            var items = run.Dump("listItemViewCtrl");
+            Assert.Equal(new[] { "強化石（小）", "強化石（中）", "強化石（大）" }, Texts(items, "item_name"));
+            Assert.Equal(new[] { "× 12", "× 5", "" }, Texts(items, "item_count"));
+            run.Must("click listItemViewCtrl/1");
+            Assert.Equal("× 5", Texts(run.Dump("itemView"), "item_count").Single());
+        }
+
+        [Fact]
+        public void J2_StoryPageListsMainCharacterAndEventStories()
+        {
+            using var run = Enter();
+            run.Must("click storyPageToggle");
+            Assert.Equal(new[] { "第1話 旅立ち", "第2話 森の出会い", "第3話 王都へ" }, Texts(run.Dump("itemRoot"), "storyName"));
+
+            run.Must("click charaStoryToggle");
+            Assert.Equal(new[] { "ユニット1", "ユニット2" }, Texts(run.Dump("unitItemViewCtrl"), "unit_name"));
+            run.Must("click unitItemViewCtrl/0/toggle");
+            var chara = run.Dump("characterStoryListRoot");
+            Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(chara, "storyName"));
+            Assert.Single(Regex.Matches(chara, "arrow"));
+
+            run.Must("click eventStoryToggle");
+            Assert.Equal(new[] { "雪原の試練", "星降る夜の祭典" }, Texts(run.Dump("eventListRoot"), "text"));
+            run.Must("click eventListRoot/itemPrefabEventBanner(Clone)");
+            Assert.Equal(new[] { "雪原の試練 第1話" }, Texts(run.Dump("eventStoryListRoot"), "storyName"));
+        }
+
+        [Fact]
+        public void J3_ReplayAsksThenRequestsTheStoryAndItsEndBringsTheStoryPageBack()
+        {
+            using var run = Enter();
+            run.Must("click storyPageToggle", "click itemRoot/itemPrefab(Clone)");
+            Assert.Contains("第1話 旅立ちを再生します", run.Dump("_SystemPopup"));
+            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            Assert.DoesNotContain("user_story", run.Apis);
+
+            run.Must("click itemRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2");
+            Assert.Equal("user_story", run.Apis.Last());
+            Assert.Equal("1001", Static(run, "Entity.ApiCommonDto", "_storyId"));
+            Assert.Equal("SCENE_COLLECTION", Static(run, "Entity.ApiCommonDto", "_storyToSceneName"));
+
+            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            StoryEnds(run);
+            Assert.Contains("storyPageToggle toggle=on", run.Dump("SCENE_COLLECTION"));
+            Assert.Equal(3, Texts(run.Dump("itemRoot"), "storyName").Length);
+            Assert.Equal("", Static(run, "Entity.ApiCommonDto", "_storyId"));
+        }
+
+        [Fact]
+        public void EndOfACharacterStoryReopensThatUnitsStories()
+        {
+            using var run = Enter();
+            run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle",
+                "click characterStoryListRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2", "click _SystemPopup/_LeftButton", "wait 1");
+            Assert.Equal("2002", Static(run, "Entity.ApiCommonDto", "_storyId"));
+            StoryEnds(run);
+            Assert.Contains("charaStoryToggle toggle=on", run.Dump("SCENE_COLLECTION"));
+            Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(run.Dump("characterStoryListRoot"), "storyName"));
+            Assert.Equal("", Static(run, "Entity.ApiCommonDto", "_storyId"));
+        }
+
+        [Fact]
+        public void RefusedCollectionShowsTheServersMessageAndTheHomeStays()
+        {
+            using var run = new PlayerRun("user_device=returning", "user_collection=refused");
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnCollection", "wait 2");
+            Assert.Contains("コレクション情報を取得できませんでした", run.Dump("_SystemPopup"));
+            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 5");
+        }
+    }
+}
