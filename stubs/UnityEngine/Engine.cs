@@ -729,7 +729,8 @@ namespace StandIn
         }
 
         /// <summary>Loads a scene now (rule 1): destroys the roots that are not kept, makes a root
-        /// content object holding every script class named XScene*, fills their fields, then wakes them.</summary>
+        /// content object holding every script class named XScene* (each on a child of its own, named
+        /// after it, as a scene holds each controller on its object), fills their fields, then wakes them.</summary>
         public static void LoadSceneNow(string name)
         {
             foreach (var r in s_Roots.ToArray())
@@ -740,7 +741,7 @@ namespace StandIn
             var types = s_ScriptAssemblies.SelectMany(SafeTypes)
                 .Where(t => t.Name.StartsWith(prefix) && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
                 .OrderBy(t => t.Name == prefix + "Manager" ? 0 : 1).ThenBy(t => t.Name, StringComparer.Ordinal).ToList();
-            var added = types.Select(t => AddComponent(root, t, false, false)).ToList();
+            var added = types.Select(t => AddComponent(SceneContent.NewChild(root, t.Name), t, false, false)).ToList();
             foreach (var c in added) SceneContent.FillFields(c);
             foreach (var c in added)
                 if (c is Behaviour b && !b.m_Destroyed && root.activeInHierarchy) Activate(b);

@@ -9,11 +9,11 @@ namespace Game.Tests
     /// locking and selling.</summary>
     public class ListTests
     {
-        const string Unit = "unitController:ListSceneUnitController.";
-        const string Gear = "gearController:ListSceneGearController.";
-        const string Item = "itemController:ListSceneItemController.";
+        const string Unit = "ListSceneUnitController:ListSceneUnitController.";
+        const string Gear = "ListSceneGearController:ListSceneGearController.";
+        const string Item = "ListSceneItemController:ListSceneItemController.";
         const string UnitFilter = "UnitFilterController/filterController";
-        const string Seller = "itemController/itemSellController:ItemSellWindowController.";
+        const string Seller = "ListSceneItemController/itemSellController:ItemSellWindowController.";
 
         static PlayerRun OpenList(params string[] variants)
         {
@@ -29,7 +29,7 @@ namespace Game.Tests
         static string[] Names(PlayerRun run, string grid)
             => Regex.Matches(run.Dump(grid), "(?m)^ +(?:unit_|item_)?name text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
 
-        static string[] UnitNames(PlayerRun run) => Names(run, "unitController/unitItemViewCtrl");
+        static string[] UnitNames(PlayerRun run) => Names(run, "ListSceneUnitController/unitItemViewCtrl");
 
         /// <summary>Opens a sort and filter dialog, turns off what is on, turns on the toggles given
         /// (list[index]) and submits.</summary>
@@ -54,11 +54,11 @@ namespace Game.Tests
             using var run = OpenList();
             Assert.Equal(new[] { "user_device", "contents_download", "user_home", "user_list" }, run.Apis);
             Assert.Equal(new[] { "シズク", "ライカ", "カグラ", "ツバキ", "ハヤテ", "ヨミ" }, UnitNames(run));
-            Assert.Contains("unitCountText text=\"6\"", run.Dump("unitController"));
+            Assert.Contains("unitCountText text=\"6\"", run.Dump("ListSceneUnitController"));
 
-            run.Must("click unitController/unitItemViewCtrl/2/toggle");
-            Assert.DoesNotContain("unitPage", run.Dump("unitController"));
-            var detail = run.Dump("unitController/detailPage");
+            run.Must("click ListSceneUnitController/unitItemViewCtrl/2/toggle");
+            Assert.DoesNotContain("unitPage", run.Dump("ListSceneUnitController"));
+            var detail = run.Dump("ListSceneUnitController/detailPage");
             foreach (var shown in new[] { "unit_name text=\"カグラ\"", "hp text=\"1200\"", "atk text=\"300\"", "total text=\"1500\"", "exp text=\"120\"",
                 "exp_max text=\"200\"", "expSlider slider=0.6", "textBattleName text=\"紅蓮斬\"", "textBattleName text=\"火炎斬り\"", "textCommonDesc text=\"HPアップ\"" })
                 Assert.Contains(shown, detail);
@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "シズク", "ツバキ" }, UnitNames(run));
             Filter(run, Unit + "OpenFilterDialog", UnitFilter, "togglerRaityList[4]", "toggleAttributeList[3]", "toggleModeList[0]", "toggleOrderList[1]");
             Assert.Equal(new[] { "ツバキ" }, UnitNames(run));
-            Assert.Contains("unitCountText text=\"6\"", run.Dump("unitController"));
+            Assert.Contains("unitCountText text=\"6\"", run.Dump("ListSceneUnitController"));
 
             run.Restart();
             ToList(run);
@@ -116,29 +116,29 @@ namespace Game.Tests
         {
             using var run = OpenList();
             run.Must("tap " + Gear + "RefreshRoot");
-            Assert.Equal(new[] { "覇王の剣", "紅の斧", "鋼の刀", "光の銃", "蒼の剣", "強化ギア", "風の拳", "雷の銃" }, Names(run, "gearController/weaponItemViewCtrl"));
-            Assert.Contains("weaponCountText text=\"8\"", run.Dump("gearController"));
+            Assert.Equal(new[] { "覇王の剣", "紅の斧", "鋼の刀", "光の銃", "蒼の剣", "強化ギア", "風の拳", "雷の銃" }, Names(run, "ListSceneGearController/weaponItemViewCtrl"));
+            Assert.Contains("weaponCountText text=\"8\"", run.Dump("ListSceneGearController"));
 
             Filter(run, Gear + "OpenFilterDialog", "WeaponFilterController/filterController", "toggleAttributeList[3]", "toggleModeList[2]", "toggleOrderList[0]");
-            Assert.Equal(new[] { "風の拳", "雷の銃" }, Names(run, "gearController/weaponItemViewCtrl"));
+            Assert.Equal(new[] { "風の拳", "雷の銃" }, Names(run, "ListSceneGearController/weaponItemViewCtrl"));
 
-            run.Must("click gearController/weaponItemViewCtrl/1/toggle");
-            Assert.DoesNotContain("weaponPage", run.Dump("gearController"));
-            Assert.Contains("name text=\"雷の銃\"", run.Dump("gearController/weaponView"));
-            Assert.Contains("weaponInfo", run.Dump("gearController"));
+            run.Must("click ListSceneGearController/weaponItemViewCtrl/1/toggle");
+            Assert.DoesNotContain("weaponPage", run.Dump("ListSceneGearController"));
+            Assert.Contains("name text=\"雷の銃\"", run.Dump("ListSceneGearController/weaponView"));
+            Assert.Contains("weaponInfo", run.Dump("ListSceneGearController"));
         }
 
         [Fact]
         public void J3_LockingOneWeaponSendsItsLockAndTheGridShowsItLocked()
         {
             using var run = OpenList();
-            run.Must("tap " + Gear + "RefreshRoot", "click gearController/weaponItemViewCtrl/4/toggle", "tap " + Gear + "OnClickLockWeapon", "wait 1");
+            run.Must("tap " + Gear + "RefreshRoot", "click ListSceneGearController/weaponItemViewCtrl/4/toggle", "tap " + Gear + "OnClickLockWeapon", "wait 1");
             Assert.Equal("user_weapon_lock", run.Apis.Last());
             Assert.Equal("1", WeaponField(run, "2", "lock_flag"));
 
             // The detail's lock reserves a rebuild; going back to the grid runs it.
             run.Must("tap ListSceneManager.RefreshReserved", "tap " + Gear + "RefreshReserved");
-            var cell = run.Dump("gearController/weaponItemViewCtrl/4");
+            var cell = run.Dump("ListSceneGearController/weaponItemViewCtrl/4");
             Assert.Contains("name text=\"蒼の剣\"", cell);
             Assert.Contains("lock_flg", cell);
             Assert.Contains("lockToggle toggle=on", cell);
@@ -148,16 +148,16 @@ namespace Game.Tests
         public void J3_LockModeLocksTheChosenWeaponsAndAsksForAChoiceWithNone()
         {
             using var run = OpenList();
-            run.Must("tap " + Gear + "RefreshRoot", "click gearController/allLockToggle", "tap " + Gear + "OnClickLockWeaponAll", "wait 0.5");
+            run.Must("tap " + Gear + "RefreshRoot", "click ListSceneGearController/allLockToggle", "tap " + Gear + "OnClickLockWeaponAll", "wait 0.5");
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
             Assert.Equal("user_list", run.Apis.Last());
 
-            run.Must("click _SystemPopup/_CenterButton", "click gearController/weaponItemViewCtrl/5/toggle", "click gearController/weaponItemViewCtrl/6/toggle");
-            Assert.Contains("allLockButtonOver", run.Dump("gearController"));
+            run.Must("click _SystemPopup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/5/toggle", "click ListSceneGearController/weaponItemViewCtrl/6/toggle");
+            Assert.Contains("allLockButtonOver", run.Dump("ListSceneGearController"));
             run.Must("tap " + Gear + "OnClickLockWeaponAll", "wait 1");
             Assert.Equal("user_weapon_lock_all", run.Apis.Last());
             Assert.Equal(new[] { "1", "1" }, new[] { "7", "8" }.Select(id => WeaponField(run, id, "lock_flag")));
-            Assert.Contains("lockToggle toggle=on", run.Dump("gearController/weaponItemViewCtrl/5"));
+            Assert.Contains("lockToggle toggle=on", run.Dump("ListSceneGearController/weaponItemViewCtrl/5"));
         }
 
         [Fact]
@@ -165,23 +165,23 @@ namespace Game.Tests
         {
             using var run = OpenList();
             run.Must("tap " + Gear + "RefreshRoot", "tap " + Gear + "OnClickSellMode true");
-            Assert.Equal(new[] { "覇王の剣", "光の銃", "蒼の剣", "強化ギア", "雷の銃" }, Names(run, "gearController/weaponItemViewCtrl"));
+            Assert.Equal(new[] { "覇王の剣", "光の銃", "蒼の剣", "強化ギア", "雷の銃" }, Names(run, "ListSceneGearController/weaponItemViewCtrl"));
 
             run.Must("tap " + Gear + "OnClickAutoSelect", "click SellWeaponAutoSelectWindow/4", "tap SellWeaponAutoSelectWindow.OnSubmit", "wait 0.5");
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
 
             run.Must("click _SystemPopup/_CenterButton", "click SellWeaponAutoSelectWindow/4", "tap " + Gear + "OnClickAutoSelect",
                 "click SellWeaponAutoSelectWindow/1", "tap SellWeaponAutoSelectWindow.OnSubmit");
-            var confirm = run.Dump("gearController/weaponConfirmWindow");
+            var confirm = run.Dump("ListSceneGearController/weaponConfirmWindow");
             Assert.Contains("totalSellPriceText text=\"獲得G：100\"", confirm);
             Assert.DoesNotContain("rarityWarningText", confirm);
 
             run.Must("tap " + Gear + "OnClickSellWeapon", "wait 1");
             Assert.Equal("user_item_sell", run.Apis.Last());
             Assert.Null(WeaponField(run, "4", "lock_flag"));
-            Assert.Equal(new[] { "覇王の剣", "蒼の剣", "強化ギア" }, Names(run, "gearController/weaponItemViewCtrl"));
+            Assert.Equal(new[] { "覇王の剣", "蒼の剣", "強化ギア" }, Names(run, "ListSceneGearController/weaponItemViewCtrl"));
             Assert.Contains("_Gold text=\"15100\"", run.Dump("CommonHeader"));
-            Assert.DoesNotContain("weaponConfirmWindow", run.Dump("gearController"));
+            Assert.DoesNotContain("weaponConfirmWindow", run.Dump("ListSceneGearController"));
         }
 
         [Fact]
@@ -191,8 +191,8 @@ namespace Game.Tests
             run.Must("tap " + Gear + "RefreshRoot", "tap " + Gear + "OnClickSellMode true", "tap " + Gear + "OnClickConfirmSell", "wait 0.5");
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
 
-            run.Must("click _SystemPopup/_CenterButton", "click gearController/weaponItemViewCtrl/0/toggle", "click gearController/weaponItemViewCtrl/2/toggle", "tap " + Gear + "OnClickConfirmSell");
-            var confirm = run.Dump("gearController/weaponConfirmWindow");
+            run.Must("click _SystemPopup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/0/toggle", "click ListSceneGearController/weaponItemViewCtrl/2/toggle", "tap " + Gear + "OnClickConfirmSell");
+            var confirm = run.Dump("ListSceneGearController/weaponConfirmWindow");
             Assert.Contains("totalSellPriceText text=\"獲得G：3100\"", confirm);
             Assert.Contains("rarityWarningText", confirm);
         }
@@ -201,10 +201,10 @@ namespace Game.Tests
         public void J4_RefusedSaleShowsTheServersMessageAndKeepsTheGear()
         {
             using var run = OpenList("user_item_sell=refused");
-            run.Must("tap " + Gear + "RefreshRoot", "tap " + Gear + "OnClickSellMode true", "click gearController/weaponItemViewCtrl/1/toggle",
+            run.Must("tap " + Gear + "RefreshRoot", "tap " + Gear + "OnClickSellMode true", "click ListSceneGearController/weaponItemViewCtrl/1/toggle",
                 "tap " + Gear + "OnClickConfirmSell", "tap " + Gear + "OnClickSellWeapon", "wait 1");
             Assert.Contains("売却できないアイテムが含まれています", run.Dump("_SystemPopup"));
-            Assert.Equal(5, Names(run, "gearController/weaponItemViewCtrl").Length);
+            Assert.Equal(5, Names(run, "ListSceneGearController/weaponItemViewCtrl").Length);
             Assert.Contains("_Gold text=\"15000\"", run.Dump("CommonHeader"));
         }
 
@@ -212,25 +212,25 @@ namespace Game.Tests
         public void J5_ItemsListByIdAndSellingStepsTheCountBetweenNoneAndAllHeld()
         {
             using var run = OpenList();
-            run.Must("tap " + Item + "OnClickListMode", "click itemController/listItemViewCtrl/2");
-            Assert.Equal(new[] { "スタミナ回復薬", "ゴールドの欠片", "強化の粉" }, Names(run, "itemController/listItemViewCtrl"));
-            Assert.Contains("item_count text=\"× 5\"", run.Dump("itemController/detailWindow"));
+            run.Must("tap " + Item + "OnClickListMode", "click ListSceneItemController/listItemViewCtrl/2");
+            Assert.Equal(new[] { "スタミナ回復薬", "ゴールドの欠片", "強化の粉" }, Names(run, "ListSceneItemController/listItemViewCtrl"));
+            Assert.Contains("item_count text=\"× 5\"", run.Dump("ListSceneItemController/detailWindow"));
 
-            run.Must("tap " + Item + "OnClickSellMode", "click itemController/listItemViewCtrl/1");
-            Assert.Equal(new[] { "ゴールドの欠片", "強化の粉" }, Names(run, "itemController/listItemViewCtrl"));
+            run.Must("tap " + Item + "OnClickSellMode", "click ListSceneItemController/listItemViewCtrl/1");
+            Assert.Equal(new[] { "ゴールドの欠片", "強化の粉" }, Names(run, "ListSceneItemController/listItemViewCtrl"));
             run.Must("tap " + Seller + "Decrement");
-            Assert.Contains("sellCountText text=\"5\"", run.Dump("itemController/itemSellController"));
+            Assert.Contains("sellCountText text=\"5\"", run.Dump("ListSceneItemController/itemSellController"));
             run.Must("tap " + Seller + "Increment", "tap " + Item + "OnClickSellItem", "wait 1");
             Assert.Equal("user_list", run.Apis.Last());
-            Assert.DoesNotContain("itemSellWindow", run.Dump("itemController"));
+            Assert.DoesNotContain("itemSellWindow", run.Dump("ListSceneItemController"));
 
-            run.Must("click itemController/listItemViewCtrl/1", "click itemController/listItemViewCtrl/1", "tap " + Seller + "Decrement", "tap " + Seller + "Decrement");
-            var window = run.Dump("itemController/itemSellController");
+            run.Must("click ListSceneItemController/listItemViewCtrl/1", "click ListSceneItemController/listItemViewCtrl/1", "tap " + Seller + "Decrement", "tap " + Seller + "Decrement");
+            var window = run.Dump("ListSceneItemController/itemSellController");
             Assert.Contains("sellCountText text=\"4\"", window);
             Assert.Contains("totalMoneyText text=\"15200\"", window);
             run.Must("tap " + Item + "OnClickSellItem", "wait 1");
             Assert.Equal("user_item_sell", run.Apis.Last());
-            Assert.Contains("item_count text=\"× 1\"", run.Dump("itemController/listItemViewCtrl/1"));
+            Assert.Contains("item_count text=\"× 1\"", run.Dump("ListSceneItemController/listItemViewCtrl/1"));
             Assert.Contains("_Gold text=\"15200\"", run.Dump("CommonHeader"));
         }
 
@@ -239,7 +239,7 @@ namespace Game.Tests
         {
             using var run = OpenList("user_list=empty");
             run.Must("tap " + Item + "OnClickListMode");
-            Assert.Contains("_emptyListMessage text=\"所持しているアイテムがありません\"", run.Dump("itemController"));
+            Assert.Contains("_emptyListMessage text=\"所持しているアイテムがありません\"", run.Dump("ListSceneItemController"));
         }
     }
 }
