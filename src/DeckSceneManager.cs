@@ -840,7 +840,7 @@ public class DeckSceneManager : SingletonMonoBehaviourFast<DeckSceneManager>
     /// <returns></returns>
     public bool IsWeaponInCurrentDeck(string weaponUserId)
     {
-        if (unitSlot >= currentDeck.unit_list.Count)
+        if (weaponSlot >= currentDeck.weapon_deck_list[weaponDeckId].weapon_list.Count)
         {
             return false;
         }

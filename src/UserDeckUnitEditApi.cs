@@ -56,6 +56,7 @@ public class UserDeckUnitEditApi : SingletonMonoBehaviourFast<UserDeckUnitEditAp
                         if (deck.deck_id == _deckId)
                         {
                             Entity.ApiCommonDto.userDeckInfo.deck_list[num] = deckInfo.deck_info;
+                            break;
                         }
                         num++;
                     }

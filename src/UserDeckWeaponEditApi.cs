@@ -62,6 +62,7 @@ public class UserDeckWeaponEditApi : SingletonMonoBehaviourFast<UserDeckWeaponEd
                         if (deck.deck_id == _deckId)
                         {
                             Entity.ApiCommonDto.userDeckInfo.deck_list[num] = deckInfo.deck_info;
+                            break;
                         }
                         num++;
                     }
