@@ -90,7 +90,7 @@ public class GachaResultView : SingletonMonoBehaviourFast<GachaResultView>
 			}
 			else
 			{
-				gameObject.GetComponent<CommonIconView>().SetWeaponIcon(gachaExecInfo.unit_image_id, gachaExecInfo.rarity, gachaExecInfo.attribute_id, "0", true);
+				gameObject.GetComponent<CommonIconView>().SetUnitIcon(gachaExecInfo.unit_image_id, gachaExecInfo.rarity, gachaExecInfo.attribute_id, "0", true);
 			}
 			// Cards 0 to 4 go to row 1 and 5 to 9 to row 2; each card after that goes to the last
 			// row and lifts the area 90, e.g. 12 cards lift it 180.

@@ -1,8 +1,11 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): skeletons draw nothing, but an animation
 // keeps time. It lasts AnimationLength seconds (scaled by timeScale) on the frame loop while its
-// component is enabled and not frozen, and Start and Complete fire as the runtime fires them.
+// component is enabled and not frozen, and Start and Complete fire as the runtime fires them. The
+// named events an animation's data holds (given to a SkeletonGraphic as a scene value, since the
+// skeleton data is not there) fire in their order, spread evenly over the animation.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Spine
@@ -44,6 +47,7 @@ namespace Spine
         internal void RaiseStart() => Start?.Invoke(this);
         internal void RaiseEnd() => End?.Invoke(this);
         internal void RaiseComplete() => Complete?.Invoke(this);
+        internal void RaiseEvent(Event e) => Event?.Invoke(this, e);
         public override string ToString() => Animation?.Name ?? "<none>";
     }
 
@@ -57,6 +61,8 @@ namespace Spine
 
         readonly Dictionary<int, TrackEntry> m_Current = new Dictionary<int, TrackEntry>();
         readonly Dictionary<int, Queue<TrackEntry>> m_Queued = new Dictionary<int, Queue<TrackEntry>>();
+        /// <summary>The named events of each animation, in order, as the skeleton data holds them.</summary>
+        internal Dictionary<string, string[]> m_Events;
 
         public event TrackEntryDelegate Start, End, Complete, Interrupt, Dispose;
         public event TrackEntryEventDelegate Event;
@@ -95,6 +101,20 @@ namespace Spine
             old.RaiseEnd(); End?.Invoke(old);
         }
 
+        /// <summary>Fires the animation's events whose time lies in (from, to], while the entry is still playing.</summary>
+        void FireEvents(TrackEntry e, float from, float to)
+        {
+            if (m_Events == null || !m_Events.TryGetValue(e.Animation.Name, out var names)) return;
+            for (int i = 0; i < names.Length; i++)
+            {
+                float time = e.Animation.Duration * (i + 1) / (names.Length + 1);
+                if (time <= from || time > to) continue;
+                if (!m_Current.TryGetValue(e.TrackIndex, out var cur) || cur != e) return;
+                var ev = new Event(time, new EventData(names[i]));
+                e.RaiseEvent(ev); Event?.Invoke(e, ev);
+            }
+        }
+
         /// <summary>Advances every track; fires Complete at each end of an animation, and starts what was queued after it.</summary>
         public void Update(float delta)
         {
@@ -102,20 +122,28 @@ namespace Spine
             {
                 if (!m_Current.TryGetValue(track, out var e)) continue;
                 if (e.m_Delay > 0f) { e.m_Delay -= delta; continue; }
+                float from = e.TrackTime;
                 e.TrackTime += delta * e.TimeScale * TimeScale;
                 var duration = e.Animation.Duration;
                 if (e.Loop)
                 {
                     while (duration > 0f && e.TrackTime >= duration && m_Current.TryGetValue(track, out var cur) && cur == e)
                     {
+                        FireEvents(e, from, duration);
+                        from = 0f;
                         e.TrackTime -= duration;
                         e.RaiseComplete(); Complete?.Invoke(e);
                     }
+                    FireEvents(e, from, e.TrackTime);
                 }
-                else if (!e.m_Completed && e.TrackTime >= duration)
+                else if (!e.m_Completed)
                 {
-                    e.m_Completed = true;
-                    e.RaiseComplete(); Complete?.Invoke(e);
+                    FireEvents(e, from, Math.Min(e.TrackTime, duration));
+                    if (e.TrackTime >= duration && m_Current.TryGetValue(track, out var cur) && cur == e)
+                    {
+                        e.m_Completed = true;
+                        e.RaiseComplete(); Complete?.Invoke(e);
+                    }
                 }
                 if (m_Current.TryGetValue(track, out var now) && now == e && (e.m_Completed || e.Loop) && m_Queued.TryGetValue(track, out var q) && q.Count > 0)
                 {
@@ -183,7 +211,8 @@ namespace Spine.Unity
     {
         public AnimationState State;
         public Skeleton Skeleton;
-        public void Ensure() { State ??= new AnimationState(); Skeleton ??= new Skeleton(); }
+        public readonly Dictionary<string, string[]> Events = new Dictionary<string, string[]>();
+        public void Ensure() { State ??= new AnimationState { m_Events = Events }; Skeleton ??= new Skeleton(); }
     }
 
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
@@ -197,6 +226,9 @@ namespace Spine.Unity
         public bool freeze;
         public bool unscaledTime;
         public bool IsValid => true;
+        /// <summary>Stand-in: one animation of the skeleton data and the events it fires, "name event1
+        /// event2 ..." (a scene value, once per animation).</summary>
+        public string animationEvents { set { var p = value.Split(' ', StringSplitOptions.RemoveEmptyEntries); m_Player.Events[p[0]] = p.Skip(1).ToArray(); } }
         public AnimationState AnimationState { get { m_Player.Ensure(); return m_Player.State; } }
         public Skeleton Skeleton { get { m_Player.Ensure(); return m_Player.Skeleton; } }
         public event Action<SkeletonGraphic> UpdateComplete;
