@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal("user_gacha_exec", run.Apis.Last());
             Assert.Contains("_Core text=\"50\"", run.Dump("_Core"));
 
-            run.Must("tap GachaEffectView.OnClickPush", "wait 60");
+            run.Must("tap GachaEffectView.OnClickPush", "wait 70");
             var end = run.Dump("_GachaEffectView");
             Assert.Contains("_TapAreaToResult", end);
             Assert.Contains("_CenterCardWeaponName text=\"ブロードソード\"", end);
@@ -110,7 +110,9 @@ namespace Game.Tests
             Assert.Equal("user_gacha_payment", run.Apis.Last());
             Assert.Contains("_TapArea", run.Dump("_GachaEffectView"));
 
-            run.Must("tap GachaEffectView.OnAllSkipEffect", "wait 0.5", "tap GlobalMenu.OnGacha", "until SCENE_GACHA 10", "wait 1");
+            run.Must("tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5");
+            Assert.Equal(10, Count(run.Dump("_GachaResultView"), "_ResultCardItem(Clone)"));
+            run.Must("tap GlobalMenu.OnGacha", "until SCENE_GACHA 10", "wait 1");
             run.Must("click _ButtonTypeTwoX/_GachaButton1", "wait 1");
             Assert.Contains("購入に失敗しました", run.Dump("_SystemPopup"));
             Assert.Single(run.Apis, a => a == "user_gacha_payment");
