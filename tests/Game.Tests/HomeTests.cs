@@ -72,8 +72,9 @@ namespace Game.Tests
             run.Must("tap HomeView.OnMovePrevBanner");
             Assert.Equal(2, ShownBanner(run));
 
+            int before = run.Apis.Length;
             run.Must("tap _BannerContent/2:HomeBannerPanel.OnTapToScene", "wait 1.5");
-            Assert.Equal("user_gacha_list", run.Apis.Last());
+            Assert.Equal("user_gacha_list", run.Apis[before]);
         }
 
         [Fact]
@@ -115,8 +116,9 @@ namespace Game.Tests
         public void J6_EachMenuHandlerRequestsItsScene(string handler, string api)
         {
             using var run = Home();
+            int before = run.Apis.Length;
             run.Must("tap GlobalMenu." + handler, "wait 1.5");
-            Assert.Equal(api, run.Apis.Last());
+            Assert.Equal(api, run.Apis[before]);
         }
 
         [Fact]
