@@ -56,6 +56,9 @@ namespace StandIn.Server
         /// <summary>The api_name of every request answered so far, in order ("GET path" for a content file).</summary>
         public IReadOnlyList<string> Requests => m_Log.ToArray();
 
+        /// <summary>The fields of the last request of each api_name.</summary>
+        public ConcurrentDictionary<string, Dictionary<string, string>> LastRequest { get; } = new ConcurrentDictionary<string, Dictionary<string, string>>();
+
         static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
@@ -139,6 +142,7 @@ namespace StandIn.Server
             var fields = request.ToDictionary(p => p.Key, p => p.Value?.ToString() ?? "");
             var api = fields.TryGetValue("api_name", out var a) ? a : "";
             m_Log.Enqueue(api);
+            LastRequest[api] = fields;
             JsonObject result;
             lock (m_Lock) result = Handlers.Answer(this, api, fields);
             var data = result["data"];

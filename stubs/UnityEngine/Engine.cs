@@ -43,6 +43,8 @@ namespace StandIn
         public static int FrameCount { get; private set; }
         public static float GameTime { get; private set; }
         public static float DeltaTime { get; private set; }
+        /// <summary>The active scene's first frame has run its Start calls.</summary>
+        internal static bool SceneStarted { get; private set; }
         /// <summary>Raised after a scene has been loaded by rule 1.</summary>
         public static event Action<string> SceneLoaded;
 
@@ -100,6 +102,7 @@ namespace StandIn
                     CallMessage(b, "Start");
                 }
             }
+            SceneStarted = true;
             foreach (var b in s_Behaviours.ToArray())
                 if (b.m_Started && b.isActiveAndEnabled) CallMessage(b, "Update");
             RunInvokes();
@@ -288,6 +291,14 @@ namespace StandIn
                 b.m_EnableCalled = true;
                 CallMessage(b, "OnEnable");
             }
+        }
+
+        /// <summary>Runs Start now, as it ran at its scene's start for a script the scene held (rule 5).</summary>
+        internal static void StartNow(Behaviour b)
+        {
+            if (b.m_Started || !b.isActiveAndEnabled) return;
+            b.m_Started = true;
+            CallMessage(b, "Start");
         }
 
         static void Deactivate(Behaviour b, bool stopCoroutines)
@@ -731,6 +742,7 @@ namespace StandIn
             foreach (var r in s_Roots.ToArray())
                 if (r.m_Scene != DontDestroyScene) DestroyNow(r);
             ActiveScene = name;
+            SceneStarted = false;
             var root = new GameObject(name) { m_IsContent = true };
             var prefix = ScenePrefix(name);
             var types = s_ScriptAssemblies.SelectMany(SafeTypes)

@@ -1,0 +1,88 @@
+// The server stand-in's answers for the quest scene: the chapter map, the quest lists, stamina
+// recovery, and the support units set in the profile.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace StandIn.Server
+{
+    static partial class Handlers
+    {
+        /// <summary>The groups of the chapter asked for (chapter_groups in the data file); with no
+        /// chapter, those of the last open one.</summary>
+        [Api("user_quest_map")]
+        static void QuestMap(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            var data = result["data"];
+            var chapter = request.TryGetValue("chapter_id", out var c) ? c : "";
+            if (chapter.Length == 0)
+                chapter = data["map_list"].AsArray().Last(m => m["open_flag"].ToString() == "1")["chapter_id"].ToString();
+            data["quest_group_list"] = result["chapter_groups"]?[chapter]?.DeepClone() ?? new JsonArray();
+            KeptUserInfo(server, data);
+        }
+
+        [Api("user_quest_event")]
+        static void QuestEvent(GameServer server, JsonObject result, Dictionary<string, string> request) => KeptUserInfo(server, result["data"]);
+
+        /// <summary>An event's group gets its event_info (event_info in the data file, by group id).</summary>
+        [Api("user_quest")]
+        static void Quest(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            var data = result["data"];
+            var eventInfo = result["event_info"]?[request.GetValueOrDefault("quest_group_id", "")];
+            if (eventInfo != null) data["event_info"] = eventInfo.DeepClone();
+            KeptUserInfo(server, data);
+            if (server.State.Saved.TryGetValue("item_list", out var items)) data["item_list"] = items.DeepClone();
+        }
+
+        /// <summary>Uses item_count of item_id (recovery in the data file: 10 AP, half or all of the
+        /// maximum each, up to 999), and keeps the new stamina and items for the next answers.</summary>
+        [Api("user_stamina_recovery")]
+        static void StaminaRecovery(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            var data = result["data"];
+            KeptUserInfo(server, data);
+            var items = server.State.Saved.TryGetValue("item_list", out var kept) ? kept.DeepClone() : server.Load("user_quest")["data"]["item_list"].DeepClone();
+            var itemId = request["item_id"];
+            int count = int.Parse(request["item_count"]);
+            var info = data["user_info"];
+            int max = int.Parse(info["stamina_max"].ToString());
+            var kind = result["recovery"][itemId].ToString();
+            int each = kind == "full" ? max : kind == "half" ? max / 2 : int.Parse(kind);
+            info["stamina"] = Math.Min(999, int.Parse(info["stamina"].ToString()) + each * count).ToString();
+            var item = items.AsArray().First(i => i["item_id"].ToString() == itemId);
+            item["item_count"] = (int.Parse(item["item_count"].ToString()) - count).ToString();
+            data["item_list"] = items;
+            server.State.Saved["user_info"] = info.DeepClone();
+            server.State.Saved["item_list"] = items.DeepClone();
+        }
+
+        [Api("user_friend_unit_list")]
+        static void FriendUnitList(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            if (server.State.Saved.TryGetValue("friend_unit_list", out var kept)) result["data"]["friend_unit_list"] = kept.DeepClone();
+        }
+
+        /// <summary>Sets the unit unit_id as the support of attribute_id and answers the support list.</summary>
+        [Api("user_friend_unit")]
+        static void FriendUnit(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            var data = result["data"];
+            var list = (server.State.Saved.TryGetValue("friend_unit_list", out var kept) ? kept : server.Load("user_friend_unit_list")["data"]["friend_unit_list"]).DeepClone().AsArray();
+            var attribute = request["attribute_id"];
+            var unit = data["unit_list"].AsArray().First(u => u["unit_id"].ToString() == request["unit_id"]).DeepClone();
+            var set = list.FirstOrDefault(e => e["attribute_id"].ToString() == attribute);
+            if (set != null) set["unit_info"] = unit;
+            else list.Add(new JsonObject { ["attribute_id"] = attribute, ["unit_info"] = unit });
+            data["friend_unit_list"] = list;
+            server.State.Saved["friend_unit_list"] = list.DeepClone();
+        }
+
+        /// <summary>The stamina a recovery left, in the answers that carry user_info.</summary>
+        static void KeptUserInfo(GameServer server, JsonNode data)
+        {
+            if (server.State.Saved.TryGetValue("user_info", out var info)) data["user_info"] = info.DeepClone();
+        }
+    }
+}
