@@ -86,7 +86,7 @@ public class QuestSupportSelectView : SingletonMonoBehaviourFast<QuestSupportSel
 	}
 
 	private void SetElementView() {
-		// Enum.ToObject does not check the value, so an undefined id shows as its number.
+		// Elements without a name (7, 8) show an empty text.
 		_SelectElementText.text = CommonConstants.AttributeNameList[_ElementType];
 		foreach (GameObject item in _CurrentElemenList) {
 			item.SetActive(false);

@@ -53,11 +53,12 @@ namespace StandIn.Server
         /// <summary>The address for the engine stand-in's STANDIN_HOSTS setting.</summary>
         public string Address => "127.0.0.1:" + Port;
 
+        readonly ConcurrentQueue<Dictionary<string, string>> m_Sent = new ConcurrentQueue<Dictionary<string, string>>();
+        /// <summary>The fields of every request of the request API answered so far, in order.</summary>
+        public IReadOnlyList<Dictionary<string, string>> Sent => m_Sent.ToArray();
+
         /// <summary>The api_name of every request answered so far, in order ("GET path" for a content file).</summary>
         public IReadOnlyList<string> Requests => m_Log.ToArray();
-
-        /// <summary>The fields of the last request of each api_name.</summary>
-        public ConcurrentDictionary<string, Dictionary<string, string>> LastRequest { get; } = new ConcurrentDictionary<string, Dictionary<string, string>>();
 
         static int FreePort()
         {
@@ -142,7 +143,7 @@ namespace StandIn.Server
             var fields = request.ToDictionary(p => p.Key, p => p.Value?.ToString() ?? "");
             var api = fields.TryGetValue("api_name", out var a) ? a : "";
             m_Log.Enqueue(api);
-            LastRequest[api] = fields;
+            m_Sent.Enqueue(fields);
             JsonObject result;
             lock (m_Lock) result = Handlers.Answer(this, api, fields);
             var data = result["data"];
@@ -169,7 +170,8 @@ namespace StandIn.Server
         /// <summary>The content files the download list names, by file_path: blank placeholders.</summary>
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
-        byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : null;
+        /// <summary>A listed content, or an image the client loads by URL (a blank PNG).</summary>
+        byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : filePath.EndsWith(".png") ? Handlers.BlankPngBytes : null;
 
         /// <summary>The placeholder bytes of a listed content: the data file named by its "source"
         /// (under data/contents) where it has one, else a blank of its kind (a 1x1 PNG, or nothing).</summary>
