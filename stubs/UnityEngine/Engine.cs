@@ -725,7 +725,8 @@ namespace StandIn
         }
 
         /// <summary>Loads a scene now (rule 1): destroys the roots that are not kept, makes a root
-        /// content object holding every script class named XScene*, fills their fields, then wakes them.</summary>
+        /// content object holding every script class named XScene*, fills their fields, applies their
+        /// rule-6 values (once all are filled, so that a value may name another's field), then wakes them.</summary>
         public static void LoadSceneNow(string name)
         {
             foreach (var r in s_Roots.ToArray())
@@ -737,7 +738,8 @@ namespace StandIn
                 .Where(t => t.Name.StartsWith(prefix) && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
                 .OrderBy(t => t.Name == prefix + "Manager" ? 0 : 1).ThenBy(t => t.Name, StringComparer.Ordinal).ToList();
             var added = types.Select(t => AddComponent(root, t, false, false)).ToList();
-            foreach (var c in added) SceneContent.FillFields(c);
+            foreach (var c in added) SceneContent.FillFields(c, false);
+            foreach (var c in added) SceneValues.Apply(c);
             foreach (var c in added)
                 if (c is Behaviour b && !b.m_Destroyed && root.activeInHierarchy) Activate(b);
             SceneLoaded?.Invoke(name);
