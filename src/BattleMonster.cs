@@ -191,7 +191,7 @@ public class StatusInfo
     // 効果リスト
     public List<Entity.UnitEntity.SkillEffectInfo> effectList = new List<Entity.UnitEntity.SkillEffectInfo> ();
     // 耐性一覧
-    public List<Entity.UnitEntity.ResistInfo> resistList;
+    public List<Entity.UnitEntity.ResistInfo> resistList = new List<Entity.UnitEntity.ResistInfo>();
 }
 /// <summary>
 /// One queued result of an action against one target. damage is signed as produced by CalcDamage or
@@ -357,7 +357,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
             statusInfo.activeSkillB = monsterInfo.active_skill_list[1].active_skill_id;
         }
     }
-    // An empty list leaves autoSkillList or resistList as it was, which is null by default.
+    // An empty list leaves autoSkillList or resistList as it was: null, or an empty resist list.
     if (0 < monsterInfo.auto_skill_list.Count)
         statusInfo.autoSkillList = monsterInfo.auto_skill_list;
 
@@ -663,7 +663,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
                 int poisonDamage = (int)(statusInfo.MaxHp * (info.state_param / 100f));
                 // The tick is credited to info.unitId, the id stamped on the entry when it was
                 // applied. It passes hpType 3 so it does not feed bleed accumulation.
-                UpdateHp(info.unitId, 2, poisonDamage, 3);
+                UpdateHp(info.unitId, 2, -poisonDamage, 3);
                 // A big boss also mirrors the tick onto the shared boss HP.
                 if (BattleView.BigBossBattle() && _bigBossFlag)
                     SingletonMonoBehaviourFast<BattleView>.Instance.UpdateBossHp(poisonDamage, 1);
@@ -677,7 +677,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
                 // Bleeding is effect_param percent of MaxHp plus state_param percent of the
                 // collected bloodDamage. MaxHp 2000 at 2, plus 1000 collected at 10, gives 40 +
                 // 100 = 140.
-                UpdateHp(info.unitId, 2, bloodDamage, 3);
+                UpdateHp(info.unitId, 2, -bloodDamage, 3);
                 if (BattleView.BigBossBattle() && _bigBossFlag)
                     SingletonMonoBehaviourFast<BattleView>.Instance.UpdateBossHp(bloodDamage, 1);
 

@@ -58,7 +58,7 @@ public class BattleUnit : MonoBehaviour {
 		public SpSkillInfo spSkillInfo;				//SPスキル情報
 		public List<ActiveSkillInfo> activeSkillList;	//アクティブスキル一覧
 		public List<AutoSkillInfo> autoSkillList;		//自動スキル一覧
-		public List<ResistInfo> resistList;			//状態異常耐性一覧
+		public List<ResistInfo> resistList = new List<ResistInfo>();	//状態異常耐性一覧
 
 		public List<SkillEffectInfo> effectList;		//状態一覧
 
@@ -258,7 +258,7 @@ public class BattleUnit : MonoBehaviour {
 				statusInfo.activeSkillB = unitInfo.active_skill_list[1].active_skill_id;
 			}
 		}
-		// autoSkillList and resistList stay unassigned when the incoming lists are empty.
+		// autoSkillList stays unassigned, and resistList empty, when the incoming lists are empty.
 		if (0 < unitInfo.auto_skill_list.Count) {
 			statusInfo.autoSkillList = unitInfo.auto_skill_list;
 		}
@@ -589,10 +589,9 @@ public class BattleUnit : MonoBehaviour {
 			}else
 			//毒
 			if(stateInfo.effect_type_id == 4012){
-				// Poison uses state_param percent of MaxHp, and the value is passed to UpdateHp as
-				// computed, which adds it to Hp.
+				// Poison takes state_param percent of MaxHp off Hp.
 				int param = (int)(statusInfo.MaxHp * (stateInfo.state_param / 100f));
-				UpdateHp(param , 3);			//毒
+				UpdateHp(-param , 3);			//毒
 				poisons = true;
 			}else
 			//血戦の刃
@@ -601,7 +600,7 @@ public class BattleUnit : MonoBehaviour {
 				// bloodDamage. For example, MaxHp 1000 at 2 with 300 stored at 50 gives 20 + 150 =
 				// 170.
 				int param = (int)(statusInfo.MaxHp * (stateInfo.effect_param / 100f)) + (int)(stateInfo.bloodDamage * (stateInfo.state_param / 100f));
-				UpdateHp(param , 3);			//血戦の刃 + 現HP減少
+				UpdateHp(-param , 3);			//血戦の刃 + 現HP減少
 				bloods = true;
 			}
 		}

@@ -208,9 +208,13 @@ namespace Spine.Unity
         }
         public void Clear() { m_Player.State = null; m_Player.Skeleton = null; }
         public void MatchRectTransformWithBounds() { }
-        protected override void Awake() { base.Awake(); if (!string.IsNullOrEmpty(startingAnimation) && m_Player.State == null) Initialize(false); }
+        bool m_Begun;
+        protected override void Awake() { base.Awake(); if (!string.IsNullOrEmpty(startingAnimation) && m_Player.State == null) { m_Begun = true; Initialize(false); } }
         public virtual void Update()
         {
+            // The scene's values come after Awake here: a starting animation that the scene set
+            // begins on the first frame when nothing else was set to play.
+            if (!m_Begun) { m_Begun = true; if (!string.IsNullOrEmpty(startingAnimation) && AnimationState.GetCurrent(0) == null) AnimationState.SetAnimation(0, startingAnimation, startingLoop); }
             if (freeze || m_Player.State == null) return;
             m_Player.State.Update((unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale);
             UpdateComplete?.Invoke(this);

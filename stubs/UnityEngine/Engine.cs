@@ -57,6 +57,7 @@ namespace StandIn
             s_ScriptAssemblies = scriptAssemblies;
             Resources.ResetAssets();
             Application.ResetState();
+            UnityEngine.Random.ResetState();
             SceneValues.Load();
         }
 

@@ -377,6 +377,8 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random(0);
         public static void InitState(int seed) => s_Random = new System.Random(seed);
+        /// <summary>The seed a run starts from: the setting STANDIN_RANDOM_SEED, else 0, so a run can be replayed.</summary>
+        internal static void ResetState() => InitState(int.TryParse(Environment.GetEnvironmentVariable("STANDIN_RANDOM_SEED"), out var seed) ? seed : 0);
         public static float value => (float)s_Random.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
         [Obsolete] public static int RandomRange(int min, int max) => Range(min, max);

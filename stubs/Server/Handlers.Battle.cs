@@ -1,0 +1,31 @@
+// The server stand-in's answers for the battle: each request of a quest (its start, its end with the
+// battle log, a continue, a retire) is kept, by api_name, for the next screen and the tests to read.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace StandIn.Server
+{
+    static partial class Handlers
+    {
+        [Api("user_quest_start")]
+        static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+
+        [Api("user_quest_end")]
+        static void QuestEnd(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+
+        [Api("user_quest_continue")]
+        static void QuestContinue(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+
+        [Api("user_quest_retire")]
+        static void QuestRetire(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+
+        /// <summary>Keeps the request's fields under its api_name; result_data, the battle log, as JSON.</summary>
+        static void KeepQuest(GameServer server, Dictionary<string, string> request)
+        {
+            var kept = new JsonObject();
+            foreach (var pair in request)
+                kept[pair.Key] = pair.Key == "result_data" ? JsonNode.Parse(pair.Value) : JsonValue.Create(pair.Value);
+            server.State.Saved[request["api_name"]] = kept;
+        }
+    }
+}
