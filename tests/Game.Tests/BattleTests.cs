@@ -28,6 +28,21 @@ namespace Game.Tests
 
         static string Text(PlayerRun run, string path) => Regex.Match(run.Dump(path), "text=\"([^\"]*)\"").Groups[1].Value;
 
+        /// <summary>Taps the attack and runs the turn until the next turn's commands are shown (or the battle ends).</summary>
+        static string Turn(PlayerRun run, string until = "TurnDisplayFinish")
+        {
+            var text = run.Must("tap BattleCommondView.OnAttack");
+            for (int i = 0; i < 60 && !text.Contains(until); i++) text += run.Run("wait 1");
+            return text;
+        }
+
+        /// <summary>Runs the game a second at a time until the condition holds (at most 200 s).</summary>
+        static void Until(PlayerRun run, System.Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++) run.Run("wait 1");
+            Assert.True(done(), run.Output);
+        }
+
         static string Kept(PlayerRun run, string api, string field) => run.Server.State.Saved[api][field]?.ToString();
 
         [Fact]
@@ -39,7 +54,7 @@ namespace Game.Tests
             Assert.Equal("100101", Kept(run, "user_quest_start", "quest_id"));
             Assert.Equal("1", Kept(run, "user_quest_start", "deck_id"));
 
-            var turn = run.Must("tap BattleCommondView.OnAttack", "wait 12");
+            var turn = Turn(run);
             var order = Regex.Matches(turn, @"Action : (\d+)").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "100401", "100101", "100201", "100301", "200201", "200101" }, order);
             // 650/10 at 80 % (wind on fire), 600/10, 550/10 at 120 % (water on fire), 500 +10 % (own auto skill) /10.
@@ -47,6 +62,162 @@ namespace Game.Tests
             Assert.Equal(360, Hp("MonsterInfo2"));
             // 250/20 at 120 % (water on fire), then 200/20.
             Assert.Equal("1175", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
+        }
+    
+        [Fact]
+        public void J2_ActiveSkillHitsTheChosenTargetAndStartsItsCooldown()
+        {
+            using var run = Battle();
+            run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill1Button", "tap MonsterInfo2:BattleMonster.OnTarget");
+            Assert.Contains("_TargetCircle", run.Dump("MonsterInfo2"));
+            var turn = Turn(run);
+            Assert.Contains("ActionStart 2", turn);
+            // All on the target: 650/10, the skill's 600 × 150 %/10 at 80 % (fire on water), 550/10, 550/10 at 120 %.
+            Assert.Equal(360 - 64 - 72 - 54 - 66, Hp("MonsterInfo2"));
+            Assert.Equal(300, Hp("MonsterInfo1"));
+            Assert.Equal("2", Text(run, "_UnitGroupList[0]/_UnitPanel/_WaitTurn1"));
+            run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill1Button");
+            Assert.DoesNotContain("ActionStart 2", Turn(run));
+        }
+
+        [Fact]
+        public void J2_FullSpGaugeLetsTheSpSkillGoAndAFullGearGaugeBursts()
+        {
+            using var run = Battle();
+            Turn(run);
+            Assert.StartsWith("100<", Text(run, "_UnitGroupList[0]/_UnitPanel/_SpGaugeText"));
+            run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnSpecialSkillButton");
+            var sp = Turn(run);
+            Assert.Matches(@"Action : 100101\s+\[log\] ActionStart 3", sp);
+            Assert.StartsWith("50<", Text(run, "_UnitGroupList[0]/_UnitPanel/_SpGaugeText"));
+
+            Turn(run);
+            Turn(run);
+            Assert.Equal("1", Text(run, "BattleCommondView/_GearNoText"));
+            run.Must("tap BattleCommondView.OnGearReady");
+            Assert.Equal("READY?", Text(run, "BattleCommondView/_GearNoText"));
+            run.Must("tap BattleCommondView.OnGearBurst");
+            var burst = Turn(run);
+            Assert.Contains("%", Text(run, "BattleCommondView/_GearNoText"));
+            // Gear level 1 adds 5 % attack: 650 × 105 % /10 on the wolf.
+            Assert.Contains("[log] 34のダメージ", burst);
+        }
+
+        [Fact]
+        public void J3_AutoLetsTheGambitChooseUntilItIsTurnedOff()
+        {
+            using var run = Battle();
+            run.Must("tap BattleCommondView.OnAutoBattle true", "wait 0.5", "tap BattleCommondView.OnAutoActiveSkill true");
+            var auto = Turn(run, "TurnFinish");
+            // The gambit's skill line picks each ready skill with damage first: skill A of 100101.
+            Assert.Equal(4, Regex.Matches(auto, "ActionStart 2").Count);
+            Assert.Equal("2", Text(run, "_UnitGroupList[0]/_UnitPanel/_WaitTurn1"));
+            var next = run.Run("wait 20");
+            Assert.Contains("BattleStart", next);
+            run.Must("tap BattleCommondView.OnAutoBattle false");
+            var off = run.Run("wait 40");
+            Assert.Single(Regex.Matches(off, "TurnDisplayFinish"));
+            Assert.DoesNotContain("BattleStart", off);
+        }
+
+        [Fact]
+        public void J4_LastWaveFallsSendsTheLogAndTheResultShowsExpAndRewardsThenTheQuests()
+        {
+            using var run = Battle();
+            run.Must("tap BattleCommondView.OnAutoBattle true", "wait 0.5", "tap BattleCommondView.OnAutoActiveSkill true", "wait 0.5", "tap BattleCommondView.OnAutoSpSkill true");
+            run.Must("tap BattleCommondView.OnAttack");
+            Until(run, () => run.Apis.Contains("user_quest_end"));
+            Assert.Contains("Action : 200401", run.Output);
+            var log = run.Server.State.Saved["user_quest_end"]["result_data"].AsArray();
+            Assert.Equal(new[] { 1, 2 }, log.Select(w => (int)w["battle_step"]));
+            Assert.All(log, w => Assert.Equal(5, w["unit_log"].AsArray().Count));
+            Assert.True((int)log[0]["total_damage"] >= 300 + 360);
+            Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("battle_auto", 0));
+
+            run.Must("wait 2");
+            var clear = run.Dump("BattleView/_BattleResultView");
+            Assert.Contains("_RankExp text=\"+50\"", clear);
+            Assert.Contains("_UnitExp text=\"+120\"", clear);
+            run.Must("tap BattleResultView.OnNextResult", "wait 1");
+            var rewards = run.Dump("BattleView/_BattleResultView");
+            Assert.Contains("_Gold text=\"+800\"", rewards);
+            Assert.Equal(3, Regex.Matches(rewards, "BattleRewardPanel").Count);
+            run.Must("tap BattleResultView.OnNextResult", "wait 2");
+            Assert.Equal("user_quest_map", run.Apis.Last());
+        }
+
+        [Fact]
+        public void J5_FallenPartyContinuesWithFullHp()
+        {
+            using var run = Battle("user_quest_start=strong");
+            run.Must("tap BattleCommondView.OnAttack", "wait 10");
+            Assert.Contains("_ContinuePanel", run.Dump("BattleContinueView"));
+            Assert.Equal("0", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
+            run.Must("tap BattleContinueView.OnContinue", "wait 3");
+            Assert.Equal("100101", Kept(run, "user_quest_continue", "quest_id"));
+            Assert.DoesNotContain("_ContinuePanel", run.Dump("BattleContinueView"));
+            Assert.Equal("1200", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
+            Assert.Equal("1000", Text(run, "_UnitGroupList[3]/_UnitPanel/_HpGaugeText"));
+        }
+
+        [Fact]
+        public void J5_GivingUpRetiresAsGameOverAndLeavesForTheQuests()
+        {
+            using var run = Battle("user_quest_start=strong");
+            run.Must("tap BattleCommondView.OnAttack", "wait 10", "tap BattleContinueView.OnGiveUp", "wait 1");
+            Assert.Equal("6", Kept(run, "user_quest_retire", "status"));
+            Assert.Contains("_GameOver", run.Dump("BattleContinueView"));
+            run.Must("wait 3");
+            Assert.Equal("user_quest_map", run.Apis.Last());
+        }
+
+        [Fact]
+        public void J6_MenuRetireAsksTwiceThenRetiresToTheQuests()
+        {
+            using var run = Battle();
+            run.Must("tap BattleCommondView.OnMenu", "wait 0.5");
+            Assert.Contains("第1章 はじまりの森/森の入口", run.Dump("_BattleMenuView"));
+            run.Must("tap BattleCommondView.OnRetire", "wait 0.5", "tap BattleRetireView.OnRetire", "wait 0.5");
+            Assert.DoesNotContain("user_quest_retire", run.Apis);
+            run.Must("tap BattleRetireView.OnRetire", "wait 1");
+            Assert.Equal("5", Kept(run, "user_quest_retire", "status"));
+            run.Must("wait 3");
+            Assert.Equal("user_quest_map", run.Apis.Last());
+        }
+
+        [Fact]
+        public void PoisonLandsOnAMonsterWithoutResistsAndTakesItsTickAtTurnEnd()
+        {
+            using var run = Battle();
+            run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill2Button");
+            Turn(run);
+            // 52, 66 and 54 from the attacks, then 10 % of 300 from the poison.
+            Assert.Equal(300 - 52 - 66 - 54 - 30, Hp("MonsterInfo1"));
+        }
+
+        [Fact]
+        public void QuestStartRefusedShowsTheMessageAndReturnsToTheQuests()
+        {
+            using var run = new PlayerRun("contents_download=battle", "user_device=returning", "user_quest_start=refused");
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnBattleDebug", "wait 2");
+            Assert.Contains("このクエストには挑戦できません", run.Dump("_SystemPopup"));
+            run.Must("click _SystemPopup/_CenterButton", "wait 2");
+            Assert.Equal("user_quest_map", run.Apis.Last());
+        }
+
+        [Fact]
+        public void QuestEndFailureResendsTheSameLogOnOk()
+        {
+            using var run = Battle("user_quest_end=failed");
+            run.Must("tap BattleCommondView.OnAutoBattle true", "wait 0.5", "tap BattleCommondView.OnAutoActiveSkill true");
+            run.Must("tap BattleCommondView.OnAttack");
+            Until(run, () => run.Apis.Contains("user_quest_end"));
+            run.Must("wait 1");
+            Assert.Contains("通信に失敗しました", run.Dump("_SystemPopup"));
+            run.Server.Variants["user_quest_end"] = "";
+            run.Must("click _SystemPopup/_RightButton", "wait 2");
+            Assert.Equal(2, run.Apis.Count(a => a == "user_quest_end"));
+            Assert.Contains("_RankExp text=\"+50\"", run.Dump("BattleView/_BattleResultView"));
         }
     }
 }
