@@ -138,6 +138,7 @@ namespace Game.Tests
             var clear = run.Dump("BattleView/_BattleResultView");
             Assert.Contains("_RankExp text=\"+50\"", clear);
             Assert.Contains("_UnitExp text=\"+120\"", clear);
+            Assert.Equal(5, Regex.Matches(clear, "_UnitLv text=\"LV  20\"").Count);
             run.Must("tap BattleResultView.OnNextResult", "wait 1");
             var rewards = run.Dump("BattleView/_BattleResultView");
             Assert.Contains("_Gold text=\"+800\"", rewards);
