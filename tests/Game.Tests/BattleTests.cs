@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using StandIn;
 using Xunit;
@@ -17,11 +16,11 @@ namespace Game.Tests
             return run;
         }
 
-        /// <summary>The HP a fighter holds (its stats are kept masked; the property reads them back).</summary>
-        static int Hp(string objectName, string script = "BattleMonster")
+        /// <summary>The HP a monster holds (its stats are kept masked; the property reads them back).</summary>
+        static int Hp(string objectName)
         {
             var go = Engine.AllObjects(true).First(g => g.name == objectName);
-            var c = go.GetComponents<UnityEngine.Component>().First(x => x.GetType().Name == script);
+            var c = go.GetComponents<UnityEngine.Component>().First(x => x.GetType().Name == "BattleMonster");
             var status = c.GetType().GetField("statusInfo").GetValue(c);
             return (int)status.GetType().GetProperty("Hp").GetValue(status);
         }
@@ -63,7 +62,7 @@ namespace Game.Tests
             // 250/20 at 120 % (water on fire), then 200/20.
             Assert.Equal("1175", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
         }
-    
+
         [Fact]
         public void J2_ActiveSkillHitsTheChosenTargetAndStartsItsCooldown()
         {
