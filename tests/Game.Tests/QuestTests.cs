@@ -198,7 +198,7 @@ namespace Game.Tests
         {
             using var run = List("user_quest_start=refused");
             run.Must("tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 2");
-            Assert.Contains("クエストを開始できませんでした", run.Dump("_SystemPopup"));
+            Assert.Contains("このクエストには挑戦できません", run.Dump("_SystemPopup"));
             run.Must("click _SystemPopup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
             Assert.Contains("_QuestTitle text=\"2-1 霧の入口\"", run.Dump("_QuestListView"));
         }
