@@ -61,11 +61,11 @@ public class UserFriendApi : SingletonMonoBehaviourFast<UserFriendApi>
     }
 
     /// <summary>
-    /// Closing the error popup only plays the sound. Unlike the collection and deck loaders, it
-    /// does not call ApiToLoadScene(false).
+    /// Closing the error popup tells the scene loader of the failure, as the other loaders do.
     /// </summary>
     public void CallbackError()
     {
         SingletonMonoBehaviourFast<Manager.CriSoundManager>.Instance.PlayCue(2, "CS-SE-System", 102);
+        Manager.SceneLoadManager.ApiToLoadScene(false);
     }
 }
