@@ -97,9 +97,9 @@ namespace Game.Tests
             using var run = Scene("OnFriend", "SCENE_FRIEND");
             run.Must("tap _contentsObject/0:FriendPanel.OnTapToDetail", "wait 1");
             Assert.Equal("100002", Sent(run, "user_friend_detail")["friend_user_id"]);
-            Assert.Contains("_levelText text=\"40\"", run.Dump("_supportCharaObjectList[0]"));
-            Assert.Contains("_hpText text=\"2800\"", run.Dump("_supportCharaObjectList[1]"));
-            Assert.DoesNotContain("_levelText", run.Dump("_supportCharaObjectList[2]"));
+            Assert.Contains("_levelText text=\"40\"", run.Dump("_supportCharaObjectList[6]"));
+            Assert.Contains("_hpText text=\"2800\"", run.Dump("_supportCharaObjectList[0]"));
+            Assert.DoesNotContain("_levelText", run.Dump("_supportCharaObjectList[1]"));
             Assert.DoesNotContain("_friendPanel", run.Dump("FriendView"));
         }
 
