@@ -92,11 +92,11 @@ namespace StandIn.Server
             return (null, null);
         }
 
-        /// <summary>The list's header shows what the player holds now.</summary>
+        /// <summary>The list's header, and the shop's prices, show what the player holds now.</summary>
         [Api("user_gacha_list")]
         static void GachaList(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            result["data"]["user_info"] = GachaUserInfo(server).DeepClone();
+            ShopFill(server, result["data"]);
         }
 
         /// <summary>One group's answer; a group that is not listed answers 1000 (the lineup changed).</summary>

@@ -14,6 +14,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J1_ShopShowsHeldAgainstPriceAndBuysWithItems()
+        {
+            using var run = Enter("OnShop", "SCENE_GACHA");
+            Assert.Contains("■ CORE", run.Dump("_ShopGroupTitle"));
+            run.Must("tap _ShopGroupButtonParent/_ShopGroupButton(Clone)#2:ShopGroupButton.OnClick 2", "wait 0.4");
+            var items = run.Dump("_ShopItemParent");
+            Assert.Contains("ガチャチケット", items);
+            Assert.DoesNotContain("CORE×1", items);
+
+            run.Must("tap _ShopItemParent/_ShopItem(Clone)#2:ShopListItem.OnClick", "wait 0.4");
+            Assert.Contains("<color=red>350</color> / 500", run.Dump("_BuyItemRequiredCount"));
+            Assert.Contains("_ButtonDisableOk", run.Dump("_ShopExecView"));
+
+            run.Must("tap ShopExecView.OnClickCancel", "wait 0.4", "tap _ShopItemParent/_ShopItem(Clone)#1:ShopListItem.OnClick", "wait 0.4");
+            Assert.Contains("\"350 / 50\"", run.Dump("_BuyItemRequiredCount"));
+            run.Must("tap ShopExecView.OnClickOk", "wait 1");
+            Assert.Equal("user_shop_buy", run.Apis.Last());
+            Assert.Contains("購入が完了しました", run.Dump("_SystemPopup/_BodyText"));
+            run.Must("click _SystemPopup/_CenterButton", "wait 0.4");
+            Assert.Contains("\"300\"", run.Dump("_Core"));
+        }
+
+        [Fact]
+        public void J2_BuyingWithMoneyGoesToBillingWhichAnswersNotPaid()
+        {
+            using var run = Enter("OnShop", "SCENE_GACHA");
+            int sent = run.Apis.Length;
+            run.Must("tap _ShopItemParent/_ShopItem(Clone):ShopListItem.OnClick", "wait 1");
+            Assert.Contains("購入に失敗しました", run.Dump("_SystemPopup/_BodyText"));
+            Assert.Equal(sent, run.Apis.Length);
+        }
+
+        [Fact]
         public void J3_PresentsListByTabAndClaimingShowsWhatCameAndWhatDidNot()
         {
             using var run = Enter("OnPresent", "SCENE_PRESENT");
