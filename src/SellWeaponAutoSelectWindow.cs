@@ -183,7 +183,7 @@ public class SellWeaponAutoSelectWindow : SingletonMonoBehaviourFast<SellWeaponA
 	}
 
 	// 単数または複数選択していたらfalse
-	private bool CheckAllOff(List<GameObject> objList)
+	public static bool CheckAllOff(List<GameObject> objList)
 	{
 		foreach (var o in objList)
 		{

@@ -63,7 +63,7 @@ public class StrengthAutoSelect : SingletonMonoBehaviourFast<StrengthAutoSelect>
     /// </summary>
     public bool CheckAutoSelect(WeaponEntity.WeaponInfo weaponInfo)
     {
-        if (CheckAllOff(rarityList) == false)
+        if (SellWeaponAutoSelectWindow.CheckAllOff(rarityList) == false)
         {
             bool isHit = false;
             foreach (var o in rarityList)
@@ -81,7 +81,7 @@ public class StrengthAutoSelect : SingletonMonoBehaviourFast<StrengthAutoSelect>
             }
         }
 
-        if (CheckAllOff(materialTypeList) == false)
+        if (SellWeaponAutoSelectWindow.CheckAllOff(materialTypeList) == false)
         {
             bool isHit = false;
             foreach (var o in materialTypeList)
@@ -102,19 +102,6 @@ public class StrengthAutoSelect : SingletonMonoBehaviourFast<StrengthAutoSelect>
             }
         }
 
-        return true;
-    }
-
-    // 単数または複数選択していたらfalse
-    private bool CheckAllOff(List<GameObject> objList)
-    {
-        foreach (var o in objList)
-        {
-            if (o.GetComponent<Toggle>().isOn == true)
-            {
-                return false;
-            }
-        }
         return true;
     }
 }

@@ -10,12 +10,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>The parties as edited this run (kept as "deck_list"), else those of the data file.</summary>
-        static JsonArray Parties(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("deck_list", out var decks))
-                server.State.Saved["deck_list"] = decks = server.Load("user_deck")["data"]["deck_list"].DeepClone();
-            return decks.AsArray();
-        }
+        static JsonArray Parties(GameServer server) => Kept(server, "deck_list", "user_deck", "deck_list").AsArray();
 
         static JsonObject Party(GameServer server, string deckId) =>
             Parties(server).First(d => d["deck_id"].ToString() == deckId).AsObject();

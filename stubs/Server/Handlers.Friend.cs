@@ -9,12 +9,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>The friend list as this run's updates left it (else user_friend.json's).</summary>
-        static JsonArray Friends(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("friend_list", out var list))
-                server.State.Saved["friend_list"] = list = server.Load("user_friend")["data"]["friend_list"].DeepClone();
-            return list.AsArray();
-        }
+        static JsonArray Friends(GameServer server) => Kept(server, "friend_list", "user_friend", "friend_list").AsArray();
 
         /// <summary>The name the player entered or changed this run, in an answer's header.</summary>
         static void Header(GameServer server, JsonObject result)

@@ -11,12 +11,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>The player's currencies (user_info, as user_gacha_list first gives them), spent by draws.</summary>
-        static JsonObject GachaUserInfo(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("gacha.user_info", out var info))
-                server.State.Saved["gacha.user_info"] = info = server.Load("user_gacha_list")["data"]["user_info"].DeepClone();
-            return info.AsObject();
-        }
+        static JsonObject GachaUserInfo(GameServer server) => Kept(server, "gacha.user_info", "user_gacha_list", "user_info").AsObject();
 
         /// <summary>A group's answer (the "groups" of user_gacha.json) with what this run changed in it.</summary>
         static JsonObject GachaGroup(GameServer server, string groupId)
@@ -96,7 +91,7 @@ namespace StandIn.Server
         [Api("user_gacha_list")]
         static void GachaList(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            ShopFill(server, result["data"]);
+            ShopHeld(server, result["shop_held"], result["data"]);
         }
 
         /// <summary>One group's answer; a group that is not listed answers 1000 (the lineup changed).</summary>
@@ -127,14 +122,16 @@ namespace StandIn.Server
         static void GachaPayment(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
             var (groupId, gacha) = GachaById(server, request["gacha_id"]);
+            if (gacha == null || !UseReceipt(server, request)) { result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return; }
+            GachaDraw(server, result, groupId, gacha);
+        }
+
+        /// <summary>Takes the request's store receipt: false when it has none, or it was used before.</summary>
+        static bool UseReceipt(GameServer server, Dictionary<string, string> request)
+        {
             request.TryGetValue("receipt", out var receipt);
             var transaction = receipt == null ? null : JsonNode.Parse(receipt)?["TransactionID"]?.ToString();
-            if (gacha == null || string.IsNullOrEmpty(transaction) || server.State.Saved.ContainsKey("gacha.receipt." + transaction))
-            {
-                result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return;
-            }
-            server.State.Saved["gacha.receipt." + transaction] = true;
-            GachaDraw(server, result, groupId, gacha);
+            return !string.IsNullOrEmpty(transaction) && server.State.Saved.TryAdd("receipt." + transaction, true);
         }
 
         static void GachaDraw(GameServer server, JsonObject result, string groupId, JsonObject gacha)

@@ -8,13 +8,8 @@ namespace StandIn.Server
 {
     static partial class Handlers
     {
-        /// <summary>The player's list as this run has changed it: user_list's data, kept from its first answer.</summary>
-        static JsonObject ListState(GameServer server, JsonObject answer = null)
-        {
-            if (!server.State.Saved.TryGetValue("user_list", out var list))
-                server.State.Saved["user_list"] = list = (answer ?? server.Load("user_list"))["data"].DeepClone();
-            return list.AsObject();
-        }
+        /// <summary>The player's list: user_list's data, as this run has changed it.</summary>
+        static JsonObject ListState(GameServer server) => Kept(server, "user_list", "user_list").AsObject();
 
         static IEnumerable<JsonObject> Weapons(JsonObject list) => list["weapon_list"].AsArray().Select(w => w.AsObject());
 
@@ -26,7 +21,7 @@ namespace StandIn.Server
         /// <summary>Answers the list with the locks and sales of the run.</summary>
         [Api("user_list")]
         static void UserList(GameServer server, JsonObject result, Dictionary<string, string> request)
-            => result["data"] = ListState(server, result).DeepClone();
+            => result["data"] = ListState(server).DeepClone();
 
         /// <summary>Sets one weapon's lock_flag.</summary>
         [Api("user_weapon_lock")]

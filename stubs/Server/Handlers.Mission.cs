@@ -8,12 +8,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>The run's mission groups: user_mission.json's, with the rewards received since.</summary>
-        static JsonArray Missions(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("mission_list", out var list))
-                server.State.Saved["mission_list"] = list = server.Load("user_mission")["data"]["mission_list"].DeepClone();
-            return list.AsArray();
-        }
+        static JsonArray Missions(GameServer server) => Kept(server, "mission_list", "user_mission", "mission_list").AsArray();
 
         [Api("user_mission")]
         static void Mission(GameServer server, JsonObject result, Dictionary<string, string> request)

@@ -9,12 +9,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>The run's gift list: user_gift.json's, as claims and codes have changed it.</summary>
-        static JsonArray Gifts(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("gift_list", out var gifts))
-                server.State.Saved["gift_list"] = gifts = server.Load("user_gift")["data"]["gift_list"].DeepClone();
-            return gifts.AsArray();
-        }
+        static JsonArray Gifts(GameServer server) => Kept(server, "gift_list", "user_gift", "gift_list").AsArray();
 
         static void PutGifts(GameServer server, JsonObject result)
         {

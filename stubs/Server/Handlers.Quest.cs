@@ -33,7 +33,7 @@ namespace StandIn.Server
             var eventInfo = result["event_info"]?[request.GetValueOrDefault("quest_group_id", "")];
             if (eventInfo != null) data["event_info"] = eventInfo.DeepClone();
             KeptUserInfo(server, data);
-            if (server.State.Saved.TryGetValue("item_list", out var items)) data["item_list"] = items.DeepClone();
+            data["item_list"] = QuestItems(server).DeepClone();
         }
 
         /// <summary>Uses item_count of item_id (recovery in the data file: 10 AP, half or all of the
@@ -43,7 +43,7 @@ namespace StandIn.Server
         {
             var data = result["data"];
             KeptUserInfo(server, data);
-            var items = server.State.Saved.TryGetValue("item_list", out var kept) ? kept.DeepClone() : server.Load("user_quest")["data"]["item_list"].DeepClone();
+            var items = QuestItems(server);
             var itemId = request["item_id"];
             int count = int.Parse(request["item_count"]);
             var info = data["user_info"];
@@ -51,17 +51,16 @@ namespace StandIn.Server
             var kind = result["recovery"][itemId].ToString();
             int each = kind == "full" ? max : kind == "half" ? max / 2 : int.Parse(kind);
             info["stamina"] = Math.Min(999, int.Parse(info["stamina"].ToString()) + each * count).ToString();
-            var item = items.AsArray().First(i => i["item_id"].ToString() == itemId);
+            var item = items.First(i => i["item_id"].ToString() == itemId);
             item["item_count"] = (int.Parse(item["item_count"].ToString()) - count).ToString();
-            data["item_list"] = items;
+            data["item_list"] = items.DeepClone();
             server.State.Saved["user_info"] = info.DeepClone();
-            server.State.Saved["item_list"] = items.DeepClone();
         }
 
         [Api("user_friend_unit_list")]
         static void FriendUnitList(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            if (server.State.Saved.TryGetValue("friend_unit_list", out var kept)) result["data"]["friend_unit_list"] = kept.DeepClone();
+            result["data"]["friend_unit_list"] = Supports(server).DeepClone();
         }
 
         /// <summary>Sets the unit unit_id as the support of attribute_id and answers the support list.</summary>
@@ -69,15 +68,20 @@ namespace StandIn.Server
         static void FriendUnit(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
             var data = result["data"];
-            var list = (server.State.Saved.TryGetValue("friend_unit_list", out var kept) ? kept : server.Load("user_friend_unit_list")["data"]["friend_unit_list"]).DeepClone().AsArray();
+            var list = Supports(server);
             var attribute = request["attribute_id"];
             var unit = data["unit_list"].AsArray().First(u => u["unit_id"].ToString() == request["unit_id"]).DeepClone();
             var set = list.FirstOrDefault(e => e["attribute_id"].ToString() == attribute);
             if (set != null) set["unit_info"] = unit;
             else list.Add(new JsonObject { ["attribute_id"] = attribute, ["unit_info"] = unit });
-            data["friend_unit_list"] = list;
-            server.State.Saved["friend_unit_list"] = list.DeepClone();
+            data["friend_unit_list"] = list.DeepClone();
         }
+
+        /// <summary>The recovery items (user_quest's item_list), as this run has used them.</summary>
+        static JsonArray QuestItems(GameServer server) => Kept(server, "item_list", "user_quest", "item_list").AsArray();
+
+        /// <summary>The supports by attribute (user_friend_unit_list's), as this run has set them.</summary>
+        static JsonArray Supports(GameServer server) => Kept(server, "friend_unit_list", "user_friend_unit_list", "friend_unit_list").AsArray();
 
         /// <summary>The stamina a recovery left, in the answers that carry user_info.</summary>
         static void KeptUserInfo(GameServer server, JsonNode data)

@@ -1,8 +1,7 @@
 // The server stand-in's answers for the shop (in the gacha scene): each item shows what the player
 // holds of its price, a buy takes the price (refused when short), and a store receipt not used
-// before gives the CORE bought. The currencies are the gacha's; other prices are the "shop_held"
-// counts of user_gacha_list.json, kept for the run.
-using System;
+// before gives the CORE bought. CORE is the gacha's currency; the other prices are items, held
+// as the gacha's items are, from the "shop_held" counts of user_gacha_list.json.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -11,60 +10,50 @@ namespace StandIn.Server
 {
     static partial class Handlers
     {
-        const string ShopCore = "4010001", ShopMoney = "1000000";
-
-        /// <summary>What the player holds of an item's price: CORE, else the item of buy_type_id.</summary>
-        static int ShopHeld(GameServer server, string buyTypeId)
+        /// <summary>A shop price (buy_type_id) as a gacha cost: CORE (4010001) is money type 1, and an
+        /// item starts at its count in held.</summary>
+        static JsonObject ShopPrice(JsonNode held, string buyTypeId) => new JsonObject
         {
-            if (buyTypeId == ShopCore) return int.Parse(GachaUserInfo(server)["total_money"].ToString());
-            var key = "shop.item." + buyTypeId;
-            if (!server.State.Saved.ContainsKey(key))
-                server.State.Saved[key] = int.Parse(server.Load("user_gacha_list")["shop_held"]?[buyTypeId]?.ToString() ?? "0");
-            return (int)server.State.Saved[key];
-        }
+            ["money_type_id"] = buyTypeId == "4010001" ? "1" : buyTypeId,
+            ["item_count"] = held?[buyTypeId]?.ToString() ?? "0",
+        };
 
-        /// <summary>Puts the groups, the items with what is held of each price, and the currencies into data.</summary>
-        static void ShopFill(GameServer server, JsonNode data)
+        /// <summary>Each item of data's shop_list, bar those sold for money (ShopBuyType.PT), gets
+        /// what is held of its price as item_count; user_info gets the currencies.</summary>
+        static void ShopHeld(GameServer server, JsonNode held, JsonNode data)
         {
-            var list = server.Load("user_gacha_list")["data"];
-            data["shop_group_list"] = list["shop_group_list"].DeepClone();
-            data["shop_list"] = list["shop_list"].DeepClone();
             foreach (var item in data["shop_list"].AsArray())
-                if (item["buy_type_id"].ToString() != ShopMoney)
-                    item["item_count"] = ShopHeld(server, item["buy_type_id"].ToString()).ToString();
+                if (item["buy_type_id"].ToString() != "1000000")
+                    item["item_count"] = GachaHeld(server, ShopPrice(held, item["buy_type_id"].ToString())).ToString();
             data["user_info"] = GachaUserInfo(server).DeepClone();
         }
 
-        /// <summary>A buy (request_type_id 0) takes the price; a store receipt (4) gives CORE×N once.</summary>
+        /// <summary>A buy (request_type_id 0) takes the price; a store receipt (4) gives CORE×N once.
+        /// The answer holds the shop's groups and items as user_gacha_list gives them.</summary>
         [Api("user_shop_buy")]
         static void ShopBuy(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            var item = server.Load("user_gacha_list")["data"]["shop_list"].AsArray().FirstOrDefault(s => s["shop_id"].ToString() == request["shop_id"]);
+            var list = server.Load("user_gacha_list");
+            var item = list["data"]["shop_list"].AsArray().FirstOrDefault(s => s["shop_id"].ToString() == request["shop_id"]);
             if (item == null) { result["errorCode"] = "1"; result["errorMsg"] = "販売が終了しました"; return; }
-            var info = GachaUserInfo(server);
-            int Get(string name) => int.Parse(info[name].ToString());
             if (request["request_type_id"] == "4")
             {
-                request.TryGetValue("receipt", out var receipt);
-                var transaction = receipt == null ? null : JsonNode.Parse(receipt)?["TransactionID"]?.ToString();
-                if (string.IsNullOrEmpty(transaction) || server.State.Saved.ContainsKey("shop.receipt." + transaction))
-                {
-                    result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return;
-                }
-                server.State.Saved["shop.receipt." + transaction] = true;
+                if (!UseReceipt(server, request)) { result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return; }
+                var info = GachaUserInfo(server);
                 int bought = int.Parse(item["item_name"].ToString().Split('×').Last());
-                info["charge_money"] = (Get("charge_money") + bought).ToString();
-                info["total_money"] = (Get("total_money") + bought).ToString();
+                info["charge_money"] = (int.Parse(info["charge_money"].ToString()) + bought).ToString();
+                info["total_money"] = (int.Parse(info["total_money"].ToString()) + bought).ToString();
             }
             else
             {
-                string buyType = item["buy_type_id"].ToString();
-                int price = int.Parse(item["price"].ToString());
-                if (ShopHeld(server, buyType) < price) { result["errorCode"] = "1"; result["errorMsg"] = "所持数が不足しています"; return; }
-                if (buyType == ShopCore) GachaSpend(server, new JsonObject { ["money_type_id"] = "1" }, price);
-                else server.State.Saved["shop.item." + buyType] = ShopHeld(server, buyType) - price;
+                var price = ShopPrice(list["shop_held"], item["buy_type_id"].ToString());
+                int cost = int.Parse(item["price"].ToString());
+                if (GachaHeld(server, price) < cost) { result["errorCode"] = "1"; result["errorMsg"] = "所持数が不足しています"; return; }
+                GachaSpend(server, price, cost);
             }
-            ShopFill(server, result["data"]);
+            result["data"]["shop_group_list"] = list["data"]["shop_group_list"].DeepClone();
+            result["data"]["shop_list"] = list["data"]["shop_list"].DeepClone();
+            ShopHeld(server, list["shop_held"], result["data"]);
         }
     }
 }

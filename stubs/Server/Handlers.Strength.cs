@@ -17,12 +17,7 @@ namespace StandIn.Server
         const int WeaponAwakeMaxLvStep = 5;
 
         /// <summary>The player's strength state of this run: user_strength's data, as the requests changed it.</summary>
-        static JsonObject Strength(GameServer server)
-        {
-            if (!server.State.Saved.TryGetValue("strength", out var state))
-                server.State.Saved["strength"] = state = server.Load("user_strength")["data"].DeepClone();
-            return state.AsObject();
-        }
+        static JsonObject Strength(GameServer server) => Kept(server, "strength", "user_strength").AsObject();
 
         static int Int(JsonNode node) => int.Parse(node?.ToString() ?? "0");
 

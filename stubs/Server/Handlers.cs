@@ -37,6 +37,18 @@ namespace StandIn.Server
             return result;
         }
 
+        /// <summary>What a job changes and later answers read back, kept for the run under key: the data
+        /// (or its member) of api's data file at first, then as the requests changed it.</summary>
+        static JsonNode Kept(GameServer server, string key, string api, string member = null)
+        {
+            if (!server.State.Saved.TryGetValue(key, out var kept))
+            {
+                var data = server.Load(api)["data"];
+                server.State.Saved[key] = kept = (member == null ? data : data[member]).DeepClone();
+            }
+            return kept;
+        }
+
         static bool IsOk(JsonObject result) => (result["errorCode"]?.ToString() ?? "0") == "0" && result["data"] is JsonObject;
     }
 }
