@@ -173,12 +173,12 @@ namespace StandIn.Server
         /// <summary>A listed content, or an image the client loads by URL (a blank PNG).</summary>
         byte[] Contents(string filePath) => Files.TryGetValue(filePath, out var bytes) ? bytes : filePath.EndsWith(".png") ? Handlers.BlankPngBytes : null;
 
-        /// <summary>The placeholder bytes of a listed content: the data file named by its "source"
-        /// (under data/contents) where it has one, else a blank of its kind (a 1x1 PNG, or nothing).</summary>
+        /// <summary>The placeholder bytes of a listed content: the story made from the script its "script"
+        /// names (under data/contents) where it has one, else a blank of its kind (a 1x1 PNG, or nothing).</summary>
         public byte[] ContentBytes(JsonObject content, string ext)
         {
-            var source = content["source"]?.ToString();
-            if (!string.IsNullOrEmpty(source)) return File.ReadAllBytes(Path.Combine(DataFolder, "contents", source));
+            var script = content["script"]?.ToString();
+            if (!string.IsNullOrEmpty(script)) return Handlers.StoryBinary(Path.Combine(DataFolder, "contents", script));
             return ext == ".png" ? Handlers.BlankPngBytes : Array.Empty<byte>();
         }
     }

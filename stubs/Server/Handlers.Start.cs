@@ -37,30 +37,31 @@ namespace StandIn.Server
             if (server.State.TutorialId.HasValue) result["data"]["tutorial_id"] = server.State.TutorialId.Value;
         }
 
-        /// <summary>Fills each listed content (file_type_id, folder, org_name, ext) with where the client
-        /// keeps it and fetches it, as its EnvironmentManager builds them, and serves a blank placeholder
-        /// whose size and MD5 the list gives (a listed size or hash is kept as it is).</summary>
         [Api("contents_download")]
         static void ContentsDownload(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            foreach (var node in result["data"]["contents_list"].AsArray())
-            {
-                var c = node.AsObject();
-                int type = (int)c["file_type_id"];
-                var folder = c["folder"]?.ToString() ?? "";
-                var name = c["org_name"].ToString();
-                var ext = c["ext"]?.ToString() ?? "";
-                var directory = type.ToString("D2") + "/" + (folder.Length > 0 ? folder + "/" : "");
-                var fileName = Uri.EscapeDataString(AES256Cipher.AES_encrypt(name, ContentsNameKey)) + ext;
-                var bytes = server.ContentBytes(c, ext);
-                c["directory"] = directory;
-                c["file_name"] = fileName;
-                c["file_path"] = directory + fileName;
-                c["file_url"] = Manager.EnvironmentManager.WebGlContentURI(type, name, ext, folder);
-                if (c["file_size"] == null) c["file_size"] = bytes.Length.ToString();
-                if (c["file_hash"] == null) c["file_hash"] = Convert.ToHexString(MD5.HashData(bytes));
-                server.Files[directory + fileName] = bytes;
-            }
+            foreach (var node in result["data"]["contents_list"].AsArray()) Content(server, node.AsObject());
+        }
+
+        /// <summary>Fills a listed content (file_type_id, folder, org_name, ext) with where the client
+        /// keeps it and fetches it, as its EnvironmentManager builds them, and serves its placeholder
+        /// whose size and MD5 the list gives (a listed size or hash is kept as it is).</summary>
+        static void Content(GameServer server, JsonObject c)
+        {
+            int type = (int)c["file_type_id"];
+            var folder = c["folder"]?.ToString() ?? "";
+            var name = c["org_name"].ToString();
+            var ext = c["ext"]?.ToString() ?? "";
+            var directory = type.ToString("D2") + "/" + (folder.Length > 0 ? folder + "/" : "");
+            var fileName = Uri.EscapeDataString(AES256Cipher.AES_encrypt(name, ContentsNameKey)) + ext;
+            var bytes = server.ContentBytes(c, ext);
+            c["directory"] = directory;
+            c["file_name"] = fileName;
+            c["file_path"] = directory + fileName;
+            c["file_url"] = Manager.EnvironmentManager.WebGlContentURI(type, name, ext, folder);
+            if (c["file_size"] == null) c["file_size"] = bytes.Length.ToString();
+            if (c["file_hash"] == null) c["file_hash"] = Convert.ToHexString(MD5.HashData(bytes));
+            server.Files[directory + fileName] = bytes;
         }
     }
 }

@@ -22,13 +22,15 @@ namespace Game.Tests
         /// <summary>The unit grid's names (the other unit views of the scene show none before a choice).</summary>
         static string[] Units(PlayerRun run) => Texts(run.Dump("SCENE_COLLECTION"), "unit_name").Where(t => t.Length > 0).ToArray();
 
-        static object Static(PlayerRun run, string type, string field) => run.Host.Game.GetType(type).GetField(field).GetValue(null);
-
-        /// <summary>What the story scene does at its end: it goes to the scene the caller named.</summary>
-        static void StoryEnds(PlayerRun run)
+        /// <summary>OK on the replay popup plays the story; taps through its lines to its end, back in
+        /// the collection. Returns its first line.</summary>
+        static string PlayToEnd(PlayerRun run, int taps)
         {
-            run.Host.Game.GetType("NextSceneManager").GetField("_nextSceneName").SetValue(null, Static(run, "Entity.ApiCommonDto", "_storyToSceneName"));
-            run.Must("tap NextSceneManager.NextView", "until SCENE_COLLECTION 20");
+            run.Must("click _SystemPopup/_RightButton", "until SCENE_STORY 20", "wait 1");
+            var first = run.Dump("_textTransform/message").Split('"')[1];
+            for (int i = 0; i < taps; i++) run.Must("tap StoryViewManager.TapOneStep", "wait 1");
+            run.Must("until SCENE_COLLECTION 20");
+            return first;
         }
 
         [Fact]
@@ -99,7 +101,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_ReplayAsksThenRequestsTheStoryAndItsEndBringsTheStoryPageBack()
+        public void J3_ReplayAsksThenPlaysTheStoryToItsEndAndTheStoryPageComesBack()
         {
             using var run = Enter();
             run.Must("click storyPageToggle", "click itemRoot/itemPrefab(Clone)");
@@ -107,29 +109,22 @@ namespace Game.Tests
             run.Must("click _SystemPopup/_LeftButton", "wait 1");
             Assert.DoesNotContain("user_story", run.Apis);
 
-            run.Must("click itemRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2");
-            Assert.Equal("user_story", run.Apis.Last());
-            Assert.Equal("1001", Static(run, "Entity.ApiCommonDto", "_storyId"));
-            Assert.Equal("SCENE_COLLECTION", Static(run, "Entity.ApiCommonDto", "_storyToSceneName"));
-
-            run.Must("click _SystemPopup/_LeftButton", "wait 1");
-            StoryEnds(run);
+            run.Must("click itemRoot/itemPrefab(Clone)");
+            Assert.Equal("旅立ちの朝が来た。", PlayToEnd(run, 2));
+            Assert.Equal("1001", run.Server.Sent.Last(r => r["api_name"] == "user_story")["story_id"]);
             Assert.Contains("storyPageToggle toggle=on", run.Dump("SCENE_COLLECTION"));
             Assert.Equal(3, Texts(run.Dump("itemRoot"), "storyName").Length);
-            Assert.Equal("", Static(run, "Entity.ApiCommonDto", "_storyId"));
         }
 
         [Fact]
-        public void EndOfACharacterStoryReopensThatUnitsStories()
+        public void CharacterStoryDownloadsItsFileAndItsEndReopensThatUnitsStories()
         {
             using var run = Enter();
-            run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle",
-                "click characterStoryListRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2", "click _SystemPopup/_LeftButton", "wait 1");
-            Assert.Equal("2002", Static(run, "Entity.ApiCommonDto", "_storyId"));
-            StoryEnds(run);
+            run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle", "click characterStoryListRoot/itemPrefab(Clone)");
+            Assert.Equal("ユニット1はアオイに礼を言った。", PlayToEnd(run, 1));
+            Assert.Contains(run.Fetched, f => f.StartsWith("07/2002/"));
             Assert.Contains("charaStoryToggle toggle=on", run.Dump("SCENE_COLLECTION"));
             Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(run.Dump("characterStoryListRoot"), "storyName"));
-            Assert.Equal("", Static(run, "Entity.ApiCommonDto", "_storyId"));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>SCENE_STORY: story 1 (shipped as a content made by the game's own WriteFile) played
+    /// <summary>SCENE_STORY: story 1 (its .bin made from its script by the game's own classes) played
     /// from the tutorial's step 4 or from the home's debug menu.</summary>
     public class StoryTests
     {
