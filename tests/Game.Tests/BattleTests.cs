@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             using var run = new PlayerRun("contents_download=battle", "user_tutorial_update=battle");
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTermsAgree", "tap StartDataEntryView.OnEntry",
-                "until SCENE_OPENING 30", "click _SystemPopup/_LeftButton", "until SCENE_BATTLE 30", "wait 8");
+                "until SCENE_OPENING 30", "click _LeftButtonGroup/_LeftButton", "until SCENE_BATTLE 30", "wait 8");
             Assert.Equal("100101", Kept(run, "user_quest_start", "quest_id"));
             Assert.Equal("1", Kept(run, "user_quest_start", "deck_id"));
 
@@ -205,7 +205,7 @@ namespace Game.Tests
             run.Must("wait 1");
             Assert.Contains("通信に失敗しました", run.Dump("_SystemPopup"));
             run.Server.Variants["user_quest_end"] = "";
-            run.Must("click _SystemPopup/_RightButton", "wait 2");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 2");
             Assert.Equal(2, run.Apis.Count(a => a == "user_quest_end"));
             Assert.Contains("_RankExp text=\"+50\"", run.Dump("BattleView/_BattleResultView"));
         }

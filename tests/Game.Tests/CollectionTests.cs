@@ -104,15 +104,15 @@ namespace Game.Tests
             using var run = Enter();
             run.Must("click storyPageToggle", "click itemRoot/itemPrefab(Clone)");
             Assert.Contains("第1話 旅立ちを再生します", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            run.Must("click _LeftButtonGroup/_LeftButton", "wait 1");
             Assert.DoesNotContain("user_story", run.Apis);
 
-            run.Must("click itemRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2");
+            run.Must("click itemRoot/itemPrefab(Clone)", "click _RightButtonGroup/_RightButton", "wait 2");
             Assert.Equal("user_story", run.Apis.Last());
             Assert.Equal("1001", Static(run, "Entity.ApiCommonDto", "_storyId"));
             Assert.Equal("SCENE_COLLECTION", Static(run, "Entity.ApiCommonDto", "_storyToSceneName"));
 
-            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            run.Must("click _LeftButtonGroup/_LeftButton", "wait 1");
             StoryEnds(run);
             Assert.Contains("storyPageToggle toggle=on", run.Dump("SCENE_COLLECTION"));
             Assert.Equal(3, Texts(run.Dump("itemRoot"), "storyName").Length);
@@ -124,7 +124,7 @@ namespace Game.Tests
         {
             using var run = Enter();
             run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle",
-                "click characterStoryListRoot/itemPrefab(Clone)", "click _SystemPopup/_RightButton", "wait 2", "click _SystemPopup/_LeftButton", "wait 1");
+                "click characterStoryListRoot/itemPrefab(Clone)", "click _RightButtonGroup/_RightButton", "wait 2", "click _LeftButtonGroup/_LeftButton", "wait 1");
             Assert.Equal("2002", Static(run, "Entity.ApiCommonDto", "_storyId"));
             StoryEnds(run);
             Assert.Contains("charaStoryToggle toggle=on", run.Dump("SCENE_COLLECTION"));
@@ -138,7 +138,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=returning", "user_collection=refused");
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnCollection", "wait 2");
             Assert.Contains("コレクション情報を取得できませんでした", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_HOME 5");
         }
     }
 }

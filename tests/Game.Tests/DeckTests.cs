@@ -48,7 +48,7 @@ namespace Game.Tests
             using var run = OpenDeck();
             Assert.Equal("1", Text(run, "partyNumText"));
             Assert.Equal(new[] { "アオイ", "ハルト", "ソラ" }, Slots(run));
-            Assert.Equal("ゲイルボウ", Text(run, "deckType2[0]/name"));
+            Assert.Equal("ゲイルボウ", Text(run, "deckType2[0]/Weapon/name"));
             Assert.Equal(("1950", "1550"), (Text(run, "totalHpText"), Text(run, "totalAtkText")));
             run.Must("tap tutorialParent/tutorialPrefab(Clone):TutorialViewController.Close");
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("tutorial_party", 0));
@@ -82,16 +82,19 @@ namespace Game.Tests
 
             run.Must("tap DeckView.OnResetSetting", "wait 0.5");
             Assert.Contains("先頭のキャラクター以外を", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(new[] { "ソラ" }, Slots(run));
             Assert.Equal(new[] { "100301" }, Kept(run, 0));
 
+            Assert.False(Shown(run, "items[1]/Unit"));
             run.Must("tap DeckView.OnOpneListView 0");
             Assert.False(Shown(run, "unitListController/ejectButton") || Shown(run, "unitListController/setButton"));
+            run.Must("click CommonMenuView/_BackButton");
+            Assert.True(Shown(run, "deckViewController") && !Shown(run, "unitListController"));
         }
 
         [Fact]
-        public void J3_WeaponsAreSetEjectedAndResetAndTheNextVisitShowsThem()
+        public void J3_WeaponsAreSetEjectedAndResetAndTheDeckShowsThem()
         {
             using var run = OpenDeck();
             run.Must("tap DeckSceneManager.SelectWeaponDeck 2", "tap DeckWeaponView.OnOpneListView 0");
@@ -102,19 +105,33 @@ namespace Game.Tests
             Assert.Equal(new[] { "5" }, Kept(run, 0, 2));
             Assert.True(Shown(run, "weaponSetFinishWindow"));
 
-            run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30");
-            Assert.Equal(("ライトスピア", "2700"), (Text(run, "deckType3[0]/name"), Text(run, "totalHpText")));
+            run.Must("click CommonMenuView/_BackButton");
+            Assert.Equal(("ライトスピア", "2700"), (Text(run, "deckType3[0]/Weapon/name"), Text(run, "totalHpText")));
             run.Must("tap DeckSceneManager.SelectWeaponDeck 0", "tap DeckWeaponView.OnOpneListView 1");
             Assert.True(Shown(run, "weaponListController/ejectButton"));
-            run.Must("tap DeckSceneManager.EjectWeapon", "wait 1");
+            run.Must("tap DeckSceneManager.EjectWeapon", "wait 1", "click CommonMenuView/_BackButton");
             Assert.Equal("user_deck_weapon_edit", run.Apis.Last());
             Assert.Equal(new[] { "1" }, Kept(run, 0, 0));
+            Assert.False(Shown(run, "deckType1[1]/Weapon"));
 
-            run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30", "tap DeckWeaponView.OnResetSetting", "wait 0.5");
+            run.Must("tap DeckWeaponView.OnOpneListView 0", "click CommonMenuView/_BackButton", "tap DeckWeaponView.OnResetSetting", "wait 0.5");
             Assert.Contains("デッキからギアを", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("0", "0"), (Text(run, "totalHpText"), Text(run, "totalAtkText")));
             Assert.Empty(Kept(run, 0, 0).Concat(Kept(run, 0, 1)).Concat(Kept(run, 0, 2)));
+        }
+
+        [Fact]
+        public void J5_TheQuestsPartyCardOpensTheDeckOnThatParty()
+        {
+            using var run = new PlayerRun("user_device=returning");
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1",
+                "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1", "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton",
+                "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySlider.OnClickRightArrow", "tap _UnitList(Clone)#3:QuestPartySliderDeck.OnClickDeck", "wait 0.5");
+            Assert.Contains("デッキ編成画面へ遷移しますか？", run.Dump("_SystemPopup"));
+            run.Must("click _RightButtonGroup/_RightButton", "until SCENE_DECK 30");
+            Assert.Equal(("2", "750"), (Text(run, "partyNumText"), Text(run, "totalHpText")));
+            Assert.Equal(new[] { "ミナト", "ユウキ" }, Slots(run));
         }
 
         [Fact]
@@ -155,7 +172,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=returning", "user_deck=refused");
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnParty", "wait 2");
             Assert.Contains("デッキ情報を取得できませんでした", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_HOME 5");
         }
 
         [Fact]

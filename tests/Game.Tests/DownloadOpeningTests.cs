@@ -64,7 +64,7 @@ namespace Game.Tests
             run.Must("wait 10");
             Assert.Contains("ファイルのダウンロードまたは保存に\\n失敗しました", run.Dump("_SystemPopup"));
             Assert.True(run.Fetched.Count(f => f.StartsWith("60/home/")) > 1);
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_START 10");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_START 10");
         }
 
         [Fact]
@@ -74,10 +74,10 @@ namespace Game.Tests
             EnterDownload(run);
             run.Must("wait 2");
             Assert.Contains("10.00MBをダウンロードします", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_LeftButton", "until SCENE_START 10");
+            run.Must("click _LeftButtonGroup/_LeftButton", "until SCENE_START 10");
             Assert.Empty(run.Fetched);
 
-            run.Must("wait 3", "tap StartButton.OnClick", "wait 3", "click _SystemPopup/_RightButton", "until SCENE_OPENING 20");
+            run.Must("wait 3", "tap StartButton.OnClick", "wait 3", "click _RightButtonGroup/_RightButton", "until SCENE_OPENING 20");
             Assert.Equal(4, run.Fetched.Length);
         }
 
@@ -103,7 +103,7 @@ namespace Game.Tests
             EnterDownload(run);
             run.Must("until SCENE_OPENING 20");
             Assert.Contains("オープニングムービーを\\n再生しますか？", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Contains("_OpeningMovieView", run.Dump("SCENE_OPENING"));
             Assert.DoesNotContain("user_story", run.Apis);
             run.Must("wait 4");
@@ -115,9 +115,9 @@ namespace Game.Tests
         {
             using var run = new PlayerRun("user_tutorial_update=done");
             EnterDownload(run);
-            run.Must("until SCENE_OPENING 20", "click _SystemPopup/_RightButton", "wait 1", "click _OpeningMovieView", "wait 0.5");
+            run.Must("until SCENE_OPENING 20", "click _RightButtonGroup/_RightButton", "wait 1", "click _OpeningMovieView", "wait 0.5");
             Assert.Contains("スキップしますか", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 2");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 2");
             Assert.Equal(new[] { "user_tutorial_update", "user_quest_map" }, run.Apis.Skip(3).Take(2));
         }
 
@@ -128,9 +128,9 @@ namespace Game.Tests
             EnterDownload(run);
             run.Must("until SCENE_OPENING 20");
             foreach (var movie in Directory.GetFiles(Path.Combine(run.DataFolder, "persistent", "70"), "*.usm", SearchOption.AllDirectories)) File.Delete(movie);
-            run.Must("click _SystemPopup/_RightButton", "wait 0.5");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 0.5");
             Assert.Contains("ムービーの取得に失敗しました", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 2");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 2");
             Assert.Equal(new[] { "user_tutorial_update", "user_story" }, run.Apis.Skip(3).Take(2));
         }
 

@@ -35,16 +35,16 @@ namespace Game.Tests
             Assert.Contains("ミナト", run.Dump("_contentsObject"));
             Assert.Contains("_friendSendCancelButton", run.Dump("_contentsObject"));
 
-            run.Must("tap FriendView.OnReceiveFriendPanelButton", "tap _contentsObject/0:FriendPanel.OnFriendReceiveOK", "wait 0.5", "click _SystemPopup/_LeftButton", "wait 0.5");
+            run.Must("tap FriendView.OnReceiveFriendPanelButton", "tap _contentsObject/0:FriendPanel.OnFriendReceiveOK", "wait 0.5", "click _LeftButtonGroup/_LeftButton", "wait 0.5");
             Assert.DoesNotContain("user_friend_update", run.Apis);
 
             run.Must("tap _contentsObject/0:FriendPanel.OnFriendReceiveOK", "wait 0.5");
             Assert.Contains("フレンド承認してよろしいですか", Popup(run));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("100005", "3"), (Sent(run, "user_friend_update")["friend_user_id"], Sent(run, "user_friend_update")["update_type_id"]));
             Assert.Contains("フレンドの登録をしました", Popup(run));
             Assert.DoesNotContain("_FriendBadge", run.Dump("GlobalMenu"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.Contains("該当するプレイヤーがいません", run.Dump("_emptyListMessage"));
 
             run.Must("tap FriendView.OnFriendPanelButton");
@@ -59,10 +59,10 @@ namespace Game.Tests
         public void J1_EachRowButtonSendsItsUpdateTypeAndTheEntryLeavesTheTab(string tab, string button, string user, string type, string message)
         {
             using var run = Scene("OnFriend", "SCENE_FRIEND");
-            run.Must("tap FriendView." + tab, "wait 0.5", "tap _contentsObject/0:FriendPanel." + button, "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("tap FriendView." + tab, "wait 0.5", "tap _contentsObject/0:FriendPanel." + button, "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal((user, type), (Sent(run, "user_friend_update")["friend_user_id"], Sent(run, "user_friend_update")["update_type_id"]));
             Assert.Contains(message, Popup(run));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.Equal(tab == "OnFriendPanelButton" ? 1 : 0, run.Dump("_contentsObject").Split('\n').Count(l => l.Contains("_userNameText")));
         }
 
@@ -77,15 +77,15 @@ namespace Game.Tests
             run.Must("type _searchUserInputCode 999999999", "tap FriendView.OnSearchFriendSendApiButton", "wait 1");
             Assert.Contains("対象のプレイヤーは\\n見つかりませんでした", Popup(run));
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _searchUserInputCode 678901234", "tap FriendView.OnSearchFriendSendApiButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _searchUserInputCode 678901234", "tap FriendView.OnSearchFriendSendApiButton", "wait 1");
             var found = run.Dump("_searchedUserPanel");
             Assert.Contains("_userNameText text=\"ヒナタ\"", found);
             Assert.Contains("_friendSendButton", found);
             Assert.DoesNotContain("_forSearchMyUserIDText", run.Dump("FriendView"));
 
-            run.Must("tap _searchedUserPanel:FriendPanel.OnSendFriend", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("tap _searchedUserPanel:FriendPanel.OnSendFriend", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("100006", "1"), (Sent(run, "user_friend_update")["friend_user_id"], Sent(run, "user_friend_update")["update_type_id"]));
-            run.Must("click _SystemPopup/_CenterButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 1");
             Assert.Contains("_friendSendCancelButton", run.Dump("_searchedUserPanel"));
             run.Must("tap FriendView.OnSendFriendPanelButton");
             Assert.Contains("ヒナタ", run.Dump("_contentsObject"));
@@ -109,7 +109,7 @@ namespace Game.Tests
             using var run = Scene(null, null, "user_friend=refused");
             run.Must("tap GlobalMenu.OnFriend", "wait 1.5");
             Assert.Contains("フレンド情報を取得できませんでした", Popup(run));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_HOME 5");
         }
 
         [Fact]
@@ -126,7 +126,7 @@ namespace Game.Tests
             Assert.Contains("2文字以上12文字以内で\\n入力してください", Popup(run));
             Assert.DoesNotContain("user_name_update", run.Apis);
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _userNameInputField リクト", "tap ProfileView.OnChangeUserNameButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _userNameInputField リクト", "tap ProfileView.OnChangeUserNameButton", "wait 1");
             Assert.Equal("リクト", Sent(run, "user_name_update")["user_name"]);
             Assert.Contains("登録が完了しました", Popup(run));
             Assert.Contains("_UserName text=\"リクト\"", run.Dump("CommonHeader"));
@@ -193,14 +193,14 @@ namespace Game.Tests
         {
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartView.OnInquiryViewOpen", "type _MailInput aoi@example.com",
-                "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 0.5");
+                "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 0.5");
             Assert.Contains("入力内容に問題あるため送信できません", Popup(run));
             Assert.DoesNotContain("user_inquiry", run.Apis);
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _BodyTextInput ログインできません", "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _BodyTextInput ログインできません", "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("aoi@example.com", "ログインできません"), (Sent(run, "user_inquiry")["mail"], Sent(run, "user_inquiry")["body_text"]));
             Assert.Contains("お問い合わせを受け付けました\\naoi@example.com 宛てにご連絡いたします", Popup(run));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.DoesNotContain("_InquiryView", run.Dump("_StartView"));
         }
 
@@ -212,11 +212,11 @@ namespace Game.Tests
             Assert.Contains("_TrancefarId text=\"TR4K9Q2M\"", run.Dump("_DataCopyInfoView"));
             Assert.Contains("_Placeholder text=\"未登録\"", run.Dump("_DataCopyInfoView"));
 
-            run.Must("type _DataCopyInfoView/_PassInput abc", "tap DataCopyInfoView.OnDataPassConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 0.5");
+            run.Must("type _DataCopyInfoView/_PassInput abc", "tap DataCopyInfoView.OnDataPassConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 0.5");
             Assert.Contains("パスワードは4文字の英数字で\\n入力してください", Popup(run));
             Assert.DoesNotContain("user_data_pass", run.Apis);
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _DataCopyInfoView/_PassInput k3m9", "tap DataCopyInfoView.OnDataPassConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _DataCopyInfoView/_PassInput k3m9", "tap DataCopyInfoView.OnDataPassConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal("k3m9", Sent(run, "user_data_pass")["pass"]);
             Assert.Contains("必ずメモをして大切に保管してください", Popup(run));
             Assert.Contains("_Placeholder text=\"登録済み\"", run.Dump("_DataCopyInfoView"));
@@ -227,19 +227,19 @@ namespace Game.Tests
         {
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartView.OnDataCopyViewOpen", "wait 0.5", "tap DataCopyGroupView.OnDataCopyView", "wait 0.5",
-                "type _TrancefarIdInput XC7P", "type _DataCopyView/_PassInput a1b2", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 0.5");
+                "type _TrancefarIdInput XC7P", "type _DataCopyView/_PassInput a1b2", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 0.5");
             Assert.Contains("引き継ぎコードまたはパスワードの入力をご確認ください", Popup(run));
             Assert.DoesNotContain("user_data_copy", run.Apis);
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _TrancefarIdInput XC7P3N8W", "type _DataCopyView/_PassInput zzzz", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _TrancefarIdInput XC7P3N8W", "type _DataCopyView/_PassInput zzzz", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Contains("引き継ぎコードまたはパスワードが正しくありません", Popup(run));
             Assert.Equal("", UnityEngine.PlayerPrefs.GetString("common_user_id", ""));
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _DataCopyView/_PassInput a1b2", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _DataCopyView/_PassInput a1b2", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("XC7P3N8W", "a1b2"), (Sent(run, "user_data_copy")["trancefar_id"], Sent(run, "user_data_copy")["pass"]));
             Assert.Contains("引き継ぎが完了しました", Popup(run));
             Assert.Equal("100007", UnityEngine.PlayerPrefs.GetString("common_user_id", ""));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.DoesNotContain("_DataCopyGroupView", run.Dump("_StartView"));
         }
     }

@@ -131,10 +131,10 @@ namespace Game.Tests
             Assert.Contains("現在のボックス数：1　残アイテム数：37", run.Dump("_GachaBoxView"));
             run.Must("tap GachaBoxView.OnClickClose", "tap GachaView.OnReset", "wait 0.5");
             Assert.Contains("1ボックス目　残アイテム数37", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal("user_gacha_reset", run.Apis.Last());
             Assert.Contains("リセットが完了しました", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_GACHA 10", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_GACHA 10", "wait 1");
             Assert.Contains("_CountStatus text=\"40\"", run.Dump("_ButtonTypeTwo"));
         }
 
@@ -172,7 +172,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=returning", "user_gacha_list=closed");
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnGacha", "wait 2");
             Assert.Contains("ただいまガチャはご利用いただけません", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 10");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_HOME 10");
         }
 
         [Fact]
@@ -181,7 +181,7 @@ namespace Game.Tests
             using var run = OpenGacha("user_gacha_exec=replaced");
             run.Must("click _ButtonTypeTwo/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1");
             Assert.Contains("ガチャの内容が更新されました", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_GACHA 10");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_GACHA 10");
             Assert.Equal(2, run.Apis.Count(a => a == "user_gacha_list"));
         }
     }

@@ -33,7 +33,7 @@ namespace Game.Tests
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30");
             Assert.Contains("ファイルの更新がありました", run.Dump("_SystemPopup"));
             Assert.DoesNotContain("_HomeView", run.Dump("SCENE_HOME"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_START 10");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_START 10");
         }
 
         [Fact]

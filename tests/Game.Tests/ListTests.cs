@@ -152,7 +152,7 @@ namespace Game.Tests
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
             Assert.Equal("user_list", run.Apis.Last());
 
-            run.Must("click _SystemPopup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/5/toggle", "click ListSceneGearController/weaponItemViewCtrl/6/toggle");
+            run.Must("click _CenterButtonGroup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/5/toggle", "click ListSceneGearController/weaponItemViewCtrl/6/toggle");
             Assert.Contains("allLockButtonOver", run.Dump("ListSceneGearController"));
             run.Must("tap " + Gear + "OnClickLockWeaponAll", "wait 1");
             Assert.Equal("user_weapon_lock_all", run.Apis.Last());
@@ -170,7 +170,7 @@ namespace Game.Tests
             run.Must("tap " + Gear + "OnClickAutoSelect", "click SellWeaponAutoSelectWindow/4", "tap SellWeaponAutoSelectWindow.OnSubmit", "wait 0.5");
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
 
-            run.Must("click _SystemPopup/_CenterButton", "click SellWeaponAutoSelectWindow/4", "tap " + Gear + "OnClickAutoSelect",
+            run.Must("click _CenterButtonGroup/_CenterButton", "click SellWeaponAutoSelectWindow/4", "tap " + Gear + "OnClickAutoSelect",
                 "click SellWeaponAutoSelectWindow/1", "tap SellWeaponAutoSelectWindow.OnSubmit");
             var confirm = run.Dump("ListSceneGearController/weaponConfirmWindow");
             Assert.Contains("totalSellPriceText text=\"獲得G：100\"", confirm);
@@ -191,7 +191,7 @@ namespace Game.Tests
             run.Must("tap " + Gear + "RefreshRoot", "tap " + Gear + "OnClickSellMode true", "tap " + Gear + "OnClickConfirmSell", "wait 0.5");
             Assert.Contains("アイテムを選択してください", run.Dump("_SystemPopup"));
 
-            run.Must("click _SystemPopup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/0/toggle", "click ListSceneGearController/weaponItemViewCtrl/2/toggle", "tap " + Gear + "OnClickConfirmSell");
+            run.Must("click _CenterButtonGroup/_CenterButton", "click ListSceneGearController/weaponItemViewCtrl/0/toggle", "click ListSceneGearController/weaponItemViewCtrl/2/toggle", "tap " + Gear + "OnClickConfirmSell");
             var confirm = run.Dump("ListSceneGearController/weaponConfirmWindow");
             Assert.Contains("totalSellPriceText text=\"獲得G：3100\"", confirm);
             Assert.Contains("rarityWarningText", confirm);

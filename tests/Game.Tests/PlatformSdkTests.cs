@@ -10,8 +10,9 @@ namespace Game.Tests
         [Fact]
         public void J1_SignInSendsTheDeviceWithThePlatformViewerIdThenGoesOn()
         {
-            using var run = new PlayerRun("user_device=returning");
+            using var run = new PlayerRun();
             run.Must("wait 3", "tap StartSceneManager.OnTorvatraLogin", "wait 1");
+            Assert.Contains("_TermsGroup", run.Dump("_DataEntryView"));
             var device = run.Server.Sent.Last(s => s["api_name"] == "user_device");
             Assert.Equal("TORVATRA-1001", device["viewer_id"]);
             Assert.Equal("TORVATRA-1001", UnityEngine.PlayerPrefs.GetString("ViewerId", ""));
@@ -28,7 +29,8 @@ namespace Game.Tests
                 run.Must("wait 3", "tap StartSceneManager.OnTorvatraLogin", "wait 1");
                 Assert.Contains("DMMのログインに失敗しました", run.Dump("_SystemPopup"));
                 Assert.Empty(run.Apis);
-                run.Must("click _SystemPopup/_RightButton", "wait 0.5");
+                Assert.DoesNotContain("_RightButton", run.Dump("_SystemPopup"));
+                run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
                 Assert.Contains("_StartButton button=on", run.Dump("_StartView"));
             }
             finally { Environment.SetEnvironmentVariable("STANDIN_SIGNIN", null); }

@@ -63,7 +63,7 @@ namespace Game.Tests
             Assert.Contains("_emptyListMessage text=\"ストーリーを進めると解放されます\"", run.Dump("_QuestEventView"));
             Assert.Contains("ボスクエストはメインストーリー2章5-8をクリアすることで解放されます", run.Dump("_SystemPopup"));
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "tap GlobalMenu.OnSpQuest", "wait 1", "until SCENE_QUEST 30", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "tap GlobalMenu.OnSpQuest", "wait 1", "until SCENE_QUEST 30", "wait 1");
             var material = run.Dump("_QuestEventView");
             Assert.Contains("_QuestCommonFooterText text=\"MATERIAL\"", material);
             Assert.Equal(1, Count(material, "_QuestListBanner(Clone) button=on"));
@@ -170,7 +170,7 @@ namespace Game.Tests
             Assert.Contains("_Ap text=\"65<size=32>/60</size>\"", run.Dump("CommonHeader"));
             Assert.DoesNotContain("_Content", run.Dump("_QuestApShortPopupView"));
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30");
             Assert.Equal(("100103", "0", "0", "0"), (Sent(run, "user_quest_start")["quest_id"], Sent(run, "user_quest_start")["friend_user_id"], Sent(run, "user_quest_start")["unit_id"], Sent(run, "user_quest_start")["ticket_flag"]));
         }
 
@@ -180,7 +180,8 @@ namespace Game.Tests
             using var run = Home();
             run.Must("tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#2:QuestMapPointerButton.OnClickButton", "wait 1",
                 "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5",
-                "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "tap BattleResultView.BackToQuest", "wait 1", "until SCENE_QUEST 30", "wait 1");
+                "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "wait 8", "tap BattleCommondView.OnMenu", "wait 0.5", "tap BattleCommondView.OnRetire",
+                "wait 0.5", "tap BattleRetireView.OnRetire", "wait 0.5", "tap BattleRetireView.OnRetire", "until SCENE_QUEST 30", "wait 1");
             Assert.Equal(2, run.Apis.Count(a => a == "user_quest"));
             Assert.Equal("2002", Sent(run, "user_quest")["quest_group_id"]);
             var scene = run.Dump("SCENE_QUEST");
@@ -199,7 +200,7 @@ namespace Game.Tests
             using var run = List("user_quest_start=refused");
             run.Must("tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 2");
             Assert.Contains("このクエストには挑戦できません", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
             Assert.Contains("_QuestTitle text=\"2-1 霧の入口\"", run.Dump("_QuestListView"));
         }
 
@@ -210,13 +211,13 @@ namespace Game.Tests
             {
                 run.Must("tap GlobalMenu.OnQuest", "wait 2");
                 Assert.Contains("クエストは現在ご利用いただけません", run.Dump("_SystemPopup"));
-                run.Must("click _SystemPopup/_CenterButton", "wait 1", "until SCENE_HOME 30");
+                run.Must("click _CenterButtonGroup/_CenterButton", "wait 1", "until SCENE_HOME 30");
                 Assert.Equal(2, run.Apis.Count(a => a == "user_home"));
             }
             using (var run = List("user_quest=closed"))
             {
                 Assert.Contains("このクエストは終了しました", run.Dump("_SystemPopup"));
-                run.Must("click _SystemPopup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
+                run.Must("click _CenterButtonGroup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
                 Assert.Equal(2, run.Apis.Count(a => a == "user_quest_map"));
                 Assert.Contains("_QuestMapView", run.Dump("SCENE_QUEST"));
             }

@@ -32,7 +32,7 @@ namespace Game.Tests
             run.Must("tap ShopExecView.OnClickOk", "wait 1");
             Assert.Equal("user_shop_buy", run.Apis.Last());
             Assert.Contains("購入が完了しました", run.Dump("_SystemPopup/_BodyText"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.4");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.4");
             Assert.Contains("\"300\"", run.Dump("_Core"));
         }
 
@@ -78,7 +78,7 @@ namespace Game.Tests
 
             run.Must("type _serialCodeInputField WRONG", "tap PresentView.OnSerialCodeSendButton", "wait 1");
             Assert.Contains("シリアルコードが正しくありません", run.Dump("_SystemPopup/_BodyText"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.4", "type _serialCodeInputField STANDIN2026", "tap PresentView.OnSerialCodeSendButton", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.4", "type _serialCodeInputField STANDIN2026", "tap PresentView.OnSerialCodeSendButton", "wait 1");
             Assert.Contains("報酬を受け取りました", run.Dump("_SystemPopup/_BodyText"));
             Assert.Contains("ジェム×100", run.Dump("_contentsObject"));
         }
@@ -98,7 +98,7 @@ namespace Game.Tests
             run.Must("tap MissionView.CloseRewardPanel", "wait 0.4", "tap MissionView.OnGetMissionRewardAll", "wait 0.5");
             Assert.Contains("受取り可能な報酬がありません", run.Dump("_SystemPopup/_BodyText"));
 
-            run.Must("click _SystemPopup/_CenterButton", "tap MissionView.OnMissionButton", "wait 0.4", "tap MissionView/_contentsObject/1:MissionPanel.OnChallengeButton", "wait 1.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "tap MissionView.OnMissionButton", "wait 0.4", "tap MissionView/_contentsObject/1:MissionPanel.OnChallengeButton", "wait 1.5");
             Assert.Equal("user_strength", run.Apis.Last());
         }
     }

@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Contains("2文字以上12文字以内で\\n入力してください", popup);
             Assert.Single(run.Apis);
 
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _NameInput アオイ", "tap StartDataEntryView.OnEntry", "until SCENE_DOWNLOAD 20");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _NameInput アオイ", "tap StartDataEntryView.OnEntry", "until SCENE_DOWNLOAD 20");
             Assert.Equal(new[] { "user_device", "user_tutorial_update", "contents_download" }, run.Apis);
             Assert.Equal("アオイ", run.Server.State.UserName);
         }
@@ -54,7 +54,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=refused");
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1");
             Assert.Contains("この端末は登録できません", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.DoesNotContain("_LoadingGroup", run.Dump("CommonLoading"));
 
             run.Server.Variants["user_device"] = "";
@@ -69,7 +69,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=maintenance");
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1");
             Assert.Contains("ただいまメンテナンス中です", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_START 5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_START 5");
             Assert.DoesNotContain("_SystemPopup", run.Dump("CommonLoading"));
         }
 
@@ -96,7 +96,7 @@ namespace Game.Tests
             run.Must("wait 0.5", "tap StartView.OnSound");
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("sound_master", 0));
 
-            run.Must("wait 0.5", "tap StartView.OnCacheClearConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 0.5");
+            run.Must("wait 0.5", "tap StartView.OnCacheClearConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 0.5");
             Assert.False(Directory.Exists(unitFolder));
             Assert.Contains("キャッシュファイルが削除されました", run.Dump("_SystemPopup"));
         }

@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             var run = new PlayerRun(variants);
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTermsAgree", "type _NameInput リク",
-                "tap StartDataEntryView.OnEntry", "until SCENE_OPENING 30", "click _SystemPopup/_LeftButton");
+                "tap StartDataEntryView.OnEntry", "until SCENE_OPENING 30", "click _LeftButtonGroup/_LeftButton");
             return run;
         }
 
@@ -106,11 +106,11 @@ namespace Game.Tests
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTermsAgree", "tap StartDataEntryView.OnEntry", "until SCENE_OPENING 30");
             foreach (var bin in Directory.GetFiles(Path.Combine(run.DataFolder, "persistent", "06"), "*.bin", SearchOption.AllDirectories)) File.Delete(bin);
-            run.Must("click _SystemPopup/_LeftButton", "wait 2");
+            run.Must("click _LeftButtonGroup/_LeftButton", "wait 2");
             Assert.Contains("再生データが見つかりません", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_RightButton", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(2, run.Apis.Count(a => a == "user_story"));
-            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            run.Must("click _LeftButtonGroup/_LeftButton", "wait 1");
             Assert.Equal(5, run.Server.State.TutorialId);
         }
 
@@ -122,7 +122,7 @@ namespace Game.Tests
             Assert.Contains("ストーリーの音声を再生しますか？", run.Dump("_SystemPopup"));
             Assert.NotNull(CriAtom.GetCueSheet("CS-SE-UnitStory1"));
             Assert.NotNull(CriAtom.GetCueSheet("CS-SE-UnitAdult100201"));
-            run.Must("click _SystemPopup/_RightButton", "until SCENE_STORY 30", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "until SCENE_STORY 30", "wait 1");
             Assert.Equal("リク、目を覚まして。", Line(run));
         }
 

@@ -48,7 +48,7 @@ namespace Game.Tests
 
             run.Must("tap StrengthSceneUnitController.OpenGainConfirmWindow", "wait 0.5");
             Assert.Contains("強化素材を選択してください", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", Pick(run, "unitMaterialItemView", "アイアンアクス"), Pick(run, "unitMaterialItemView", "上級強化ギア"), "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", Pick(run, "unitMaterialItemView", "アイアンアクス"), Pick(run, "unitMaterialItemView", "上級強化ギア"), "wait 0.5");
             // lv 10 with 40 exp, plus 20 + 1 × 3 and 500: lv 14 with 103 of 140
             Assert.Equal(new[] { "14", "103", "140", "336" }, Preview(run, "unitView2", "unit_lv", "exp", "exp_max", "atk"));
 
@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.Contains("最大レベルに達しています", run.Dump("_SystemPopup"));
             Assert.Equal(2, On(run, "unitMaterialItemView"));
 
-            run.Must("click _SystemPopup/_CenterButton", "tap StrengthSceneManager.OpenUnitStrengthPage", "click unitItemView/1/toggle", "wait 0.5", "tap StrengthSceneUnitController.OpenSelectWeapon", "wait 1");
+            run.Must("click _CenterButtonGroup/_CenterButton", "tap StrengthSceneManager.OpenUnitStrengthPage", "click unitItemView/1/toggle", "wait 0.5", "tap StrengthSceneUnitController.OpenSelectWeapon", "wait 1");
             run.Must(Enumerable.Range(0, 21).Select(i => "click unitMaterialItemView/" + i + "/toggle").ToArray());
             Assert.Equal(20, On(run, "unitMaterialItemView"));
         }
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.Equal("10", (string)Saved(run, "unit_list", "100101")["unit_lv"]);
 
             run.Server.Variants["user_unit_lvup"] = "";
-            run.Must("click _SystemPopup/_RightButton", "wait 3");
+            run.Must("click _RightButtonGroup/_RightButton", "wait 3");
             Assert.Equal(2, run.Apis.Count(a => a == "user_unit_lvup"));
             Assert.Equal("11", (string)Saved(run, "unit_list", "100101")["unit_lv"]);
         }
@@ -105,7 +105,7 @@ namespace Game.Tests
             Assert.Contains("条件に合う強化素材がありません", run.Dump("_SystemPopup"));
             Assert.Equal(0, On(run, "unitMaterialItemView"));
 
-            run.Must("click _SystemPopup/_CenterButton", "click StrengthAutoSelect/5", "tap StrengthSceneManager.OpenUnitStrengthPage", "click unitItemView/1/toggle", "wait 0.5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "click StrengthAutoSelect/5", "tap StrengthSceneManager.OpenUnitStrengthPage", "click unitItemView/1/toggle", "wait 0.5");
             run.Must("tap StrengthSceneUnitController.OpenSelectWeapon", "wait 1", "tap StrengthSceneUnitController.OpenAutoSelect", "tap StrengthAutoSelect.OnSubmit", "wait 0.5");
             Assert.Equal("20", Text(run, "gainConfirmWindow/materialCountText"));
         }
@@ -171,7 +171,7 @@ namespace Game.Tests
             Assert.Contains("強化に失敗しました", run.Dump("_SystemPopup"));
 
             run.Server.Variants["user_weapon_lvup"] = "";
-            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", Pick(run, "weaponItemView", "アイアンアクス"), "tap StrengthSceneWeaponController.OpenGainConfirmWindow", "tap GainDialogController.OnClickOk", "wait 3");
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", Pick(run, "weaponItemView", "アイアンアクス"), "tap StrengthSceneWeaponController.OpenGainConfirmWindow", "tap GainDialogController.OnClickOk", "wait 3");
             Assert.Equal("5", (string)Saved(run, "weapon_list", "300011")["skill_lv"]);
             Assert.DoesNotContain("_SystemPopup", run.Dump("CommonLoading"));
         }
