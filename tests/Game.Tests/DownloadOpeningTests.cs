@@ -88,9 +88,9 @@ namespace Game.Tests
             EnterDownload(run);
             run.Must("wait 2");
             var first = Line(run.Dump("_UnitName"));
-            run.Must("tap DownloadView.OnIntroduction", "wait 2.5");
+            run.Must("click _UnitImage", "wait 2.5");
             var second = Line(run.Dump("_UnitName"));
-            run.Must("tap DownloadView.OnIntroduction", "wait 2.5");
+            run.Must("click _UnitImage", "wait 2.5");
             var third = Line(run.Dump("_UnitName"));
             Assert.Equal(3, new[] { first, second, third }.Distinct().Count());
             Assert.All(new[] { first, second, third }, n => Assert.Contains("ユニット", n));

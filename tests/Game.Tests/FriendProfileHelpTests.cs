@@ -167,6 +167,7 @@ namespace Game.Tests
             Assert.Contains("フレンドのサポートユニットを借りられます。", run.Dump("_helpDetailText"));
             run.Must("wait 0.5", "click _helpMainItem(Clone)/_topBar#1");
             Assert.DoesNotContain("スタミナについて", run.Dump("_helpContents"));
+            Assert.DoesNotContain("Exception", run.Output);
         }
 
         [Fact]
@@ -189,7 +190,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_InquiryNeedsAMailAndABodyThenShowsTheServersAnswer()
+        public void J5_InquiryNeedsAMailAndABodyThenSendsTheChosenKindsAndShowsTheAnswer()
         {
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartView.OnInquiryViewOpen", "type _MailInput aoi@example.com",
@@ -197,8 +198,11 @@ namespace Game.Tests
             Assert.Contains("入力内容に問題あるため送信できません", Popup(run));
             Assert.DoesNotContain("user_inquiry", run.Apis);
 
-            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _BodyTextInput ログインできません", "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
-            Assert.Equal(("aoi@example.com", "ログインできません"), (Sent(run, "user_inquiry")["mail"], Sent(run, "user_inquiry")["body_text"]));
+            run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "type _InquiryDropDwon ご意見・ご要望");
+            Assert.Contains("_ReplyInput text=\"返信不要\"", run.Dump("_InquiryView"));
+            run.Must("type _ReplyDropDwon 返信を希望する", "type _BodyTextInput ログインできません", "tap InquiryView.OnInquiryConfirm", "wait 0.5", "click _RightButtonGroup/_RightButton", "wait 1");
+            var sent = Sent(run, "user_inquiry");
+            Assert.Equal(("ご意見・ご要望", "返信を希望する", "aoi@example.com", "ログインできません"), (sent["inquiry_title"], sent["reply"], sent["mail"], sent["body_text"]));
             Assert.Contains("お問い合わせを受け付けました\\naoi@example.com 宛てにご連絡いたします", Popup(run));
             run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.DoesNotContain("_InquiryView", run.Dump("_StartView"));

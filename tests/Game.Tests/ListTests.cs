@@ -136,8 +136,8 @@ namespace Game.Tests
             Assert.Equal("user_weapon_lock", run.Apis.Last());
             Assert.Equal("1", WeaponField(run, "2", "lock_flag"));
 
-            // The detail's lock reserves a rebuild; going back to the grid runs it.
-            run.Must("tap ListSceneManager.RefreshReserved", "tap " + Gear + "RefreshReserved");
+            // The detail reserves a rebuild; going back to the grid runs it.
+            run.Must("click CommonMenuView/_BackButton");
             var cell = run.Dump("ListSceneGearController/weaponItemViewCtrl/4");
             Assert.Contains("name text=\"蒼の剣\"", cell);
             Assert.Contains("lock_flg", cell);

@@ -40,7 +40,7 @@ namespace Game.Tests
         public void J3_NameEntrySignInTakesTheSameWay()
         {
             using var run = new PlayerRun();
-            run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTorvatraLogin", "wait 1");
+            run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.TorvatraLoginConfirm", "tap StartDataEntryView.OnTorvatraLogin", "wait 1");
             var devices = run.Server.Sent.Where(s => s["api_name"] == "user_device").ToList();
             Assert.Equal(2, devices.Count);
             Assert.Equal("", devices[0]["viewer_id"]);

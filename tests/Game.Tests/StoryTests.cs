@@ -53,6 +53,8 @@ namespace Game.Tests
             run.Must("tap BranchMessagePanel(Clone)#2:StoryBranchMessagePanel.OnSelectPanel", "wait 1");
             Assert.Equal("そう……気をつけてね。", Line(run));
             Assert.Null(run.Host.Find("_branchMessagePanelObject"));
+            Assert.Contains("no active object", run.Run("tap BranchMessagePanel(Clone)#1:StoryBranchMessagePanel.OnSelectPanel", "wait 1"));
+            Assert.Equal("そう……気をつけてね。", Line(run));
         }
 
         [Fact]
