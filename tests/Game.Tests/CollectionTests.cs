@@ -26,7 +26,7 @@ namespace Game.Tests
         /// the collection. Returns its first line.</summary>
         static string PlayToEnd(PlayerRun run, int taps)
         {
-            run.Must("click _SystemPopup/_RightButton", "until SCENE_STORY 20", "wait 1");
+            run.Must("click _RightButtonGroup/_RightButton", "until SCENE_STORY 20", "wait 1");
             var first = run.Dump("_textTransform/message").Split('"')[1];
             for (int i = 0; i < taps; i++) run.Must("tap StoryViewManager.TapOneStep", "wait 1");
             run.Must("until SCENE_COLLECTION 20");
@@ -106,7 +106,7 @@ namespace Game.Tests
             using var run = Enter();
             run.Must("click storyPageToggle", "click itemRoot/itemPrefab(Clone)");
             Assert.Contains("第1話 旅立ちを再生します", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            run.Must("click _LeftButtonGroup/_LeftButton", "wait 1");
             Assert.DoesNotContain("user_story", run.Apis);
 
             run.Must("click itemRoot/itemPrefab(Clone)");
@@ -133,7 +133,7 @@ namespace Game.Tests
             using var run = new PlayerRun("user_device=returning", "user_collection=refused");
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnCollection", "wait 2");
             Assert.Contains("コレクション情報を取得できませんでした", run.Dump("_SystemPopup"));
-            run.Must("click _SystemPopup/_CenterButton", "until SCENE_HOME 5");
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_HOME 5");
         }
     }
 }

@@ -10,8 +10,9 @@ namespace Game.Tests
         [Fact]
         public void J1_SignInSendsTheDeviceWithThePlatformViewerIdThenGoesOn()
         {
-            using var run = new PlayerRun("user_device=returning");
+            using var run = new PlayerRun();
             run.Must("wait 3", "tap StartSceneManager.OnTorvatraLogin", "wait 1");
+            Assert.Contains("_TermsGroup", run.Dump("_DataEntryView"));
             var device = run.Server.Sent.Last(s => s["api_name"] == "user_device");
             Assert.Equal("TORVATRA-1001", device["viewer_id"]);
             Assert.Equal("TORVATRA-1001", UnityEngine.PlayerPrefs.GetString("ViewerId", ""));
@@ -28,7 +29,8 @@ namespace Game.Tests
                 run.Must("wait 3", "tap StartSceneManager.OnTorvatraLogin", "wait 1");
                 Assert.Contains("DMMのログインに失敗しました", run.Dump("_SystemPopup"));
                 Assert.Empty(run.Apis);
-                run.Must("click _SystemPopup/_RightButton", "wait 0.5");
+                Assert.DoesNotContain("_RightButton", run.Dump("_SystemPopup"));
+                run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
                 Assert.Contains("_StartButton button=on", run.Dump("_StartView"));
             }
             finally { Environment.SetEnvironmentVariable("STANDIN_SIGNIN", null); }
@@ -38,7 +40,7 @@ namespace Game.Tests
         public void J3_NameEntrySignInTakesTheSameWay()
         {
             using var run = new PlayerRun();
-            run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTorvatraLogin", "wait 1");
+            run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.TorvatraLoginConfirm", "tap StartDataEntryView.OnTorvatraLogin", "wait 1");
             var devices = run.Server.Sent.Where(s => s["api_name"] == "user_device").ToList();
             Assert.Equal(2, devices.Count);
             Assert.Equal("", devices[0]["viewer_id"]);

@@ -36,7 +36,7 @@ namespace Game.Tests
         {
             using var run = new PlayerRun();
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTermsAgree", "type _NameInput ハルカ", "tap StartDataEntryView.OnEntry",
-                "until SCENE_OPENING 30", "click _SystemPopup/_RightButton", "wait 5", "until SCENE_STORY 30", "wait 1");
+                "until SCENE_OPENING 30", "click _RightButtonGroup/_RightButton", "wait 5", "until SCENE_STORY 30", "wait 1");
             Assert.Equal("ハルカ、目を覚まして。", Line(run));
             run.Must("tap StoryViewManager.OnSkipButton", "tap StoryViewManager.OnSkipOKButton");
             Battle(run);
