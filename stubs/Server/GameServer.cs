@@ -188,6 +188,8 @@ namespace StandIn.Server
     {
         public int? TutorialId;
         public string UserName;
+        /// <summary>The draws' random: seeded by the setting STANDIN_RANDOM_SEED (else 0), so a run can be replayed.</summary>
+        public readonly Random Random = new Random(int.TryParse(Environment.GetEnvironmentVariable("STANDIN_RANDOM_SEED"), out var seed) ? seed : 0);
         /// <summary>What a job wrote, by name, for the next screen to read back.</summary>
         public readonly Dictionary<string, JsonNode> Saved = new Dictionary<string, JsonNode>();
     }

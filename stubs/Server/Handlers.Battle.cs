@@ -1,14 +1,27 @@
 // The server stand-in's answers for the battle: each request of a quest (its start, its end with the
-// battle log, a continue, a retire) is kept, by api_name, for the next screen and the tests to read.
+// battle log, a continue, a retire) is kept, by api_name, for the next screen and the tests to read;
+// the start takes the quest's stamina and fights with the party sent.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace StandIn.Server
 {
     static partial class Handlers
     {
+        /// <summary>Takes the quest's stamina (user_quest's quest_list) from the player. The battle's units
+        /// are the sent party's, then the support chosen, each the data file's battle unit of that unit
+        /// id (one the file lacks is left out).</summary>
         [Api("user_quest_start")]
-        static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+        static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            KeepQuest(server, request);
+            var quest = server.Load("user_quest")["data"]["quest_list"].AsArray().FirstOrDefault(q => q["quest_id"].ToString() == request["quest_id"]);
+            AddTo(Player(server), "stamina", -Int(quest?["stamina"]));
+            var units = result["data"]["battle_unit_list"].AsArray();
+            var ids = Party(server, request["deck_id"])["unit_list"].AsArray().Select(u => u["unit_id"].ToString()).Append(request["unit_id"]);
+            result["data"]["battle_unit_list"] = new JsonArray(ids.Select(id => units.FirstOrDefault(u => u["unit_id"].ToString() == id)?.DeepClone()).Where(u => u != null).ToArray());
+        }
 
         [Api("user_quest_end")]
         static void QuestEnd(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);

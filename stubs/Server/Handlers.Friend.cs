@@ -11,17 +11,17 @@ namespace StandIn.Server
         /// <summary>The friend list as this run's updates left it (else user_friend.json's).</summary>
         static JsonArray Friends(GameServer server) => Kept(server, "friend_list", "user_friend", "friend_list").AsArray();
 
-        /// <summary>The name the player entered or changed this run, in an answer's header.</summary>
-        static void Header(GameServer server, JsonObject result)
-        {
-            if (server.State.UserName != null && result["data"]["user_info"] is JsonObject info) info["user_name"] = server.State.UserName;
-        }
-
         [Api("user_friend")]
         static void Friend(GameServer server, JsonObject result, Dictionary<string, string> request)
+            => result["data"]["friend_list"] = Friends(server).DeepClone();
+
+        /// <summary>The home's friend badge counts the requests received (status 2) of the friend list, once
+        /// this run has read it (the data files agree before).</summary>
+        [Api("user_home")]
+        static void Home(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            result["data"]["friend_list"] = Friends(server).DeepClone();
-            Header(server, result);
+            if (server.State.Saved.TryGetValue("friend_list", out var friends))
+                result["data"]["view_info"]["friend_apply_count"] = friends.AsArray().Count(f => (int)f["status"] == 2);
         }
 
         /// <summary>The player of that code (players in the data file), with their status towards this
@@ -59,7 +59,6 @@ namespace StandIn.Server
                 default: list.Remove(entry); break;
             }
             result["data"]["friend_list"] = list.DeepClone();
-            Header(server, result);
         }
 
         /// <summary>The support units of the friend asked for (units in the data file).</summary>
@@ -70,19 +69,10 @@ namespace StandIn.Server
             if (units != null) result["data"]["friend_unit_list"] = units.DeepClone();
         }
 
-        [Api("user_profile")]
-        static void Profile(GameServer server, JsonObject result, Dictionary<string, string> request) => Header(server, result);
-
-        [Api("user_help")]
-        static void Help(GameServer server, JsonObject result, Dictionary<string, string> request) => Header(server, result);
-
-        /// <summary>Keeps the new name for the run and answers the header with it.</summary>
+        /// <summary>Keeps the new name in the player's record.</summary>
         [Api("user_name_update")]
         static void NameUpdate(GameServer server, JsonObject result, Dictionary<string, string> request)
-        {
-            server.State.UserName = request["user_name"];
-            Header(server, result);
-        }
+            => Player(server)["user_name"] = request["user_name"];
 
         /// <summary>The data file's response_text with each {field} of the request put in.</summary>
         [Api("user_inquiry")]
@@ -93,26 +83,33 @@ namespace StandIn.Server
             result["data"]["response_text"] = text;
         }
 
-        /// <summary>This device's transfer id, with the password set this run ("" before).</summary>
+        /// <summary>The player's transfer account: user_data_entry.json's id for user_device.json's user,
+        /// with the password set this run ("" before), as user_data_copy answers it.</summary>
+        static JsonObject Transfer(GameServer server) => Kept(server, "transfer", "user_data_entry").AsObject();
+
         [Api("user_data_entry")]
         static void DataEntry(GameServer server, JsonObject result, Dictionary<string, string> request)
-        {
-            result["data"]["pass"] = server.State.Saved.TryGetValue("data_pass", out var pass) ? pass.ToString() : "";
-        }
+            => result["data"] = Transfer(server).DeepClone();
 
         [Api("user_data_pass")]
         static void DataPass(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            server.State.Saved["data_pass"] = request["pass"];
-            result["data"]["pass"] = request["pass"];
+            Transfer(server)["pass"] = request["pass"];
+            result["data"] = Transfer(server).DeepClone();
         }
 
-        /// <summary>The account whose transfer id and password were sent (accounts in the data file);
-        /// else the refusal the data file gives.</summary>
+        /// <summary>The account whose transfer id and password were sent: the player's once a password is
+        /// set (user_device.json's user, with this file's tutorial_id, done), or one of accounts in the
+        /// data file; kept as this device's (udid) for user_device. Else the refusal the data file gives.</summary>
         [Api("user_data_copy")]
         static void DataCopy(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            var account = result["accounts"].AsArray().FirstOrDefault(a => a["trancefar_id"].ToString() == request["trancefar_id"] && a["pass"].ToString() == request["pass"]);
+            var device = server.Load("user_device")["data"];
+            var mine = Transfer(server).DeepClone().AsObject();
+            mine["user_id"] = device["user_id"].ToString();
+            mine["tutorial_id"] = result["data"]["tutorial_id"].DeepClone();
+            mine["play_id"] = device["play_id"].ToString();
+            var account = result["accounts"].AsArray().Append(mine).FirstOrDefault(a => a["pass"].ToString() != "" && a["trancefar_id"].ToString() == request["trancefar_id"] && a["pass"].ToString() == request["pass"]);
             if (account == null)
             {
                 result["errorCode"] = result["refusal"]["errorCode"].DeepClone();
@@ -120,6 +117,7 @@ namespace StandIn.Server
                 return;
             }
             foreach (var key in new[] { "user_id", "tutorial_id", "play_id" }) result["data"][key] = account[key].DeepClone();
+            server.State.Saved["device." + request["udid"]] = result["data"].DeepClone();
         }
     }
 }

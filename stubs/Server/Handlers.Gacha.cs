@@ -1,8 +1,10 @@
 // The server stand-in's answers for the gacha scene: a group's draw buttons with what the player
-// holds, draws that spend it (or a store receipt), the box gacha's reset and the unit chosen in a
-// select-unit gacha. What the player holds, each box and each choice are kept for the run.
+// holds, draws that spend it (or a store receipt) and take their prizes from the group's lineup by
+// its rates, the box gacha's reset, the unit chosen in a select-unit gacha and the draw log. What
+// the player holds, each box, each choice and the log are kept for the run.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -10,9 +12,6 @@ namespace StandIn.Server
 {
     static partial class Handlers
     {
-        /// <summary>The player's currencies (user_info, as user_gacha_list first gives them), spent by draws.</summary>
-        static JsonObject GachaUserInfo(GameServer server) => Kept(server, "gacha.user_info", "user_gacha_list", "user_info").AsObject();
-
         /// <summary>A group's answer (the "groups" of user_gacha.json) with what this run changed in it.</summary>
         static JsonObject GachaGroup(GameServer server, string groupId)
         {
@@ -21,9 +20,8 @@ namespace StandIn.Server
             var saved = server.State.Saved;
             if (saved.TryGetValue("gacha.box." + groupId, out var box))
             {
-                group["gacha_rate_info"]["box_no"] = box["box_no"].ToString();
-                group["gacha_rate_info"]["item_count"] = box["item_count"].ToString();
-                foreach (var g in group["gacha_list"].AsArray()) g["gacha_count"] = box["gacha_count"].ToString();
+                group["gacha_rate_info"] = box.DeepClone();
+                foreach (var g in group["gacha_list"].AsArray()) g["gacha_count"] = (Int(g["max_gacha_count"]) - Int(box["item_count"])).ToString();
             }
             if (saved.TryGetValue("gacha.select." + groupId, out var unit))
             {
@@ -40,7 +38,7 @@ namespace StandIn.Server
         /// <summary>What the player holds of a draw's cost: CORE (1), paid CORE (2), gold (4), else the item.</summary>
         static int GachaHeld(GameServer server, JsonObject gacha)
         {
-            var info = GachaUserInfo(server);
+            var info = Player(server);
             switch (gacha["money_type_id"].ToString())
             {
                 case "1": return int.Parse(info["total_money"].ToString());
@@ -55,7 +53,7 @@ namespace StandIn.Server
         /// <summary>Takes a draw's cost from what the player holds (CORE takes the free part first).</summary>
         static void GachaSpend(GameServer server, JsonObject gacha, int cost)
         {
-            var info = GachaUserInfo(server);
+            var info = Player(server);
             int Get(string name) => int.Parse(info[name].ToString());
             switch (gacha["money_type_id"].ToString())
             {
@@ -87,7 +85,7 @@ namespace StandIn.Server
             return (null, null);
         }
 
-        /// <summary>The list's header, and the shop's prices, show what the player holds now.</summary>
+        /// <summary>The shop's prices show what the player holds now.</summary>
         [Api("user_gacha_list")]
         static void GachaList(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -103,14 +101,15 @@ namespace StandIn.Server
             result["data"] = group;
         }
 
-        /// <summary>A draw: its cost is taken (refused when the player holds too little), a box holds
-        /// that many fewer, and the first exec_count prizes of the data file come out. An id that is no
-        /// group's entry is the tutorial's draw (its play_id): free, every prize of the file.</summary>
+        /// <summary>A draw: its cost is taken (refused when the player holds too little, and for a draw
+        /// sold for money, type 3, which comes with a receipt through user_gacha_payment). An id that is
+        /// no group's entry is the tutorial's draw (its play_id): free, every prize of the file.</summary>
         [Api("user_gacha_exec")]
         static void GachaExec(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
             var (groupId, gacha) = GachaById(server, request["gacha_id"]);
-            if (gacha == null) { result["data"]["user_info"] = GachaUserInfo(server).DeepClone(); return; }
+            if (gacha == null) return;
+            if (gacha["money_type_id"].ToString() == "3") { result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return; }
             int cost = int.Parse(gacha["money"].ToString());
             if (GachaHeld(server, gacha) < cost) { result["errorCode"] = "1"; result["errorMsg"] = "所持数が不足しています"; return; }
             GachaSpend(server, gacha, cost);
@@ -134,23 +133,48 @@ namespace StandIn.Server
             return !string.IsNullOrEmpty(transaction) && server.State.Saved.TryAdd("receipt." + transaction, true);
         }
 
+        /// <summary>exec_count prizes drawn with the run's random from the group's lineup by its rates
+        /// ("n%"; a box's "left/all" takes each prize out of the box), each the prize of its image_id
+        /// in user_gacha_exec.json's "prizes" at its rarity here; the draw goes to the top of the log.</summary>
         static void GachaDraw(GameServer server, JsonObject result, string groupId, JsonObject gacha)
         {
-            int count = int.Parse(gacha["exec_count"].ToString());
             var rate = GachaGroup(server, groupId)["gacha_rate_info"];
-            if (rate["box_no"] != null)
-                server.State.Saved["gacha.box." + groupId] = new JsonObject
+            var lineup = rate["gacha_rarity_list"].AsArray().SelectMany(r => r["loto_list"].AsArray().Select(l => (rarity: r["rarity"].ToString(), loto: l))).ToList();
+            double Weight(JsonNode loto) => double.Parse(loto["rate"].ToString().Split('/')[0].TrimEnd('%'), CultureInfo.InvariantCulture);
+            var catalogue = server.Load("user_gacha_exec")["prizes"];
+            var prizes = new JsonArray();
+            for (int i = Int(gacha["exec_count"]); i > 0; i--)
+            {
+                double roll = server.State.Random.NextDouble() * lineup.Sum(p => Weight(p.loto));
+                var (rarity, loto) = lineup.FirstOrDefault(p => (roll -= Weight(p.loto)) < 0, lineup.Last(p => Weight(p.loto) > 0));
+                if (rate["box_no"] != null)
                 {
-                    ["box_no"] = rate["box_no"].ToString(),
-                    ["item_count"] = int.Parse(rate["item_count"].ToString()) - count,
-                    ["gacha_count"] = int.Parse(gacha["gacha_count"].ToString()) + count,
-                };
-            var prizes = result["data"]["gacha_exec_list"].AsArray();
-            while (prizes.Count > count) prizes.RemoveAt(prizes.Count - 1);
-            result["data"]["user_info"] = GachaUserInfo(server).DeepClone();
+                    loto["rate"] = ((int)Weight(loto) - 1) + "/" + loto["rate"].ToString().Split('/')[1];
+                    rate["item_count"] = (Int(rate["item_count"]) - 1).ToString();
+                }
+                var prize = catalogue[loto["image_id"].ToString()].DeepClone();
+                prize["rarity"] = rarity;
+                prizes.Add(prize);
+            }
+            if (rate["box_no"] != null) server.State.Saved["gacha.box." + groupId] = rate.DeepClone();
+            result["data"]["gacha_exec_list"] = prizes;
+            var name = server.Load("user_gacha_list")["data"]["gacha_group_list"].AsArray().First(g => g["gacha_group_id"].ToString() == groupId)["name"].ToString();
+            GachaLog(server).Insert(0, new JsonObject
+            {
+                ["gacha_name"] = name,
+                ["regist_date"] = DateTime.Now.ToString("yyyy/MM/dd HH:mm"),
+                ["gacha_list"] = new JsonArray(prizes.Select(p => (JsonNode)new JsonObject { ["name"] = p["name"].ToString(), ["rarity"] = p["rarity"].ToString(), ["state"] = p["new_flag"].ToString(), ["unit_name"] = p["unit_name"].ToString() }).ToArray()),
+            });
         }
 
-        /// <summary>A box gacha starts its next box, full again.</summary>
+        /// <summary>The draws of the run, newest first, on top of user_gacha_log.json's.</summary>
+        static JsonArray GachaLog(GameServer server) => Kept(server, "gacha_log", "user_gacha_log", "gacha_log").AsArray();
+
+        [Api("user_gacha_log")]
+        static void GachaLogList(GameServer server, JsonObject result, Dictionary<string, string> request)
+            => result["data"]["gacha_log"] = GachaLog(server).DeepClone();
+
+        /// <summary>A box gacha starts its next box, every prize's count full again.</summary>
         [Api("user_gacha_reset")]
         static void GachaReset(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -158,12 +182,12 @@ namespace StandIn.Server
             var group = GachaGroup(server, id);
             var rate = group?["gacha_rate_info"];
             if (rate?["box_no"] == null) { result["errorCode"] = "1"; result["errorMsg"] = "リセットできないガチャです"; return; }
-            server.State.Saved["gacha.box." + id] = new JsonObject
-            {
-                ["box_no"] = (int.Parse(rate["box_no"].ToString()) + 1).ToString(),
-                ["item_count"] = group["gacha_list"][0]["max_gacha_count"].ToString(),
-                ["gacha_count"] = 0,
-            };
+            var full = server.Load("user_gacha")["groups"][id]["gacha_rate_info"].DeepClone();
+            full["box_no"] = (Int(rate["box_no"]) + 1).ToString();
+            full["item_count"] = group["gacha_list"][0]["max_gacha_count"].ToString();
+            foreach (var l in full["gacha_rarity_list"].AsArray().SelectMany(r => r["loto_list"].AsArray()))
+                l["rate"] = l["rate"].ToString().Split('/')[1] + "/" + l["rate"].ToString().Split('/')[1];
+            server.State.Saved["gacha.box." + id] = full;
         }
 
         /// <summary>Keeps the unit chosen in a select-unit gacha.</summary>

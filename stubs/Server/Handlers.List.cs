@@ -66,8 +66,7 @@ namespace StandIn.Server
                 item["item_count"] = (int.Parse(item["item_count"].ToString()) - count).ToString();
                 gold = (long)count * long.Parse(item["gold"].ToString());
             }
-            var info = list["user_info"];
-            info["gold"] = (long.Parse(info["gold"].ToString()) + gold).ToString();
+            AddTo(Player(server), "gold", gold);
             result["data"] = list.DeepClone();
         }
     }

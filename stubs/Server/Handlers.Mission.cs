@@ -14,7 +14,8 @@ namespace StandIn.Server
         static void Mission(GameServer server, JsonObject result, Dictionary<string, string> request)
             => result["data"]["mission_list"] = Missions(server).DeepClone();
 
-        /// <summary>A finished mission (status 1) becomes received (2) and answers its reward; any other is refused.</summary>
+        /// <summary>A finished mission (status 1) becomes received (2) and answers its reward, its gold or
+        /// CORE going to the player's record; any other is refused.</summary>
         [Api("user_mission_reward")]
         static void MissionReward(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -26,6 +27,7 @@ namespace StandIn.Server
                 return;
             }
             mission["mission_status"] = 2;
+            Give(server, mission["reward_list"]["reward_name"].ToString(), Int(mission["reward_list"]["reward_count"]));
             result["data"]["reward_list"] = new JsonArray(mission["reward_list"].DeepClone());
         }
     }

@@ -22,7 +22,8 @@ namespace StandIn.Server
         [Api("user_gift")]
         static void Gift(GameServer server, JsonObject result, Dictionary<string, string> request) => PutGifts(server, result);
 
-        /// <summary>Marks the claimed gifts received, except those over the holding limit.</summary>
+        /// <summary>Marks the claimed gifts received, except those over the holding limit; gold and CORE
+        /// go to the player's record.</summary>
         [Api("user_gift_get")]
         static void GiftGet(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -34,6 +35,7 @@ namespace StandIn.Server
                 if (!claimed.Contains(gift["gift_id"].ToString()) || gift["receive_flag"].ToString() != "0") continue;
                 if (gift["over_limit"]?.GetValue<bool>() == true) { refused.Add(gift.DeepClone()); continue; }
                 gift["receive_flag"] = "1";
+                Give(server, gift["item_name"].ToString());
                 received.Add(gift.DeepClone());
             }
             PutGifts(server, result);

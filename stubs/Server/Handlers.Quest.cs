@@ -1,5 +1,5 @@
-// The server stand-in's answers for the quest scene: the chapter map, the quest lists, stamina
-// recovery, and the support units set in the profile.
+// The server stand-in's answers for the quest scene: the chapter map, the quest lists with the
+// parties of the deck scene, stamina recovery, and the support units set in the profile.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,42 +19,36 @@ namespace StandIn.Server
             if (chapter.Length == 0)
                 chapter = data["map_list"].AsArray().Last(m => m["open_flag"].ToString() == "1")["chapter_id"].ToString();
             data["quest_group_list"] = result["chapter_groups"]?[chapter]?.DeepClone() ?? new JsonArray();
-            KeptUserInfo(server, data);
         }
 
-        [Api("user_quest_event")]
-        static void QuestEvent(GameServer server, JsonObject result, Dictionary<string, string> request) => KeptUserInfo(server, result["data"]);
-
-        /// <summary>An event's group gets its event_info (event_info in the data file, by group id).</summary>
+        /// <summary>An event's group gets its event_info (event_info in the data file, by group id); the
+        /// parties are those of the deck scene.</summary>
         [Api("user_quest")]
         static void Quest(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
             var data = result["data"];
             var eventInfo = result["event_info"]?[request.GetValueOrDefault("quest_group_id", "")];
             if (eventInfo != null) data["event_info"] = eventInfo.DeepClone();
-            KeptUserInfo(server, data);
+            data["deck_list"] = Parties(server).DeepClone();
             data["item_list"] = QuestItems(server).DeepClone();
         }
 
         /// <summary>Uses item_count of item_id (recovery in the data file: 10 AP, half or all of the
-        /// maximum each, up to 999), and keeps the new stamina and items for the next answers.</summary>
+        /// maximum each, up to 999) on the player's stamina, and keeps the items for the next answers.</summary>
         [Api("user_stamina_recovery")]
         static void StaminaRecovery(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
-            var data = result["data"];
-            KeptUserInfo(server, data);
             var items = QuestItems(server);
             var itemId = request["item_id"];
             int count = int.Parse(request["item_count"]);
-            var info = data["user_info"];
+            var info = Player(server);
             int max = int.Parse(info["stamina_max"].ToString());
             var kind = result["recovery"][itemId].ToString();
             int each = kind == "full" ? max : kind == "half" ? max / 2 : int.Parse(kind);
             info["stamina"] = Math.Min(999, int.Parse(info["stamina"].ToString()) + each * count).ToString();
             var item = items.First(i => i["item_id"].ToString() == itemId);
             item["item_count"] = (int.Parse(item["item_count"].ToString()) - count).ToString();
-            data["item_list"] = items.DeepClone();
-            server.State.Saved["user_info"] = info.DeepClone();
+            result["data"]["item_list"] = items.DeepClone();
         }
 
         [Api("user_friend_unit_list")]
@@ -82,11 +76,5 @@ namespace StandIn.Server
 
         /// <summary>The supports by attribute (user_friend_unit_list's), as this run has set them.</summary>
         static JsonArray Supports(GameServer server) => Kept(server, "friend_unit_list", "user_friend_unit_list", "friend_unit_list").AsArray();
-
-        /// <summary>The stamina a recovery left, in the answers that carry user_info.</summary>
-        static void KeptUserInfo(GameServer server, JsonNode data)
-        {
-            if (server.State.Saved.TryGetValue("user_info", out var info)) data["user_info"] = info.DeepClone();
-        }
     }
 }

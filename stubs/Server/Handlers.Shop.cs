@@ -1,6 +1,6 @@
 // The server stand-in's answers for the shop (in the gacha scene): each item shows what the player
-// holds of its price, a buy takes the price (refused when short), and a store receipt not used
-// before gives the CORE bought. CORE is the gacha's currency; the other prices are items, held
+// holds of its price, a buy takes the price (refused when short) and gives the gold or CORE bought,
+// and a store receipt not used before gives the paid CORE bought. CORE is the gacha's currency; the other prices are items, held
 // as the gacha's items are, from the "shop_held" counts of user_gacha_list.json.
 using System.Collections.Generic;
 using System.Linq;
@@ -19,16 +19,16 @@ namespace StandIn.Server
         };
 
         /// <summary>Each item of data's shop_list, bar those sold for money (ShopBuyType.PT), gets
-        /// what is held of its price as item_count; user_info gets the currencies.</summary>
+        /// what is held of its price as item_count.</summary>
         static void ShopHeld(GameServer server, JsonNode held, JsonNode data)
         {
             foreach (var item in data["shop_list"].AsArray())
                 if (item["buy_type_id"].ToString() != "1000000")
                     item["item_count"] = GachaHeld(server, ShopPrice(held, item["buy_type_id"].ToString())).ToString();
-            data["user_info"] = GachaUserInfo(server).DeepClone();
         }
 
-        /// <summary>A buy (request_type_id 0) takes the price; a store receipt (4) gives CORE×N once.
+        /// <summary>A buy (request_type_id 0) takes the price and gives the item's gold or CORE; a store
+        /// receipt (4) gives paid CORE×N once.
         /// The answer holds the shop's groups and items as user_gacha_list gives them.</summary>
         [Api("user_shop_buy")]
         static void ShopBuy(GameServer server, JsonObject result, Dictionary<string, string> request)
@@ -39,10 +39,10 @@ namespace StandIn.Server
             if (request["request_type_id"] == "4")
             {
                 if (!UseReceipt(server, request)) { result["errorCode"] = "1"; result["errorMsg"] = "購入情報を確認できませんでした"; return; }
-                var info = GachaUserInfo(server);
+                var info = Player(server);
                 int bought = int.Parse(item["item_name"].ToString().Split('×').Last());
-                info["charge_money"] = (int.Parse(info["charge_money"].ToString()) + bought).ToString();
-                info["total_money"] = (int.Parse(info["total_money"].ToString()) + bought).ToString();
+                AddTo(info, "charge_money", bought);
+                AddTo(info, "total_money", bought);
             }
             else
             {
@@ -50,6 +50,7 @@ namespace StandIn.Server
                 int cost = int.Parse(item["price"].ToString());
                 if (GachaHeld(server, price) < cost) { result["errorCode"] = "1"; result["errorMsg"] = "所持数が不足しています"; return; }
                 GachaSpend(server, price, cost);
+                Give(server, item["item_name"].ToString());
             }
             result["data"]["shop_group_list"] = list["data"]["shop_group_list"].DeepClone();
             result["data"]["shop_list"] = list["data"]["shop_list"].DeepClone();

@@ -15,7 +15,7 @@ namespace StandIn.Server
         internal static byte[] BlankPngBytes => BlankPng;
         static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
-        /// <summary>Keeps the step (and the name) sent; answers the step that follows it (next_step in
+        /// <summary>Keeps the step (and the name, in the player's record) sent; answers the step that follows it (next_step in
         /// the data file), with the play_id of that step.</summary>
         [Api("user_tutorial_update")]
         static void TutorialUpdate(GameServer server, JsonObject result, Dictionary<string, string> request)
@@ -24,17 +24,20 @@ namespace StandIn.Server
             var sent = request["tutorial_id"];
             var next = result["next_step"]?[sent];
             state.TutorialId = next != null ? (int)next : int.Parse(sent);
-            if (request.TryGetValue("user_name", out var name)) state.UserName = name;
+            if (request.TryGetValue("user_name", out var name)) Player(server)["user_name"] = name;
             result["data"]["tutorial_id"] = state.TutorialId;
             var play = result["play_id"]?[state.TutorialId.ToString()];
             if (play != null) result["data"]["play_id"] = play.ToString();
         }
 
-        /// <summary>A device that went through the tutorial this run answers its step.</summary>
+        /// <summary>A device that went through the tutorial this run answers its step; one that copied an
+        /// account (user_data_copy) answers that account's user, step and play.</summary>
         [Api("user_device")]
         static void Device(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
             if (server.State.TutorialId.HasValue) result["data"]["tutorial_id"] = server.State.TutorialId.Value;
+            if (server.State.Saved.TryGetValue("device." + request["udid"], out var copied))
+                foreach (var field in copied.AsObject()) result["data"][field.Key] = field.Value.DeepClone();
         }
 
         /// <summary>Fills each listed content (file_type_id, folder, org_name, ext) with where the client

@@ -62,11 +62,7 @@ namespace StandIn.Server
             return info;
         }
 
-        static void PayGold(JsonObject state, JsonNode awakeInfo)
-        {
-            var user = state["user_info"];
-            user["gold"] = (Int(user["gold"]) - Int(awakeInfo["gold"])).ToString();
-        }
+        static void PayGold(GameServer server, JsonNode awakeInfo) => AddTo(Player(server), "gold", -Int(awakeInfo["gold"]));
 
         [Api("user_strength")]
         static void StrengthList(GameServer server, JsonObject result, Dictionary<string, string> request)
@@ -100,7 +96,7 @@ namespace StandIn.Server
             var fileInfo = server.Load("user_unit_awake_info")["data"]["unit_awake_info"];
             var awake = NextAwake(fileInfo, unit, UnitAwakeMaxLvStep);
             UseMaterials(state, request);
-            PayGold(state, awake);
+            PayGold(server, awake);
             unit["awake_rank"] = awake["awake_rank"].ToString();
             unit["max_lv"] = awake["max_lv"].ToString();
             result["data"]["user_info"] = state["user_info"].DeepClone();
@@ -148,7 +144,7 @@ namespace StandIn.Server
             var fileInfo = server.Load("user_weapon_awake_info")["data"]["weapon_awake_info"];
             var awake = NextAwake(fileInfo, weapon, WeaponAwakeMaxLvStep);
             UseMaterials(state, request);
-            PayGold(state, awake);
+            PayGold(server, awake);
             weapon["awake_rank"] = awake["awake_rank"].ToString();
             weapon["max_lv"] = awake["max_lv"].ToString();
             result["data"]["user_info"] = state["user_info"].DeepClone();

@@ -36,12 +36,12 @@ namespace Game.Tests
         {
             using var run = Enter();
             Assert.Equal(new[] { "user_device", "contents_download", "user_home", "user_collection" }, run.Apis);
-            Assert.Equal(new[] { "ユニット1", "ユニット2", "ユニット4", "ユニット5", "ユニット3" }, Units(run));
+            Assert.Equal(new[] { "アオイ", "ハルト", "ミナト", "ユウキ", "ソラ" }, Units(run));
             Assert.Contains("material=NotAcquiredItem", run.Dump("unitItemViewCtrl/3/image"));
             Assert.DoesNotContain("material=", run.Dump("unitItemViewCtrl/0/image"));
 
             run.Must("click unitItemViewCtrl/2/toggle");
-            Assert.Equal("ユニット4", Texts(run.Dump("detailPage/parameter"), "unit_name").Single());
+            Assert.Equal("ミナト", Texts(run.Dump("detailPage/parameter"), "unit_name").Single());
             Assert.Null(run.Host.Find("unitPage"));
         }
 
@@ -51,7 +51,7 @@ namespace Game.Tests
             using var run = Enter();
             run.Must("tap CollectionSceneUnitController.OpenFilterDialog", "click UnitFilterController/filterController/togglerRaityList[4]",
                 "tap UnitFilterController/filterController:FilterController.Submit");
-            Assert.Equal(new[] { "ユニット1", "ユニット5" }, Units(run));
+            Assert.Equal(new[] { "アオイ", "ユウキ" }, Units(run));
             Assert.Contains("\"5\":true", UnityEngine.PlayerPrefs.GetString("CollectionChara", ""));
 
             run.Must("wait 0.5", "tap GlobalMenu.OnCollection", "until SCENE_COLLECTION 20");
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "第1話 旅立ち", "第2話 森の出会い", "第3話 王都へ" }, Texts(run.Dump("itemRoot"), "storyName"));
 
             run.Must("click charaStoryToggle");
-            Assert.Equal(new[] { "ユニット1", "ユニット2" }, Texts(run.Dump("unitItemViewCtrl"), "unit_name"));
+            Assert.Equal(new[] { "アオイ", "ハルト" }, Texts(run.Dump("unitItemViewCtrl"), "unit_name"));
             run.Must("click unitItemViewCtrl/0/toggle");
             var chara = run.Dump("characterStoryListRoot");
             Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(chara, "storyName"));

@@ -47,7 +47,7 @@ namespace Game.Tests
         {
             using var run = OpenDeck();
             Assert.Equal("1", Text(run, "partyNumText"));
-            Assert.Equal(new[] { "アオイ", "ハルト", "ソラ" }, Slots(run));
+            Assert.Equal(new[] { "アオイ", "ハルト", "ソラ", "ミナト", "ユウキ" }, Slots(run));
             Assert.Equal("ゲイルボウ", Text(run, "deckType2[0]/name"));
             Assert.Equal(("1950", "1550"), (Text(run, "totalHpText"), Text(run, "totalAtkText")));
             run.Must("tap tutorialParent/tutorialPrefab(Clone):TutorialViewController.Close");
@@ -70,15 +70,15 @@ namespace Game.Tests
             using var run = OpenDeck();
             run.Must("tap DeckView.OnOpneListView 1");
             Assert.True(Shown(run, "unitListController/ejectButton"));
-            run.Must(Cell(run, "unitItemViewCtrl", "ミナト"), "tap DeckSceneManager.SetUnit", "wait 1");
+            run.Must(Cell(run, "unitItemViewCtrl", "ヒナタ"), "tap DeckSceneManager.SetUnit", "wait 1");
             Assert.Equal("user_deck_unit_edit", run.Apis.Last());
-            Assert.Equal(new[] { "アオイ", "ミナト", "ソラ" }, Slots(run));
+            Assert.Equal(new[] { "アオイ", "ヒナタ", "ソラ", "ミナト", "ユウキ" }, Slots(run));
 
             run.Must("tap DeckView.OnOpneListView 0");
             run.Must(Cell(run, "unitItemViewCtrl", "ソラ"), "tap DeckSceneManager.SetUnit", "wait 1");
-            Assert.Equal(new[] { "ソラ", "ミナト", "アオイ" }, Slots(run));
+            Assert.Equal(new[] { "ソラ", "ヒナタ", "アオイ", "ミナト", "ユウキ" }, Slots(run));
             run.Must("tap DeckView.OnOpneListView 1", "tap DeckSceneManager.EjectUnit", "wait 1");
-            Assert.Equal(new[] { "100301", "100101" }, Kept(run, 0));
+            Assert.Equal(new[] { "100301", "100101", "100401", "100501" }, Kept(run, 0));
 
             run.Must("tap DeckView.OnResetSetting", "wait 0.5");
             Assert.Contains("先頭のキャラクター以外を", run.Dump("_SystemPopup"));
@@ -142,9 +142,9 @@ namespace Game.Tests
         public void UnitChosenPastThePartyIsAppendedAndAnEquippedWeaponIsStillRecognised()
         {
             using var run = OpenDeck();
-            run.Must("tap DeckView.OnOpneListView 4");
+            run.Must("tap DeckSceneManager.CurrentDeckChange 1", "tap DeckView.OnOpneListView 4");
             run.Must(Cell(run, "unitItemViewCtrl", "カイ"), "tap DeckSceneManager.SetUnit", "wait 1");
-            Assert.Equal(new[] { "アオイ", "ハルト", "ソラ", "カイ" }, Slots(run));
+            Assert.Equal(new[] { "ミナト", "ユウキ", "カイ" }, Slots(run));
             run.Must("tap DeckSceneManager.SelectWeaponDeck 0", "tap DeckWeaponView.OnOpneListView 0");
             Assert.False(Shown(run, "weaponListController/setButton"));
         }

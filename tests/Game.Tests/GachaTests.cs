@@ -7,10 +7,14 @@ namespace Game.Tests
     /// <summary>SCENE_GACHA: the group list, draws and their effect, paid draws, rates, the box and the select-unit gacha.</summary>
     public class GachaTests
     {
-        /// <summary>A returning player at home opens the gacha from the global menu.</summary>
+        /// <summary>A returning player at home opens the gacha from the global menu. The draws' random
+        /// starts from a seed (STANDIN_RANDOM_SEED) whose first ten draws hold Rs, an SR and an SSR, ミナト,
+        /// the sixth, and whose first draw takes a 6 % SSR.</summary>
         static PlayerRun OpenGacha(params string[] variants)
         {
+            System.Environment.SetEnvironmentVariable("STANDIN_RANDOM_SEED", "862");
             var run = new PlayerRun(variants.Append("user_device=returning").ToArray());
+            System.Environment.SetEnvironmentVariable("STANDIN_RANDOM_SEED", null);
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnGacha", "until SCENE_GACHA 30", "wait 1");
             return run;
         }
@@ -71,7 +75,7 @@ namespace Game.Tests
             using var run = OpenGacha();
             run.Must("click _ButtonTypeTwo/_GachaButton2", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 1.5");
             run.Must("tap GachaEffectView.OnClickEffectSkip", "wait 1.5");
-            Assert.Contains("_CenterCardWeaponName text=\"ミナト\"", run.Dump("_GachaEffectView"));
+            Assert.Contains("_CenterCardWeaponName text=\"ブロードソード\"", run.Dump("_GachaEffectView"));
             run.Must("tap GachaEffectView.OnAllSkipEffect", "wait 0.5");
             Assert.DoesNotContain("_GachaEffectView", run.Dump("SCENE_GACHA"));
             Assert.Equal(10, Count(run.Dump("_GachaResultView"), "_ResultCardItem(Clone)"));

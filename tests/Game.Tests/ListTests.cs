@@ -53,13 +53,13 @@ namespace Game.Tests
         {
             using var run = OpenList();
             Assert.Equal(new[] { "user_device", "contents_download", "user_home", "user_list" }, run.Apis);
-            Assert.Equal(new[] { "シズク", "ライカ", "カグラ", "ツバキ", "ハヤテ", "ヨミ" }, UnitNames(run));
+            Assert.Equal(new[] { "ソラ", "ユウキ", "アオイ", "ミナト", "ハルト", "ヒナタ" }, UnitNames(run));
             Assert.Contains("unitCountText text=\"6\"", run.Dump("ListSceneUnitController"));
 
             run.Must("click ListSceneUnitController/unitItemViewCtrl/2/toggle");
             Assert.DoesNotContain("unitPage", run.Dump("ListSceneUnitController"));
             var detail = run.Dump("ListSceneUnitController/detailPage");
-            foreach (var shown in new[] { "unit_name text=\"カグラ\"", "hp text=\"1200\"", "atk text=\"300\"", "total text=\"1500\"", "exp text=\"120\"",
+            foreach (var shown in new[] { "unit_name text=\"アオイ\"", "hp text=\"1200\"", "atk text=\"300\"", "total text=\"1500\"", "exp text=\"120\"",
                 "exp_max text=\"200\"", "expSlider slider=0.6", "textBattleName text=\"紅蓮斬\"", "textBattleName text=\"火炎斬り\"", "textCommonDesc text=\"HPアップ\"" })
                 Assert.Contains(shown, detail);
         }
@@ -70,26 +70,26 @@ namespace Game.Tests
             using var run = OpenList();
             var ascending = new[]
             {
-                "ヨミ ハヤテ ツバキ カグラ ライカ シズク", // level
-                "ヨミ ツバキ ライカ ハヤテ カグラ シズク", // hp + atk
-                "ヨミ シズク カグラ ライカ ツバキ ハヤテ", // attack
-                "ツバキ ハヤテ ライカ ヨミ カグラ シズク", // HP
-                "ライカ ハヤテ カグラ ヨミ シズク ツバキ", // rarity, then level descending
-                "ハヤテ ライカ カグラ ヨミ シズク ツバキ", // max level
-                "シズク カグラ ツバキ ハヤテ ライカ ヨミ", // date
+                "ヒナタ ハルト ミナト アオイ ユウキ ソラ", // level
+                "ヒナタ ミナト ユウキ ハルト アオイ ソラ", // hp + atk
+                "ヒナタ ソラ アオイ ユウキ ミナト ハルト", // attack
+                "ミナト ハルト ユウキ ヒナタ アオイ ソラ", // HP
+                "ユウキ ハルト アオイ ヒナタ ソラ ミナト", // rarity, then level descending
+                "ハルト ユウキ アオイ ヒナタ ソラ ミナト", // max level
+                "ソラ アオイ ミナト ハルト ユウキ ヒナタ", // date
             };
             for (int mode = 0; mode < ascending.Length; mode++)
             {
                 SortUnits(run, mode, 0);
                 Assert.Equal(ascending[mode], string.Join(" ", UnitNames(run)));
                 SortUnits(run, mode, 1);
-                var descending = mode == 4 ? "シズク ツバキ カグラ ヨミ ライカ ハヤテ" : string.Join(" ", ascending[mode].Split(' ').Reverse());
+                var descending = mode == 4 ? "ソラ ミナト アオイ ヒナタ ユウキ ハルト" : string.Join(" ", ascending[mode].Split(' ').Reverse());
                 Assert.Equal(descending, string.Join(" ", UnitNames(run)));
             }
             foreach (var order in new[] { 0, 1 })
             {
                 SortUnits(run, 7, order);
-                Assert.Equal("ヨミ ライカ ツバキ シズク ハヤテ カグラ", string.Join(" ", UnitNames(run)));
+                Assert.Equal("ヒナタ ユウキ ミナト ソラ ハルト アオイ", string.Join(" ", UnitNames(run)));
             }
         }
 
@@ -98,14 +98,14 @@ namespace Game.Tests
         {
             using var run = OpenList();
             Filter(run, Unit + "OpenFilterDialog", UnitFilter, "togglerRaityList[4]", "toggleModeList[0]", "toggleOrderList[1]");
-            Assert.Equal(new[] { "シズク", "ツバキ" }, UnitNames(run));
+            Assert.Equal(new[] { "ソラ", "ミナト" }, UnitNames(run));
             Filter(run, Unit + "OpenFilterDialog", UnitFilter, "togglerRaityList[4]", "toggleAttributeList[3]", "toggleModeList[0]", "toggleOrderList[1]");
-            Assert.Equal(new[] { "ツバキ" }, UnitNames(run));
+            Assert.Equal(new[] { "ミナト" }, UnitNames(run));
             Assert.Contains("unitCountText text=\"6\"", run.Dump("ListSceneUnitController"));
 
             run.Restart();
             ToList(run);
-            Assert.Equal(new[] { "ツバキ" }, UnitNames(run));
+            Assert.Equal(new[] { "ミナト" }, UnitNames(run));
             var dialog = run.Must("tap " + Unit + "OpenFilterDialog", "dump " + UnitFilter);
             Assert.Equal(new[] { "togglerRaityList[4]", "toggleAttributeList[3]", "toggleOrderList[1]", "toggleModeList[0]" },
                 Regex.Matches(dialog, @"(\w+\[\d\]) toggle=on").Select(m => m.Groups[1].Value));

@@ -231,7 +231,7 @@ namespace Game.Tests
             Assert.DoesNotContain("_levelText", run.Dump("_supportCharaObjectList[1]"));
 
             run.Must("tap _supportCharaObjectList[1]:SupportCharacterSelectPanel.OnTapPanel", "wait 0.5");
-            Assert.Contains("unit_name text=\"レン\"", run.Dump("SupportCharacterView/_contents"));
+            Assert.Contains("unit_name text=\"ハルト\"", run.Dump("SupportCharacterView/_contents"));
             run.Must("click _contents/0/toggle", "wait 0.5", "tap SupportCharacterView.OnSetButton", "wait 1");
             Assert.Equal(("2", "100201"), (Sent(run, "user_friend_unit")["attribute_id"], Sent(run, "user_friend_unit")["unit_id"]));
             Assert.Contains("_levelText text=\"25\"", run.Dump("_supportCharaObjectList[1]"));

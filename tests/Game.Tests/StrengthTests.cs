@@ -39,7 +39,7 @@ namespace Game.Tests
         {
             using var run = Open(6);
             run.Must("tap StrengthSceneManager.OpenUnitStrengthPage", "wait 0.5");
-            Assert.Equal(new[] { "アカネ", "ソラ" }, Names(run, "unitItemView"));
+            Assert.Equal(new[] { "アオイ", "ソラ" }, Names(run, "unitItemView"));
             run.Must("click unitItemView/0/toggle", "wait 0.5", "tap StrengthSceneUnitController.OpenSelectWeapon", "wait 1");
             var materials = Names(run, "unitMaterialItemView");
             Assert.Single(materials, "ブロードソード");
@@ -114,7 +114,7 @@ namespace Game.Tests
         public void J3_UnitAwakeShowsWhatItNeedsAndAwakensTheUnit()
         {
             using var run = Open(13);
-            Assert.Equal(new[] { "ハルト", "アカネ" }, Names(run, "unitItemView"));
+            Assert.Equal(new[] { "ハルト", "アオイ" }, Names(run, "unitItemView"));
             run.Must("click unitItemView/0/toggle", "wait 0.5", "tap StrengthSceneUnitController.OpenSelectWeapon", "wait 1");
             Assert.Equal("user_unit_awake_info", run.Apis.Last());
             Assert.Equal(new[] { "5000", "20", "30" }, Preview(run, "awakeController", "goldText", "currentMaxLevel", "newMaxLevel"));
@@ -125,7 +125,7 @@ namespace Game.Tests
             run.Must("click awakeWindowController/AwakeButton", "wait 1");
             Assert.Equal("user_unit_awake", run.Apis.Last());
             Assert.Null(Saved(run, "weapon_list", "300008"));
-            Assert.Equal("10000", (string)run.Server.State.Saved["strength"]["user_info"]["gold"]);
+            Assert.Equal("10000", (string)run.Server.State.Saved["user_info"]["gold"]);
 
             run.Must("tap GlobalMenu.OnCustom 13", "until SCENE_STRENGTH 30", "wait 0.5");
             Assert.Contains("max_lv text=\"30\"", run.Dump("unitItemView/0"));
