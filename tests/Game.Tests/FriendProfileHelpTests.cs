@@ -242,5 +242,24 @@ namespace Game.Tests
             run.Must("click _SystemPopup/_CenterButton", "wait 0.5");
             Assert.DoesNotContain("_DataCopyGroupView", run.Dump("_StartView"));
         }
+
+        [Fact]
+        public void J7_PasswordIssuedHereMovesTheAccountToAnotherDevice()
+        {
+            using var run = new PlayerRun();
+            run.Must("wait 3", "tap StartView.OnDataCopyViewOpen", "wait 0.5", "tap DataCopyGroupView.OnDataCopyInfoView", "wait 1",
+                "type _DataCopyInfoView/_PassInput k3m9", "tap DataCopyInfoView.OnDataPassConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            System.Environment.SetEnvironmentVariable("STANDIN_DATA", System.IO.Path.Combine(run.DataFolder, "other"));
+            run.Restart();
+            run.Must("wait 3", "tap StartView.OnDataCopyViewOpen", "wait 0.5", "tap DataCopyGroupView.OnDataCopyView", "wait 0.5", "type _TrancefarIdInput TR4K9Q2M",
+                "type _DataCopyView/_PassInput zzzz", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            Assert.Contains("正しくありません", Popup(run));
+            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _DataCopyView/_PassInput k3m9", "tap DataCopyView.OnDataCopyConfirm", "wait 0.5", "click _SystemPopup/_RightButton", "wait 1");
+            Assert.Contains("引き継ぎが完了しました", Popup(run));
+
+            run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "tap StartButton.OnClick", "until SCENE_HOME 30");
+            Assert.DoesNotContain("user_tutorial_update", run.Apis);
+            Assert.Equal("100001", UnityEngine.PlayerPrefs.GetString("common_user_id", ""));
+        }
     }
 }

@@ -188,5 +188,22 @@ namespace Game.Tests
             run.Must("click _SystemPopup/_CenterButton", "until SCENE_GACHA 10");
             Assert.Equal(2, run.Apis.Count(a => a == "user_gacha_list"));
         }
+
+        [Fact]
+        public void J7_SelectGachaDrawsTheChosenUnitAndTheBoxLosesWhatItGives()
+        {
+            using var run = OpenGacha();
+            run.Must("tap 100003:GachaListBanner.OnClick", "wait 1", "click _ButtonTypeOne/_GachaButton1", "wait 0.5", "tap _ListContent/_SelectUnitIcon(Clone):GachaSelectUnitIcon.OnClick", "wait 0.5",
+                "tap GachaSelectUnitView.OnSelect", "wait 1", "click _ButtonTypeOne/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1",
+                "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5", "tap GachaResultView.OnClickToDetail", "wait 0.5");
+            Assert.Contains("ミナトだ。", run.Dump("_UnitComment"));
+
+            run.Must("tap GachaFirstUnitView.OnClick", "wait 0.5", "tap GachaFirstUnitView.OnClick", "until SCENE_GACHA 10", "wait 1", "tap 100002:GachaListBanner.OnClick", "wait 1",
+                "click _ButtonTypeTwo/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5",
+                "tap GlobalMenu.OnGacha", "until SCENE_GACHA 10", "wait 1", "tap 100002:GachaListBanner.OnClick", "wait 1", "tap GachaView.OnGachaBoxDetail", "wait 0.5");
+            var box = run.Dump("_GachaBoxView");
+            Assert.Contains("残アイテム数：36", box);
+            Assert.Contains("_RateText text=\"31/34\"", box);
+        }
     }
 }

@@ -132,5 +132,24 @@ namespace Game.Tests
             Assert.Equal("user_home", run.Apis.Last());
             Assert.Contains("SCENE_HOME", run.Run("scene"));
         }
+
+        [Fact]
+        public void J7_NameCoreAndStaminaChangedOnOtherScreensShowInTheHeaderAndTheProfile()
+        {
+            using var run = Home();
+            run.Must("tap GlobalMenu.OnProfile", "until SCENE_PROFILE 10", "type _userNameInputField リクト", "tap ProfileView.OnChangeUserNameButton", "wait 1", "click _SystemPopup/_CenterButton",
+                "tap GlobalMenu.OnGacha", "until SCENE_GACHA 30", "wait 1", "click _ButtonTypeTwo/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1",
+                "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5",
+                "tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
+                "tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5",
+                "tap _ApShortItem(Clone)#1:QuestApShortItem.OnClickUse", "wait 1", "click _SystemPopup/_CenterButton", "wait 0.5", "tap CommonMenuView.OnHome", "until SCENE_HOME 30");
+            var header = run.Dump("CommonHeader");
+            foreach (var shown in new[] { "_UserName text=\"リクト\"", "_Core text=\"320\"", "_FreeCount text=\"無償 : 270\"", "_Ap text=\"55<size=32>/60</size>\"" })
+                Assert.Contains(shown, header);
+            run.Must("tap GlobalMenu.OnProfile", "until SCENE_PROFILE 10", "tap ProfileView.OnShowCoreListPanel");
+            Assert.Contains("合計：320", run.Dump("_coreDetailDescriptionText"));
+            run.Must("tap ProfileView.OnDisableListPanel", "tap ProfileView.OnShowGachaListPanel", "wait 1");
+            Assert.Contains("_titleText text=\"スペシャルガチャ\"", run.Dump("_contents/0"));
+        }
     }
 }

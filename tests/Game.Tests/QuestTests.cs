@@ -236,5 +236,22 @@ namespace Game.Tests
             Assert.Equal(("2", "100201"), (Sent(run, "user_friend_unit")["attribute_id"], Sent(run, "user_friend_unit")["unit_id"]));
             Assert.Contains("_levelText text=\"25\"", run.Dump("_supportCharaObjectList[1]"));
         }
+
+        [Fact]
+        public void J8_PartyEditedInTheDeckSceneIsOfferedAndFightsTheBattle()
+        {
+            using var run = Home("contents_download=battle");
+            run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30", "tap DeckSceneManager.CurrentDeckChange 1", "tap DeckView.OnOpneListView 2", "click unitItemViewCtrl/4/toggle", "tap DeckSceneManager.SetUnit", "wait 1",
+                "tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
+                "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5");
+            var party = run.Dump("_QuestPartySelectView");
+            Assert.Contains("PARTY</size> 2", party);
+            Assert.Matches("\"40\"[^\"]*\"15\"[^\"]*\"20\"", party);
+
+            run.Must("tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "wait 8", "tap BattleCommondView.OnMenu", "wait 0.5");
+            Assert.Equal("2", Sent(run, "user_quest_start")["deck_id"]);
+            var names = run.Dump("_BattleMenuView").Split('\n').Where(l => l.Contains("_Name text=")).Select(l => l.Split('"')[1]);
+            Assert.Equal(new[] { "■キャラクター", "ミナト", "ユウキ", "ソラ", "■モンスター" }, names.Take(5));
+        }
     }
 }

@@ -101,5 +101,17 @@ namespace Game.Tests
             run.Must("click _SystemPopup/_CenterButton", "tap MissionView.OnMissionButton", "wait 0.4", "tap MissionView/_contentsObject/1:MissionPanel.OnChallengeButton", "wait 1.5");
             Assert.Equal("user_strength", run.Apis.Last());
         }
+
+        [Fact]
+        public void J6_GoldBoughtInTheShopAndClaimedFromThePresentsBothShowInTheHeader()
+        {
+            using var run = Enter("OnShop", "SCENE_GACHA");
+            run.Must("tap _ShopGroupButtonParent/_ShopGroupButton(Clone)#3:ShopGroupButton.OnClick 3", "wait 0.4", "tap _ShopItemParent/_ShopItem(Clone)#2:ShopListItem.OnClick", "wait 0.4",
+                "tap ShopExecView.OnClickOk", "wait 1", "click _SystemPopup/_CenterButton", "wait 0.4");
+            Assert.Contains("\"25000\"", run.Dump("CommonHeader/_Gold"));
+            run.Must("tap GlobalMenu.OnPresent", "until SCENE_PRESENT 20", "tap PresentView.OnChangeTabButton 1", "wait 0.4", "tap _contentsObject/0:PresentPanel.OnTapPanel", "wait 1",
+                "tap CommonMenuView.OnHome", "until SCENE_HOME 30");
+            Assert.Contains("\"30000\"", run.Dump("CommonHeader/_Gold"));
+        }
     }
 }
