@@ -187,7 +187,8 @@ namespace StandIn.Server
     public sealed class PlayerState
     {
         public int? TutorialId;
-        public string UserName;
+        /// <summary>The player's name as the run's record keeps it (null before the record is first read).</summary>
+        public string UserName => Saved.TryGetValue("user_info", out var info) ? info["user_name"]?.ToString() : null;
         /// <summary>The draws' random: seeded by the setting STANDIN_RANDOM_SEED (else 0), so a run can be replayed.</summary>
         public readonly Random Random = new Random(int.TryParse(Environment.GetEnvironmentVariable("STANDIN_RANDOM_SEED"), out var seed) ? seed : 0);
         /// <summary>What a job wrote, by name, for the next screen to read back.</summary>

@@ -36,7 +36,7 @@ namespace Game.Tests
 
             run.Must("click _SystemPopup/_CenterButton", "wait 0.5", "type _NameInput アオイ", "tap StartDataEntryView.OnEntry", "until SCENE_DOWNLOAD 20");
             Assert.Equal(new[] { "user_device", "user_tutorial_update", "contents_download" }, run.Apis);
-            Assert.Equal("アオイ", run.Server.State.Saved["user_info"]["user_name"].ToString());
+            Assert.Equal("アオイ", run.Server.State.UserName);
         }
 
         [Fact]
