@@ -7,10 +7,14 @@ namespace Game.Tests
     /// <summary>SCENE_GACHA: the group list, draws and their effect, paid draws, rates, the box and the select-unit gacha.</summary>
     public class GachaTests
     {
-        /// <summary>A returning player at home opens the gacha from the global menu.</summary>
+        /// <summary>A returning player at home opens the gacha from the global menu. The draws' random
+        /// starts from a seed (STANDIN_RANDOM_SEED) whose first ten draws hold Rs, an SR and an SSR, ミナト,
+        /// the sixth, and whose first draw takes a 6 % SSR.</summary>
         static PlayerRun OpenGacha(params string[] variants)
         {
+            System.Environment.SetEnvironmentVariable("STANDIN_RANDOM_SEED", "862");
             var run = new PlayerRun(variants.Append("user_device=returning").ToArray());
+            System.Environment.SetEnvironmentVariable("STANDIN_RANDOM_SEED", null);
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnGacha", "until SCENE_GACHA 30", "wait 1");
             return run;
         }
@@ -71,7 +75,7 @@ namespace Game.Tests
             using var run = OpenGacha();
             run.Must("click _ButtonTypeTwo/_GachaButton2", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 1.5");
             run.Must("tap GachaEffectView.OnClickEffectSkip", "wait 1.5");
-            Assert.Contains("_CenterCardWeaponName text=\"ミナト\"", run.Dump("_GachaEffectView"));
+            Assert.Contains("_CenterCardWeaponName text=\"ブロードソード\"", run.Dump("_GachaEffectView"));
             run.Must("tap GachaEffectView.OnAllSkipEffect", "wait 0.5");
             Assert.DoesNotContain("_GachaEffectView", run.Dump("SCENE_GACHA"));
             Assert.Equal(10, Count(run.Dump("_GachaResultView"), "_ResultCardItem(Clone)"));
@@ -184,6 +188,23 @@ namespace Game.Tests
             Assert.Contains("ガチャの内容が更新されました", run.Dump("_SystemPopup"));
             run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_GACHA 10");
             Assert.Equal(2, run.Apis.Count(a => a == "user_gacha_list"));
+        }
+
+        [Fact]
+        public void J7_SelectGachaDrawsTheChosenUnitAndTheBoxLosesWhatItGives()
+        {
+            using var run = OpenGacha();
+            run.Must("tap 100003:GachaListBanner.OnClick", "wait 1", "click _ButtonTypeOne/_GachaButton1", "wait 0.5", "tap _ListContent/_SelectUnitIcon(Clone):GachaSelectUnitIcon.OnClick", "wait 0.5",
+                "tap GachaSelectUnitView.OnSelect", "wait 1", "click _ButtonTypeOne/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1",
+                "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5", "tap GachaResultView.OnClickToDetail", "wait 0.5");
+            Assert.Contains("ミナトだ。", run.Dump("_UnitComment"));
+
+            run.Must("tap GachaFirstUnitView.OnClick", "wait 0.5", "tap GachaFirstUnitView.OnClick", "until SCENE_GACHA 10", "wait 1", "tap 100002:GachaListBanner.OnClick", "wait 1",
+                "click _ButtonTypeTwo/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5",
+                "tap GlobalMenu.OnGacha", "until SCENE_GACHA 10", "wait 1", "tap 100002:GachaListBanner.OnClick", "wait 1", "tap GachaView.OnGachaBoxDetail", "wait 0.5");
+            var box = run.Dump("_GachaBoxView");
+            Assert.Contains("残アイテム数：36", box);
+            Assert.Contains("_RateText text=\"31/34\"", box);
         }
     }
 }
