@@ -241,7 +241,7 @@ namespace Game.Tests
         [Fact]
         public void J8_PartyEditedInTheDeckSceneIsOfferedAndFightsTheBattle()
         {
-            using var run = Home("contents_download=battle");
+            using var run = Home();
             run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30", "tap DeckSceneManager.CurrentDeckChange 1", "tap DeckView.OnOpneListView 2", "click unitItemViewCtrl/4/toggle", "tap DeckSceneManager.SetUnit", "wait 1",
                 "tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
                 "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5");

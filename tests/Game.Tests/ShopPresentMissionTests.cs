@@ -110,7 +110,7 @@ namespace Game.Tests
                 "tap ShopExecView.OnClickOk", "wait 1", "click _CenterButtonGroup/_CenterButton", "wait 0.4");
             Assert.Contains("\"25000\"", run.Dump("CommonHeader/_Gold"));
             run.Must("tap GlobalMenu.OnPresent", "until SCENE_PRESENT 20", "tap PresentView.OnChangeTabButton 1", "wait 0.4", "tap _contentsObject/0:PresentPanel.OnTapPanel", "wait 1",
-                "tap CommonMenuView.OnHome", "until SCENE_HOME 30");
+                "tap GlobalMenu.OnMission", "until SCENE_MISSION 20");
             Assert.Contains("\"30000\"", run.Dump("CommonHeader/_Gold"));
         }
     }
