@@ -7,8 +7,15 @@ namespace StandIn.Server
 {
     static partial class Handlers
     {
+        /// <summary>Keeps the request; a quest of quest_view_info in the data file (by quest id) gets its
+        /// own view_info members (a first play's clear_count and stories).</summary>
         [Api("user_quest_start")]
-        static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);
+        static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request)
+        {
+            KeepQuest(server, request);
+            if (result["quest_view_info"]?[request.GetValueOrDefault("quest_id", "")] is JsonObject view)
+                foreach (var pair in view) result["data"]["view_info"][pair.Key] = pair.Value.DeepClone();
+        }
 
         [Api("user_quest_end")]
         static void QuestEnd(GameServer server, JsonObject result, Dictionary<string, string> request) => KeepQuest(server, request);

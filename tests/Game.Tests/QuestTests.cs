@@ -194,6 +194,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FirstPlayPlaysTheOpeningThenTheBattleTheEndingThenTheResultTheClearStoryThenTheQuests()
+        {
+            using var run = List();
+            run.Must("tap _QuestListButton(Clone)#2:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5",
+                "tap QuestPartySelectView.OnClickToBattle", "until SCENE_STORY 30", "wait 1");
+            Assert.Contains("川辺の茂みで何かが動いた。", run.Dump("_textTransform/message"));
+            run.Must("tap StoryViewManager.TapOneStep", "until SCENE_BATTLE 30", "wait 8", "tap BattleCommondView.OnAutoBattle true", "wait 0.5",
+                "tap BattleCommondView.OnAttack", "until SCENE_STORY 200", "wait 1");
+            Assert.Contains("待ち伏せていた魔物は川へ逃げていった。", run.Dump("_textTransform/message"));
+            run.Must("tap StoryViewManager.TapOneStep", "until SCENE_BATTLE 30", "wait 2");
+            Assert.Contains("_UnitExp text=\"+120\"", run.Dump("BattleView/_BattleResultView"));
+            run.Must("tap BattleResultView.OnNextResult", "wait 1", "tap BattleResultView.OnNextResult", "until SCENE_STORY 30", "wait 1");
+            Assert.Contains("川を渡り、アオイは霧の奥へ進む。", run.Dump("_textTransform/message"));
+            run.Must("tap StoryViewManager.TapOneStep", "until SCENE_QUEST 30");
+            Assert.Equal(new[] { "1101", "1102", "1103" }, run.Server.Sent.Where(f => f["api_name"] == "user_story").Select(f => f["story_id"]));
+        }
+
+        [Fact]
         public void RefusedStartShowsTheServersMessageThenTheGroupsListAgain()
         {
             using var run = List("user_quest_start=refused");
