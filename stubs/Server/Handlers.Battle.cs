@@ -11,7 +11,8 @@ namespace StandIn.Server
     {
         /// <summary>Takes the quest's stamina (user_quest's quest_list) from the player. The battle's units
         /// are the sent party's, then the support chosen, each the data file's battle unit of that unit
-        /// id (one the file lacks is left out).</summary>
+        /// id (one the file lacks is left out). A quest of quest_view_info in the data file (by quest id)
+        /// gets its own view_info members (a first play's clear_count and stories).</summary>
         [Api("user_quest_start")]
         static void QuestStart(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -21,6 +22,8 @@ namespace StandIn.Server
             var units = result["data"]["battle_unit_list"].AsArray();
             var ids = Party(server, request["deck_id"])["unit_list"].AsArray().Select(u => u["unit_id"].ToString()).Append(request["unit_id"]);
             result["data"]["battle_unit_list"] = new JsonArray(ids.Select(id => units.FirstOrDefault(u => u["unit_id"].ToString() == id)?.DeepClone()).Where(u => u != null).ToArray());
+            if (result["quest_view_info"]?[request.GetValueOrDefault("quest_id", "")] is JsonObject view)
+                foreach (var pair in view) result["data"]["view_info"][pair.Key] = pair.Value.DeepClone();
         }
 
         [Api("user_quest_end")]
