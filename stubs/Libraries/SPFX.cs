@@ -26,7 +26,7 @@ namespace SPFX
     /// seconds of game time, then StoppedEvent fires.</summary>
     public class SPFXInstance : MonoBehaviour
     {
-        public static float EffectLength = 1f;
+        public static float EffectLength = 1.5f;
         float m_End = -1f;
         public TextAsset VfxbTextAsset { get; private set; }
         public event Action<GameObject> StoppedEvent;

@@ -1,8 +1,9 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): skeletons draw nothing, but an animation
 // keeps time. It lasts AnimationLength seconds (scaled by timeScale) on the frame loop while its
 // component is enabled and not frozen, and Start and Complete fire as the runtime fires them. The
-// named events an animation's data holds (given to a SkeletonGraphic as a scene value, since the
-// skeleton data is not there) fire in their order, spread evenly over the animation.
+// named events an animation's data holds (given to a SkeletonGraphic or a SkeletonAnimation as a
+// scene value, since the skeleton data is not there) fire in their order, spread evenly over the
+// animation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -213,6 +214,8 @@ namespace Spine.Unity
         public Skeleton Skeleton;
         public readonly Dictionary<string, string[]> Events = new Dictionary<string, string[]>();
         public void Ensure() { State ??= new AnimationState { m_Events = Events }; Skeleton ??= new Skeleton(); }
+        /// <summary>One animation of the skeleton data and the events it fires, "name event1 event2 ...".</summary>
+        public void AddEvents(string line) { var p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries); Events[p[0]] = p.Skip(1).ToArray(); }
     }
 
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
@@ -228,7 +231,7 @@ namespace Spine.Unity
         public bool IsValid => true;
         /// <summary>Stand-in: one animation of the skeleton data and the events it fires, "name event1
         /// event2 ..." (a scene value, once per animation).</summary>
-        public string animationEvents { set { var p = value.Split(' ', StringSplitOptions.RemoveEmptyEntries); m_Player.Events[p[0]] = p.Skip(1).ToArray(); } }
+        public string animationEvents { set => m_Player.AddEvents(value); }
         public AnimationState AnimationState { get { m_Player.Ensure(); return m_Player.State; } }
         public Skeleton Skeleton { get { m_Player.Ensure(); return m_Player.Skeleton; } }
         public event Action<SkeletonGraphic> UpdateComplete;
@@ -272,6 +275,8 @@ namespace Spine.Unity
         public float timeScale = 1f;
         public AnimationState AnimationState { get { Player.Ensure(); return Player.State; } }
         public AnimationState state => AnimationState;
+        /// <summary>Stand-in: as SkeletonGraphic.animationEvents (a scene value).</summary>
+        public string animationEvents { set => Player.AddEvents(value); }
         public override void Initialize(bool overwrite)
         {
             base.Initialize(overwrite);

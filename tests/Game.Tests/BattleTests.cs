@@ -16,13 +16,13 @@ namespace Game.Tests
             return run;
         }
 
-        /// <summary>The HP a monster holds (its stats are kept masked; the property reads them back).</summary>
-        static int Hp(string objectName)
+        /// <summary>The HP (or SP) a monster holds (its stats are kept masked; the property reads them back).</summary>
+        static int Hp(string objectName, string stat = "Hp")
         {
             var go = Engine.AllObjects(true).First(g => g.name == objectName);
             var c = go.GetComponents<UnityEngine.Component>().First(x => x.GetType().Name == "BattleMonster");
             var status = c.GetType().GetField("statusInfo").GetValue(c);
-            return (int)status.GetType().GetProperty("Hp").GetValue(status);
+            return (int)status.GetType().GetProperty(stat).GetValue(status);
         }
 
         static string Text(PlayerRun run, string path) => Regex.Match(run.Dump(path), "text=\"([^\"]*)\"").Groups[1].Value;
@@ -54,10 +54,11 @@ namespace Game.Tests
             Assert.Equal("1", Kept(run, "user_quest_start", "deck_id"));
 
             var turn = Turn(run);
+            Assert.DoesNotContain("AttackCount Missing", turn);
             var order = Regex.Matches(turn, @"Action : (\d+)").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "100401", "100101", "100201", "100301", "200201", "200101" }, order);
             // 650/10 at 80 % (wind on fire), 600/10, 550/10 at 120 % (water on fire), 500 +10 % (own auto skill) /10.
-            Assert.Equal(300 - 52 - 60 - 66 - 54, Hp("MonsterInfo1"));
+            Assert.Equal(300 - 52 - 60 - 66 - 55, Hp("MonsterInfo1"));
             Assert.Equal(360, Hp("MonsterInfo2"));
             // 250/20 at 120 % (water on fire), then 200/20.
             Assert.Equal("1175", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
@@ -72,7 +73,7 @@ namespace Game.Tests
             var turn = Turn(run);
             Assert.Contains("ActionStart 2", turn);
             // All on the target: 650/10, the skill's 600 × 150 %/10 at 80 % (fire on water), 550/10, 550/10 at 120 %.
-            Assert.Equal(360 - 64 - 72 - 54 - 66, Hp("MonsterInfo2"));
+            Assert.Equal(360 - 65 - 72 - 55 - 66, Hp("MonsterInfo2"));
             Assert.Equal(300, Hp("MonsterInfo1"));
             Assert.Equal("2", Text(run, "_UnitGroupList[0]/_UnitPanel/_WaitTurn1"));
             run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill1Button");
@@ -99,7 +100,9 @@ namespace Game.Tests
             var burst = Turn(run);
             Assert.Contains("%", Text(run, "BattleCommondView/_GearNoText"));
             // Gear level 1 adds 5 % attack: 650 × 105 % /10 on the wolf.
-            Assert.Contains("[log] 34のダメージ", burst);
+            Assert.Contains("[log] 68のダメージ", burst);
+            // The ogre gains 100 SP at its own action and 100 at each attack that strikes it: full in two turns.
+            Assert.Equal(300, Hp("MonsterInfo2", "Sp"));
         }
 
         [Fact]
@@ -131,13 +134,16 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 2 }, log.Select(w => (int)w["battle_step"]));
             Assert.All(log, w => Assert.Equal(5, w["unit_log"].AsArray().Count));
             Assert.True((int)log[0]["total_damage"] >= 300 + 360);
+            Assert.True(log.Sum(w => (int)w["chain_count"]) > 0);
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("battle_auto", 0));
 
-            run.Must("wait 2");
+            run.Must("wait 3");
             var clear = run.Dump("BattleView/_BattleResultView");
             Assert.Contains("_RankExp text=\"+50\"", clear);
             Assert.Contains("_UnitExp text=\"+120\"", clear);
-            Assert.Equal(5, Regex.Matches(clear, "_UnitLv text=\"LV  20\"").Count);
+            // The gauges have filled: the first unit's answer says level 21, the others stay at 20.
+            Assert.Matches("_LvUp image=[^\n]*\n *_UnitLv text=\"LV  21\"", clear);
+            Assert.Equal(4, Regex.Matches(clear, "_UnitLv text=\"LV  20\"").Count);
             run.Must("tap BattleResultView.OnNextResult", "wait 1");
             var rewards = run.Dump("BattleView/_BattleResultView");
             Assert.Contains("_Gold text=\"+800\"", rewards);
@@ -191,8 +197,8 @@ namespace Game.Tests
             using var run = Battle();
             run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill2Button");
             Turn(run);
-            // 52, 66 and 54 from the attacks, then 10 % of 300 from the poison.
-            Assert.Equal(300 - 52 - 66 - 54 - 30, Hp("MonsterInfo1"));
+            // 52, 66 and 55 from the attacks, then 10 % of 300 from the poison.
+            Assert.Equal(300 - 52 - 66 - 55 - 30, Hp("MonsterInfo1"));
         }
 
         [Fact]
