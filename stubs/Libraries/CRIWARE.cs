@@ -122,7 +122,14 @@ namespace CriMana
             m_EndTime = UnityEngine.Time.time + CRIWARE.CriManaMovieControllerForUI.MovieLength;
         }
         public void Stop() => m_Status = Status.Stop;
-        public void Pause(bool sw) => m_Paused = sw;
+        /// <summary>The movie's clock stops while paused: on resuming, it plays what was left.</summary>
+        public void Pause(bool sw)
+        {
+            if (sw == m_Paused) return;
+            m_Paused = sw;
+            // While paused, m_EndTime holds the time left instead of the time it ends.
+            m_EndTime += sw ? -UnityEngine.Time.time : UnityEngine.Time.time;
+        }
         public bool SetFile(object binder, string moviePath, SetMode setMode = SetMode.New) { m_File = moviePath; return true; }
         public void SetVolume(float v) { }
         public void Prepare() => m_Status = Status.Ready;

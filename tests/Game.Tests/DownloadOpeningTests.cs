@@ -122,6 +122,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J6_MoviePausedByTheSkipQuestionPlaysOnForWhatWasLeft()
+        {
+            using var run = new PlayerRun();
+            EnterDownload(run);
+            run.Must("until SCENE_OPENING 20", "click _SystemPopup/_RightButton", "wait 1", "click _OpeningMovieView", "wait 4");
+            int sent = run.Apis.Length;
+            run.Must("click _SystemPopup/_LeftButton", "wait 1");
+            Assert.Equal(sent, run.Apis.Length);
+            run.Must("wait 2");
+            Assert.Equal("user_tutorial_update", run.Apis.Last());
+        }
+
+        [Fact]
         public void J6_MissingMovieFileIsToldThenSkipped()
         {
             using var run = new PlayerRun();
