@@ -11,7 +11,7 @@ namespace Game.Tests
         /// <summary>A returning player from the home screen's battle button into the first turn's commands.</summary>
         static PlayerRun Battle(params string[] variants)
         {
-            var run = new PlayerRun(new[] { "contents_download=battle", "user_device=returning" }.Concat(variants).ToArray());
+            var run = new PlayerRun(new[] { "user_device=returning" }.Concat(variants).ToArray());
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnBattleDebug", "until SCENE_BATTLE 30", "wait 8");
             return run;
         }
@@ -47,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void J1_TutorialStartsTheQuestAndAnAttackRunsATurnInSpeedOrder()
         {
-            using var run = new PlayerRun("contents_download=battle", "user_tutorial_update=battle");
+            using var run = new PlayerRun("user_tutorial_update=battle");
             run.Must("wait 3", "tap StartButton.OnClick", "wait 1", "tap StartDataEntryView.OnTermsAgree", "tap StartDataEntryView.OnEntry",
                 "until SCENE_OPENING 30", "click _SystemPopup/_LeftButton", "until SCENE_BATTLE 30", "wait 8");
             Assert.Equal("100101", Kept(run, "user_quest_start", "quest_id"));

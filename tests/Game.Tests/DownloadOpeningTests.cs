@@ -31,12 +31,12 @@ namespace Game.Tests
                 if (text.Length > 0 && (seen.Count == 0 || seen[^2] != text)) { seen.Add(text); seen.Add(slider); }
             }
             Assert.Equal("_LoadingText text=\"Download data check ...\"", seen[0]);
-            string[] fill = { "0.2", "0.4", "0.6", "0.8", "1" };
-            for (int n = 1; n <= 5; n++)
+            int count = run.Server.Files.Count;
+            for (int n = 1; n <= count; n++)
             {
-                int at = seen.FindIndex(s => s.StartsWith("_LoadingText text=\"Downloading(" + n + "/5)"));
+                int at = seen.FindIndex(s => s.StartsWith("_LoadingText text=\"Downloading(" + n + "/" + count + ")"));
                 Assert.True(at >= 0, string.Join("\n", seen));
-                Assert.Equal("_LoadingSlider slider=" + fill[n - 1], seen[at + 1]);
+                Assert.Equal("_LoadingSlider slider=" + ((float)n / count).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), seen[at + 1]);
             }
             Assert.Contains("_LoadingText text=\"File Check OK.\"", seen);
             foreach (var file in run.Server.Files.Keys)

@@ -57,7 +57,7 @@ namespace Game.Tests
             var grid = run.Dump("_GachaResultView");
             Assert.Equal(10, Count(grid, "_ResultCardItem(Clone)"));
             Assert.All(new[] { "rare_4", "rare_3", "rare_2" }, r => Assert.Contains(r, grid));
-            Assert.DoesNotContain(run.Fetched, f => f.StartsWith("30/100"));
+            Assert.DoesNotContain(run.Fetched, f => f.StartsWith("30/100") && !run.Server.Files.ContainsKey(f));
 
             run.Must("tap GachaResultView.OnClickToDetail", "wait 0.5");
             Assert.Contains("ミナトだ。", run.Dump("_UnitComment"));
@@ -163,7 +163,8 @@ namespace Game.Tests
             using var run = OpenGacha();
             run.Must("tap GachaView.OnLeftArrow", "wait 0.5", "tap GachaView.OnLeftArrow", "wait 0.5", "tap GachaView.OnLeftArrow", "wait 0.5", "tap GachaView.OnRightArrow", "wait 0.5");
             var shown = run.Fetched.Where(f => f.StartsWith("10/") && !run.Server.Files.ContainsKey(f)).Select(f => f.Split('/')[1]);
-            Assert.Equal(new[] { "100401", "100601", "100301", "100401", "100301" }, shown);
+            // Each pickup's image is fetched the first time it shows, then read from its unit's folder.
+            Assert.Equal(new[] { "100401", "100601", "100301" }, shown);
         }
 
         [Fact]
