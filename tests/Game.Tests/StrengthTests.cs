@@ -122,13 +122,15 @@ namespace Game.Tests
 
             run.Must("click awakeController/awakeButton", "wait 0.5");
             Assert.Equal("MAXLV：20→30", Text(run, "awakeWindowController/maxLvText"));
-            run.Must("click awakeWindowController/AwakeButton", "wait 1");
-            Assert.Equal("user_unit_awake", run.Apis.Last());
+            run.Must("click awakeWindowController/AwakeButton", "wait 3");
             Assert.Null(Saved(run, "weapon_list", "300008"));
             Assert.Equal("10000", (string)run.Server.State.Saved["strength"]["user_info"]["gold"]);
-
-            run.Must("tap GlobalMenu.OnCustom 13", "until SCENE_STRENGTH 30", "wait 0.5");
-            Assert.Contains("max_lv text=\"30\"", run.Dump("unitItemView/0"));
+            // The effect has ended: the page is open again on the next awakening, with both materials spent.
+            Assert.Equal(new[] { "user_unit_awake", "user_unit_awake_info" }, run.Apis.TakeLast(2));
+            Assert.Equal("30", Text(run, "unitView3/max_lv"));
+            Assert.Equal(new[] { "30", "40" }, Preview(run, "awakeController", "currentMaxLevel", "newMaxLevel"));
+            Assert.Contains("awakeButton button=off", run.Dump("awakeController"));
+            Assert.DoesNotContain("_SystemPopup", run.Dump("CommonLoading"));
         }
 
         [Fact]
@@ -188,10 +190,14 @@ namespace Game.Tests
 
             run.Must("tap StrengthSceneWeaponController.OpenWeaponAwakeConfirmWindow", "wait 0.5");
             Assert.Equal("MAXLV：30→35", Text(run, "awakeController/maxLvText"));
-            run.Must("click awakeController/AwakeButton", "wait 1");
-            Assert.Equal("user_weapon_awake", run.Apis.Last());
+            run.Must("click awakeController/AwakeButton", "wait 2");
             Assert.Equal(new[] { "1", "35" }, new[] { "awake_rank", "max_lv" }.Select(f => (string)Saved(run, "weapon_list", "300001")[f]));
             Assert.Null(Saved(run, "weapon_list", "300002"));
+            // The effect has ended and closed the dialog: the gear is left, and the view previews the next awakening from 35.
+            run.Run("click awakeController/AwakeButton", "wait 1");
+            Assert.Single(run.Apis, "user_weapon_awake");
+            Assert.Equal(new[] { "ギア突破ギア" }, Names(run, "weaponItemView"));
+            Assert.Equal("40", Text(run, "awakeMaterialView/max_lv"));
         }
     }
 }
