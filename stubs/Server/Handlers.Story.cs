@@ -9,8 +9,7 @@ namespace StandIn.Server
     static partial class Handlers
     {
         /// <summary>Answers the story asked for with its own entry of "stories" in the data file (its type,
-        /// overview, units and, for a character story, the contents it downloads), and the name the
-        /// player entered this run.</summary>
+        /// overview, units and, for a character story, the contents it downloads).</summary>
         [Api("user_story")]
         static void Story(GameServer server, JsonObject result, Dictionary<string, string> request)
         {
@@ -21,7 +20,6 @@ namespace StandIn.Server
                     foreach (var pair in story) result["data"][pair.Key] = pair.Value.DeepClone();
             }
             foreach (var content in result["data"]["contents_list"].AsArray()) Content(server, content.AsObject());
-            if (server.State.UserName != null) result["data"]["user_info"]["user_name"] = server.State.UserName;
         }
 
         /// <summary>A story's .bin made from its script by the game's own classes: each line that is not
