@@ -29,7 +29,7 @@ namespace Game.Tests
             Assert.Contains("ハルト", friends);
             Assert.Contains("ソラ", friends);
             Assert.Contains("_friendCancelButton", friends);
-            Assert.Contains("_FriendBadge", run.Dump("GlobalMenu"));
+            Assert.Contains("_FriendBadge", run.Dump("_GlobalMenu"));
 
             run.Must("tap FriendView.OnSendFriendPanelButton");
             Assert.Contains("ミナト", run.Dump("_contentsObject"));
@@ -43,7 +43,7 @@ namespace Game.Tests
             run.Must("click _RightButtonGroup/_RightButton", "wait 1");
             Assert.Equal(("100005", "3"), (Sent(run, "user_friend_update")["friend_user_id"], Sent(run, "user_friend_update")["update_type_id"]));
             Assert.Contains("フレンドの登録をしました", Popup(run));
-            Assert.DoesNotContain("_FriendBadge", run.Dump("GlobalMenu"));
+            Assert.DoesNotContain("_FriendBadge", run.Dump("_GlobalMenu"));
             run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5");
             Assert.Contains("該当するプレイヤーがいません", run.Dump("_emptyListMessage"));
 
@@ -180,7 +180,7 @@ namespace Game.Tests
 
             run.Must("type _BgmSlider 0.4", "type _VoiceSlider 0.25", "tap SettingView.OnSelectHighButton", "wait 0.5", "tap SettingView.OnSelectCutInOffButton", "wait 0.5", "tap SettingView.OnCloseConfigSettingPanel");
             Assert.Equal((0.4f, 3, 0), (UnityEngine.PlayerPrefs.GetFloat("sound_bgm", 0), UnityEngine.PlayerPrefs.GetInt("quality_level", 0), UnityEngine.PlayerPrefs.GetInt("battle_cutin", 1)));
-            Assert.DoesNotContain("_OptionView", run.Dump("GlobalMenu"));
+            Assert.DoesNotContain("_OptionView", run.Dump("_GlobalMenu"));
 
             run.Restart();
             run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnOption", "wait 1");

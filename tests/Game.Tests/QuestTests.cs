@@ -188,7 +188,7 @@ namespace Game.Tests
             Assert.Contains("_QuestTitle text=\"2-2 迷いの小道\"", scene);
             Assert.DoesNotContain("_QuestMapView", scene);
 
-            run.Must("click CommonMenuView/_BackButton", "wait 0.5");
+            run.Must("click QuestSceneManager/_BackButton", "wait 0.5");
             scene = run.Dump("SCENE_QUEST");
             Assert.Contains("_QuestMapView", scene);
             Assert.DoesNotContain("_QuestListView", scene);
