@@ -1,7 +1,8 @@
 // The server stand-in's answers for the shop (in the gacha scene): each item shows what the player
 // holds of its price, a buy takes the price (refused when short) and gives the gold or CORE bought,
-// and a store receipt not used before gives the paid CORE bought. CORE is the gacha's currency; the other prices are items, held
-// as the gacha's items are, from the "shop_held" counts of user_gacha_list.json.
+// and a store receipt not used before gives the paid CORE bought. CORE is the gacha's currency; the
+// other prices are items, held as the gacha's items are, from the "shop_held" counts of
+// user_gacha_list.json.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
