@@ -1,5 +1,5 @@
 // The server stand-in's answers for the shop (in the gacha scene): each item shows what the player
-// holds of its price, a buy takes the price (refused when short) and gives the gold or CORE bought,
+// holds of its price, a buy takes the price (refused when short) and gives the gold, CORE or item bought,
 // and a store receipt not used before gives the paid CORE bought. CORE is the gacha's currency; the
 // other prices are items, held as the gacha's items are, from the "shop_held" counts of
 // user_gacha_list.json.
@@ -28,7 +28,20 @@ namespace StandIn.Server
                     item["item_count"] = GachaHeld(server, ShopPrice(held, item["buy_type_id"].ToString())).ToString();
         }
 
-        /// <summary>A buy (request_type_id 0) takes the price and gives the item's gold or CORE; a store
+        /// <summary>An item bought (its image_id) that a gacha draw or a shop item costs (CORE aside) is added
+        /// to what the player holds of it: ×N in its name, else one.</summary>
+        static void Hold(GameServer server, JsonNode list, JsonNode item)
+        {
+            var id = item["image_id"].ToString();
+            var cost = server.Load("user_gacha")["groups"].AsObject().SelectMany(g => g.Value["gacha_list"].AsArray())
+                .FirstOrDefault(g => g["money_type_id"].ToString() == id)?.AsObject()
+                ?? (list["data"]["shop_list"].AsArray().Any(s => s["buy_type_id"].ToString() == id) ? ShopPrice(list["shop_held"], id) : null);
+            if (cost == null || cost["money_type_id"].ToString() != id) return;
+            var name = item["item_name"].ToString().Split('×');
+            server.State.Saved["gacha.item." + id] = GachaHeld(server, cost) + (name.Length > 1 ? int.Parse(name[1]) : 1);
+        }
+
+        /// <summary>A buy (request_type_id 0) takes the price and gives the item's gold, CORE or held item; a store
         /// receipt (4) gives paid CORE×N once.
         /// The answer holds the shop's groups and items as user_gacha_list gives them.</summary>
         [Api("user_shop_buy")]
@@ -52,6 +65,7 @@ namespace StandIn.Server
                 if (GachaHeld(server, price) < cost) { result["errorCode"] = "1"; result["errorMsg"] = "所持数が不足しています"; return; }
                 GachaSpend(server, price, cost);
                 Give(server, item["item_name"].ToString());
+                Hold(server, list, item);
             }
             result["data"]["shop_group_list"] = list["data"]["shop_group_list"].DeepClone();
             result["data"]["shop_list"] = list["data"]["shop_list"].DeepClone();

@@ -104,8 +104,11 @@ namespace Game.Tests
             Assert.Equal("user_deck_weapon_edit_all", run.Apis.Last());
             Assert.Equal(new[] { "5" }, Kept(run, 0, 2));
             Assert.True(Shown(run, "weaponSetFinishWindow"));
+            run.Must("click weaponSetFinishWindow");
+            Assert.False(Shown(run, "weaponSetFinishWindow"));
 
             run.Must("click CommonMenuView/_BackButton");
+            Assert.True(Shown(run, "deckWeaponViewController") && !Shown(run, "weaponListController"));
             Assert.Equal(("ライトスピア", "2700"), (Text(run, "deckType3[0]/Weapon/name"), Text(run, "totalHpText")));
             run.Must("tap DeckSceneManager.SelectWeaponDeck 0", "tap DeckWeaponView.OnOpneListView 1");
             Assert.True(Shown(run, "weaponListController/ejectButton"));

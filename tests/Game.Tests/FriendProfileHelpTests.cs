@@ -171,6 +171,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CommonMenusSoundButtonMutesInEachSceneWithTheHeaderAndTheNextStartKeepsIt()
+        {
+            using var run = Scene("OnProfile", "SCENE_PROFILE");
+            run.Must("click _SoundButton");
+            Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("sound_master", 1));
+            Assert.Contains("raw=sound_button_off", run.Dump("_SoundButton"));
+            run.Must("click _SoundButton");
+            Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("sound_master", 0));
+            Assert.Contains("raw=sound_button_on", run.Dump("_SoundButton"));
+
+            run.Must("tap GlobalMenu.OnMission", "until SCENE_MISSION 10", "click _SoundButton");
+            Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("sound_master", 1));
+            run.Restart();
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30", "tap GlobalMenu.OnProfile", "until SCENE_PROFILE 10");
+            Assert.Contains("raw=sound_button_off", run.Dump("_SoundButton"));
+        }
+
+        [Fact]
         public void J4_SettingsAreSavedAndShownAgainAfterARestart()
         {
             using var run = Scene("OnOption", "SCENE_HOME");

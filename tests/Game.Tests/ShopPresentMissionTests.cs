@@ -37,6 +37,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TicketsBoughtInTheShopAddToTheBoxGachasHeldCountWhichADrawLowers()
+        {
+            using var run = Enter("OnShop", "SCENE_GACHA");
+            run.Must("tap _ShopGroupButtonParent/_ShopGroupButton(Clone)#2:ShopGroupButton.OnClick 2", "wait 0.4");
+            for (int i = 0; i < 2; i++)
+                run.Must("tap _ShopItemParent/_ShopItem(Clone)#1:ShopListItem.OnClick", "wait 0.4", "tap ShopExecView.OnClickOk", "wait 1", "click _CenterButtonGroup/_CenterButton", "wait 0.4");
+            var open = new[] { "tap GlobalMenu.OnGacha", "until SCENE_GACHA 10", "wait 1", "tap 100002:GachaListBanner.OnClick", "wait 1" };
+            run.Must(open);
+            Assert.Contains("_ItemCount1 text=\"14\"", run.Dump("_ButtonTypeTwo"));
+
+            run.Must("click _ButtonTypeTwo/_GachaButton1", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 0.5", "tap GachaEffectView.OnAllSkipEffect", "wait 0.5");
+            run.Must(open);
+            Assert.Contains("_ItemCount1 text=\"13\"", run.Dump("_ButtonTypeTwo"));
+        }
+
+        [Fact]
         public void J2_BuyingWithMoneyGoesToBillingWhichAnswersNotPaid()
         {
             using var run = Enter("OnShop", "SCENE_GACHA");
