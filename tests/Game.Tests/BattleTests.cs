@@ -57,8 +57,8 @@ namespace Game.Tests
             Assert.DoesNotContain("AttackCount Missing", turn);
             var order = Regex.Matches(turn, @"Action : (\d+)").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "100401", "100101", "100201", "100301", "200201", "200101" }, order);
-            // 650/10 at 80 % (wind on fire), 600/10, 550/10 at 120 % (water on fire), 500 +10 % (own auto skill) /10.
-            Assert.Equal(300 - 52 - 60 - 66 - 55, Hp("MonsterInfo1"));
+            // 650/10 at 120 % (water on fire), 600/10, 550/10 at 120 %, 500 +10 % (own auto skill) /10 at 80 % (wind on fire).
+            Assert.Equal(300 - 78 - 60 - 66 - 44, Hp("MonsterInfo1"));
             Assert.Equal(360, Hp("MonsterInfo2"));
             // 250/20 at 120 % (water on fire), then 200/20.
             Assert.Equal("1175", Text(run, "_UnitGroupList[0]/_UnitPanel/_HpGaugeText"));
@@ -72,8 +72,8 @@ namespace Game.Tests
             Assert.Contains("_TargetCircle", run.Dump("MonsterInfo2"));
             var turn = Turn(run);
             Assert.Contains("ActionStart 2", turn);
-            // All on the target: 650/10, the skill's 600 × 150 %/10 at 80 % (fire on water), 550/10, 550/10 at 120 %.
-            Assert.Equal(360 - 65 - 72 - 55 - 66, Hp("MonsterInfo2"));
+            // All on the target: 650/10, the skill's 600 × 150 %/10 at 80 % (fire on water), 550/10, 550/10.
+            Assert.Equal(360 - 65 - 72 - 55 - 55, Hp("MonsterInfo2"));
             Assert.Equal(300, Hp("MonsterInfo1"));
             Assert.Equal("2", Text(run, "_UnitGroupList[0]/_UnitPanel/_WaitTurn1"));
             run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill1Button");
@@ -197,8 +197,8 @@ namespace Game.Tests
             using var run = Battle();
             run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnActiveSkill2Button");
             Turn(run);
-            // 52, 66 and 55 from the attacks, then 10 % of 300 from the poison.
-            Assert.Equal(300 - 52 - 66 - 55 - 30, Hp("MonsterInfo1"));
+            // 78, 66 and 44 from the attacks, then 10 % of 300 from the poison.
+            Assert.Equal(300 - 78 - 66 - 44 - 30, Hp("MonsterInfo1"));
         }
 
         [Fact]

@@ -91,7 +91,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "アオイ", "ハルト" }, Texts(run.Dump("unitItemViewCtrl"), "unit_name"));
             run.Must("click unitItemViewCtrl/0/toggle");
             var chara = run.Dump("characterStoryListRoot");
-            Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(chara, "storyName"));
+            Assert.Equal(new[] { "アオイ 第2話", "アオイ 第1話" }, Texts(chara, "storyName"));
             Assert.Single(Regex.Matches(chara, "arrow"));
 
             run.Must("click eventStoryToggle");
@@ -121,10 +121,10 @@ namespace Game.Tests
         {
             using var run = Enter();
             run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle", "click characterStoryListRoot/itemPrefab(Clone)");
-            Assert.Equal("ユニット1はアオイに礼を言った。", PlayToEnd(run, 1));
+            Assert.Equal("アオイはアオイに礼を言った。", PlayToEnd(run, 1));
             Assert.Contains(run.Fetched, f => f.StartsWith("07/2002/"));
             Assert.Contains("charaStoryToggle toggle=on", run.Dump("SCENE_COLLECTION"));
-            Assert.Equal(new[] { "ユニット1 第2話", "ユニット1 第1話" }, Texts(run.Dump("characterStoryListRoot"), "storyName"));
+            Assert.Equal(new[] { "アオイ 第2話", "アオイ 第1話" }, Texts(run.Dump("characterStoryListRoot"), "storyName"));
         }
 
         [Fact]

@@ -195,7 +195,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstPlayPlaysTheOpeningThenTheBattleTheEndingThenTheResultTheClearStoryThenTheQuests()
+        public void FirstPlayPlaysTheOpeningThenTheBattleTheEndingThenTheResultTheClearStoryThenTheQuestsAndTheSecondPlayNone()
         {
             using var run = List();
             run.Must("tap _QuestListButton(Clone)#2:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5",
@@ -208,8 +208,14 @@ namespace Game.Tests
             Assert.Contains("_UnitExp text=\"+120\"", run.Dump("BattleView/_BattleResultView"));
             run.Must("tap BattleResultView.OnNextResult", "wait 1", "tap BattleResultView.OnNextResult", "until SCENE_STORY 30", "wait 1");
             Assert.Contains("川を渡り、アオイは霧の奥へ進む。", run.Dump("_textTransform/message"));
-            run.Must("tap StoryViewManager.TapOneStep", "until SCENE_QUEST 30");
+            run.Must("tap StoryViewManager.TapOneStep", "until SCENE_QUEST 30", "wait 1");
             Assert.Equal(new[] { "1101", "1102", "1103" }, run.Server.Sent.Where(f => f["api_name"] == "user_story").Select(f => f["story_id"]));
+
+            run.Must("tap _QuestListButton(Clone)#2:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5",
+                "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "wait 8", "tap BattleCommondView.OnAutoBattle true", "wait 0.5",
+                "tap BattleCommondView.OnAttack", "wait 150", "tap BattleResultView.OnNextResult", "wait 1", "tap BattleResultView.OnNextResult", "until SCENE_QUEST 30");
+            Assert.Equal(2, run.Apis.Count(a => a == "user_quest_end"));
+            Assert.Equal(3, run.Apis.Count(a => a == "user_story"));
         }
 
         [Fact]
@@ -257,20 +263,39 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J8_PartyEditedInTheDeckSceneIsOfferedAndFightsTheBattle()
+        public void J8_AnyPartyEditedInTheDeckSceneFightsItsResultListsItsUnitsAndTheRewardStaysInTheHeader()
         {
             using var run = Home();
-            run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30", "tap DeckSceneManager.CurrentDeckChange 1", "tap DeckView.OnOpneListView 2", "click unitItemViewCtrl/4/toggle", "tap DeckSceneManager.SetUnit", "wait 1",
+            run.Must("tap GlobalMenu.OnParty", "until SCENE_DECK 30", "tap DeckSceneManager.CurrentDeckChange 1",
+                "tap DeckView.OnOpneListView 0", "click unitItemViewCtrl/6/toggle", "tap DeckSceneManager.SetUnit", "wait 1",
+                "tap DeckView.OnOpneListView 1", "click unitItemViewCtrl/1/toggle", "tap DeckSceneManager.SetUnit", "wait 1",
                 "tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
                 "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5");
             var party = run.Dump("_QuestPartySelectView");
             Assert.Contains("PARTY</size> 2", party);
-            Assert.Matches("\"40\"[^\"]*\"15\"[^\"]*\"20\"", party);
+            Assert.Matches("\"10\"[^\"]*\"35\"", party);
 
             run.Must("tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "wait 8", "tap BattleCommondView.OnMenu", "wait 0.5");
             Assert.Equal("2", Sent(run, "user_quest_start")["deck_id"]);
             var names = run.Dump("_BattleMenuView").Split('\n').Where(l => l.Contains("_Name text=")).Select(l => l.Split('"')[1]);
-            Assert.Equal(new[] { "■キャラクター", "ミナト", "ユウキ", "ソラ", "■モンスター" }, names.Take(5));
+            Assert.Equal(new[] { "■キャラクター", "カイ", "ヒナタ", "■モンスター" }, names.Take(4));
+
+            run.Must("tap BattleCommondView.MenuClose", "wait 0.5", "tap BattleCommondView.OnAutoBattle true", "wait 0.5", "tap BattleCommondView.OnAutoActiveSkill true",
+                "wait 0.5", "tap BattleCommondView.OnAutoSpSkill true", "wait 0.5", "tap BattleCommondView.OnAttack", "wait 200");
+            // The result's rows are カイ (光) and ヒナタ (火), and no other.
+            var rows = run.Dump("BattleView/_BattleResultView").Split('\n').Where(l => l.Contains("_Attribute image=")).Select(l => l.Trim());
+            Assert.Equal(new[] { "_Attribute image=global_attribute_5", "_Attribute image=global_attribute_1" }, rows);
+            run.Must("tap BattleResultView.OnNextResult", "wait 1", "tap BattleResultView.OnNextResult", "until SCENE_QUEST 30", "wait 1");
+            foreach (var header in new[] { run.Dump("CommonHeader"), run.Must("tap CommonMenuView.OnHome", "until SCENE_HOME 30", "dump CommonHeader") })
+                Assert.Matches("_PlayerRank text=\"13\"[\\s\\S]*_Gold text=\"15800\"", header);
+
+            // The shipped party 3 (ヒナタ alone) with no support runs its turns.
+            run.Must("tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
+                "tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5",
+                "tap QuestPartySlider.OnClickRightArrow", "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30", "wait 8");
+            Assert.Equal(("3", "0"), (Sent(run, "user_quest_start")["deck_id"], Sent(run, "user_quest_start")["unit_id"]));
+            Assert.Contains("TurnDisplayFinish", run.Must("tap BattleCommondView.OnAttack", "wait 10"));
+            Assert.DoesNotContain("Exception", run.Output);
         }
     }
 }
