@@ -29,7 +29,7 @@ namespace StandIn.Server
         }
 
         /// <summary>An item bought (its image_id) that a gacha draw or a shop item costs (CORE aside) is added
-        /// to what the player holds of it: ×N in its name, else one.</summary>
+        /// to what the player holds of it (a negative spend): ×N in its name, else one.</summary>
         static void Hold(GameServer server, JsonNode list, JsonNode item)
         {
             var id = item["image_id"].ToString();
@@ -38,7 +38,7 @@ namespace StandIn.Server
                 ?? (list["data"]["shop_list"].AsArray().Any(s => s["buy_type_id"].ToString() == id) ? ShopPrice(list["shop_held"], id) : null);
             if (cost == null || cost["money_type_id"].ToString() != id) return;
             var name = item["item_name"].ToString().Split('×');
-            server.State.Saved["gacha.item." + id] = GachaHeld(server, cost) + (name.Length > 1 ? int.Parse(name[1]) : 1);
+            GachaSpend(server, cost, -(name.Length > 1 ? int.Parse(name[1]) : 1));
         }
 
         /// <summary>A buy (request_type_id 0) takes the price and gives the item's gold, CORE or held item; a store
