@@ -137,12 +137,14 @@ public class AwakeEffectController : MonoBehaviour
         this.OnComplete = OnComplete;
         targetObj.SetActive(true);
         awakeSkeleton1.gameObject.SetActive(true);
+        awakeSkeleton1.AnimationState.Event -= AwakeStart;
         awakeSkeleton1.AnimationState.Event += AwakeStart;
         awakeSkeleton1.AnimationState.Complete += AwakeSpineCallback1;
         awakeSkeleton1.AnimationState.SetAnimation(0, AwakeAnimation1, false);
         awakeSkeleton1.raycastTarget = true;
         // Throws on an empty targetLevel, so the level must have at least one digit.
         char charA = targetLevel[0];
+        awakeAnimation.AnimationState.Event -= EventAwakeChara;
         awakeAnimation.AnimationState.Event += EventAwakeChara;
         awakeAnimation.AnimationState.SetAnimation(0, AwakeAnimation2, false);
         // Digits left from the previous run are removed so a shorter number shows no stale digits.
