@@ -115,9 +115,9 @@ public class AwakeViewController : MonoBehaviour
             // Cleared again so a second response does not stack rows on the first.
             ListClear();
             bool r_status = true;
-            // int.Parse throws on an empty or non-numeric max_lv or gold from the response.
+            // int.Parse throws on an empty or non-numeric max_lv from the response.
             next_max_level = int.Parse(ApiCommonDto.unitAwakeInfo.unit_awake_info.max_lv);
-            need_gold = int.Parse(ApiCommonDto.unitAwakeInfo.unit_awake_info.gold);
+            need_gold = string.IsNullOrEmpty(ApiCommonDto.unitAwakeInfo.unit_awake_info.gold) ? 0 : int.Parse(ApiCommonDto.unitAwakeInfo.unit_awake_info.gold);
             foreach (UserStrengthDto.MaterialList material in ApiCommonDto.unitAwakeInfo.unit_awake_info.material_list)
             {
                 int my_count = 0;
@@ -189,6 +189,7 @@ public class AwakeViewController : MonoBehaviour
 
     public void GetWeaponAwakeInfo(string weapon_id)
     {
+        SingletonMonoBehaviourFast<UserWeaponAwakeInfoApi>.Instance.endAction = new System.Action<bool>(GetWeaponAwakeInfoCallback);
         SingletonMonoBehaviourFast<UserWeaponAwakeInfoApi>.Instance.PostData(weapon_id);
     }
 
@@ -196,6 +197,7 @@ public class AwakeViewController : MonoBehaviour
     {
         weaponAwakeInfo = ApiCommonDto.weaponAwakeInfo;
         goldText.text = weaponAwakeInfo.weapon_awake_info.gold;
+        bool r_status = true;
         // Rows are added to the list without clearing it. OpenWeaponAwakePage clears the list
         // before sending the request.
         foreach (UserStrengthDto.MaterialList material in ApiCommonDto.weaponAwakeInfo.weapon_awake_info.material_list)
@@ -214,7 +216,31 @@ public class AwakeViewController : MonoBehaviour
             StrengthMaterialItemView data = obj.GetComponent<StrengthMaterialItemView>();
             data.SetData(material);
             child.Add(data);
+            int res = 0;
+            if (!string.IsNullOrEmpty(material.item_count))
+            {
+                res = int.Parse(material.item_count);
+            }
+            if (my_count < res)
+            {
+                r_status = false;
+            }
         }
+        int resGold = 0;
+        if (!string.IsNullOrEmpty(weaponAwakeInfo.weapon_awake_info.gold))
+        {
+            resGold = int.Parse(weaponAwakeInfo.weapon_awake_info.gold);
+        }
+        if (int.Parse(ApiCommonDto.userStrengthInfo.user_info.gold) < resGold)
+        {
+            r_status = false;
+            goldText.color = new Color(1f, 0f, 0f);
+        }
+        else
+        {
+            goldText.color = new Color(1f, 1f, 1f);
+        }
+        awakeButton.interactable = r_status;
     }
 
     public void StrengthUnit()
