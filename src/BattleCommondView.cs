@@ -250,7 +250,7 @@ public class BattleCommondView :  SingletonMonoBehaviourFast<BattleCommondView> 
         // _beforeCharge keeps the pre-change value for the tween start and for the level boundary
         // tests below.
         _beforeCharge = _gearCharge;
-        int tempAdd = _gearCharge + addCharge;
+        int tempAdd = _gearCharge + _orverCharge + addCharge;
         _orverCharge = 0;
         //ゲージ加算
         if (0 < addCharge)
@@ -260,16 +260,18 @@ public class BattleCommondView :  SingletonMonoBehaviourFast<BattleCommondView> 
                 300 <= tempAdd)
             {
                 // A rise that crosses 300 or 600 keeps the part past the boundary in _orverCharge,
-                // so GearCharge can feed it back once the level has moved. Example: 250 + 60 gives
-                // tempAdd 310 and _orverCharge 10.
+                // so GearCharge can feed it back once the level has moved (or the next change takes
+                // it along). Example: 250 + 60 stores 300 and keeps 10 in _orverCharge.
                 _orverCharge = tempAdd - 300;
                 addCharge -= _orverCharge;
+                tempAdd = 300;
             }
             else if (300 <= _beforeCharge && _beforeCharge < 600 &&
                      600 <= tempAdd)
             {
                 _orverCharge = tempAdd - 600;
                 addCharge -= _orverCharge;
+                tempAdd = 600;
             }
             else if (600 <= _beforeCharge && _beforeCharge < 900 &&
                      900 <= tempAdd)
@@ -469,7 +471,7 @@ public class BattleCommondView :  SingletonMonoBehaviourFast<BattleCommondView> 
         {
             //消費中も連続ヒットでゲージ加算中なら消費分は0になるので、ゲージ消費を先に
             Observable.Timer(TimeSpan.FromSeconds(0.2))
-                      .Subscribe(x => UpdateGearCharge(_orverCharge)).AddTo(this);
+                      .Subscribe(x => { int orverCharge = _orverCharge; _orverCharge = 0; UpdateGearCharge(orverCharge); }).AddTo(this);
         }
     }
     /// <summary>
