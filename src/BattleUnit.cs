@@ -326,6 +326,7 @@ public class BattleUnit : MonoBehaviour {
 	public void UnitMoveIn(Spine.TrackEntry trackEntry){
 
 		SkeletonGraphic sg = _UnitImage.GetComponent<SkeletonGraphic>();
+		sg.AnimationState.Complete -= UnitMoveIn;
 		sg.AnimationState.SetAnimation(0 , "wait", true);
 
 		SkeletonGraphic sgshadow = _ShadowImage.GetComponent<SkeletonGraphic>();
@@ -645,7 +646,7 @@ public class BattleUnit : MonoBehaviour {
 						DeleteStateEffectIcon(unitInfo.effect_type_id);
 					}else{
 						unitInfo.effectStart = 1;
-						unitInfo.effectEnd = unitInfo.effectEnd - unitInfo.effectEnd;
+						unitInfo.effectEnd = unitInfo.effectEnd - SingletonMonoBehaviourFast<BattleView>.Instance._turn + unitInfo.effectStart;
 					}
 				}
 			}
@@ -1766,7 +1767,7 @@ public class BattleUnit : MonoBehaviour {
 			supportnfo.targetObj = gameObject;
 			// The drain amount is state_param percent of the damage value. It goes to _supportList
 			// with this unit as target so the hit handler applies it here.
-			supportnfo.damage = (int)(attact.damage * (effectInfo.state_param / 100f));
+			supportnfo.damage = (int)(-attact.damage * (effectInfo.state_param / 100f));
 			supportnfo.damageSplit = supportnfo.damage;
 			_attackCount = 1;			//１として登録する。何度かヒットしてしまうので。
 			_supportList.Add( supportnfo );
@@ -2067,7 +2068,7 @@ public class BattleUnit : MonoBehaviour {
 						// For example, plusAtk 1000, effect_param 50, plusDef 50 and attributeRate
 						// 100 give 1000 * 1.5 / 50 = 30.
 						rateDamage = (int)(plusAtk * (1f + efInfo.effect_param / 100f) / plusDef * (attributeRate / 100.0f));
-						damage = (int)(rateDamage + rateDamage * (plusCri / 100f) + (rateDamage * (stealthRate / 100.0f)));
+						damage = (int)(rateDamage + rateDamage * (plusCri / 100f) - (rateDamage * (stealthRate / 100.0f)));
 					}else if(efInfo.effect_type_id == 1003){				//固定ダメージ攻撃
 						// Fixed damage ignores attack, defence, attribute and crit.
 						rateDamage = efInfo.effect_param;
