@@ -67,8 +67,11 @@ public class CollectionSceneUnitController : MonoBehaviour {
                 }
             });
 
-            // Opens the detail page for this unit whatever the isOn value is.
+            // Opens the detail page for this unit when its cell is switched on.
             itemData.ToggleEvent = new UnityEngine.Events.UnityAction<bool>((bool isOn) => {
+                if (!isOn) {
+                    return;
+                }
                 unitPage.SetActive(false);
                 detailPage.SetActive(true);
 
