@@ -150,8 +150,12 @@ public class CommonHeader :  SingletonMonoBehaviourFast<CommonHeader>
                         // 経過時間を引く
                         _staminaFullTime = _staminaFullTime - diff;
                         // The next-point countdown is rebuilt from the remaining full time: 400
-                        // seconds left gives 400 % 180 = 40. The stamina count is not raised here.
+                        // seconds left gives 400 % 180 = 40. The stamina count is rebuilt from the
+                        // points still missing: 400 seconds left means 3 points below the maximum.
                         _staminaTime = _staminaFullTime % CYCLE_TIME;
+                        _stamina = Math.Max( _stamina, _staminaMax - ( _staminaFullTime + CYCLE_TIME - 1 ) / CYCLE_TIME );
+                        SetStaminaTime( _staminaTime );
+                        SetStamina( _stamina );
                     }
 
                 }
