@@ -339,11 +339,14 @@ public class DeckSceneManager : SingletonMonoBehaviourFast<DeckSceneManager>
             return;
         }
 
-        // A slot past the end appends the unit. Picking slot 4 with 2 units therefore fills index
-        // 2, not 4.
+        // A slot past the end appends the unit unless it is already in the party. Picking slot 4
+        // with 2 units therefore fills index 2, not 4.
         if (currentDeck.unit_list.Count - 1 < unitSlot)
         {
-            currentDeck.unit_list.Add(_setUnit);
+            if (this.UnitInCurrentDeckIndex(_setUnit.unit_id) < 0)
+            {
+                currentDeck.unit_list.Add(_setUnit);
+            }
         }
         else
         {
