@@ -83,10 +83,15 @@ public class GachaButtonView : MonoBehaviour
     /// <param name="isCostItemDifferent">ガチャボタン右に表示されるアイテムが左と異なる場合</param>
     public void SetButton(int buttonCount, bool isCostItemDifferent)
     {
-        // Resets the first button and every status object, because each branch below sets only
+        // Resets both buttons and every status object, because each branch below sets only
         // some of them.
         _GachaButton1.GetComponent<RawImage>().material = null;
         _GachaButton1.GetComponent<Button>().enabled = true;
+        if (_GachaButton2 != null)
+        {
+            _GachaButton2.GetComponent<RawImage>().material = null;
+            _GachaButton2.GetComponent<Button>().enabled = true;
+        }
         _ItemCount1.GetComponent<Text>().text = string.Empty;
         if (_ItemGroup2 != null)
         {
