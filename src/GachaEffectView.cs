@@ -171,8 +171,8 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         CriSoundManager.Instance.PlayCue(2, "CS-SE-Other", 121);
 
         _TapArea.SetActive(false);
-        // All-skip becomes available once the circle sequence starts.
-        _TapAllSkip.SetActive(true);
+        // All-skip becomes available once the circle sequence starts, except during the tutorial.
+        _TapAllSkip.SetActive(!ApiCommonDto.tutorialFlag);
 
         _GachaEffectScequence1.GetComponent<GachaEffectScequence1>().StartCircleSequence();
     }
@@ -426,18 +426,18 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         Debug.Log("UpdateCardShowEffect" + " : " + count + "/" + _GachaIndex);
         
         _Bg2.SetActive(true);
-        // count indexes this draw's colour list. Red turns on _Bg3 and hides _Bg4, Rainbow does
+        // count indexes this draw's colour list. Red turns on _Bg4 and hides _Bg3, Rainbow does
         // the reverse, and any other colour leaves both as they were.
         switch (_GachaEffectCircleItemList[_GachaIndex]._GachaCardColorList[count])
         {
             case GachaCardColor.Red:
-                _Bg4.SetActive(false);
-                _Bg3.SetActive(true);
+                _Bg4.SetActive(true);
+                _Bg3.SetActive(false);
                 break;
 
             case GachaCardColor.Rainbow:
-                _Bg4.SetActive(true);
-                _Bg3.SetActive(false);
+                _Bg4.SetActive(false);
+                _Bg3.SetActive(true);
                 break;
 
             default:
@@ -546,13 +546,13 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         switch (color[color.Count - 1])
         {
             case GachaCardColor.Red:
-                _Bg4.SetActive(false);
-                _Bg3.SetActive(true);
+                _Bg4.SetActive(true);
+                _Bg3.SetActive(false);
                 break;
 
             case GachaCardColor.Rainbow:
-                _Bg4.SetActive(true);
-                _Bg3.SetActive(false);
+                _Bg4.SetActive(false);
+                _Bg3.SetActive(true);
                 break;
 
             default:
