@@ -117,6 +117,15 @@ public class GachaPickupView : SingletonMonoBehaviourFast<GachaPickupView>
 					// Movies count as loaded at once; only images wait for a download.
 					loadCount++;
 				}
+				else
+				{
+					UnityEngine.Object.Destroy(pickup2);
+					loadCount++;
+				}
+			}
+			else
+			{
+				loadCount++;
 			}
 			indexCount++;
 		}
@@ -219,9 +228,10 @@ public class GachaPickupView : SingletonMonoBehaviourFast<GachaPickupView>
 	
 	private void loadImage(UserGachaDto.PeepngInfo gachaPickup, GameObject imageObject, UnityAction<bool> callback)
 	{
-		// An entry without a group id loads nothing and its callback is never called.
+		// An entry without a group id loads nothing and reports failure to its callback.
 		if (string.IsNullOrEmpty(gachaPickup.gacha_group_id))
 		{
+			callback(false);
 			return;
 		}
 		string url = HttpManager.CreateContentsPath(1, gachaPickup.file_type_id, gachaPickup.file_name, ".png", gachaPickup.sub_folder, string.Empty);
