@@ -97,6 +97,7 @@ public class GachaUnitSingleEffect : MonoBehaviour
 		gachaExecInfo.unit_image_id = info.image_id;
 		gachaExecInfo.unit_name = info.receive_name;
 		gachaExecInfo.weapon_image_id = info.image_id;
+		gachaExecInfo.item_image_id = info.image_id;
 		gachaExecInfo.name = info.receive_name;
 		gachaExecInfo.new_flag = "1";
 		gachaExecInfo.attribute_id = info.attribute_id;
@@ -114,6 +115,8 @@ public class GachaUnitSingleEffect : MonoBehaviour
 				{
 					setItemUnitName = itemInfo.item_name;
 					setItemUnitImageId = itemInfo.image_id;
+					gachaExecInfo.unit_name = itemInfo.item_name;
+					gachaExecInfo.unit_image_id = itemInfo.image_id;
 				}
 				else if (itemInfo.file_type_id == 30)
 				{
