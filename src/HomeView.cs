@@ -208,8 +208,8 @@ public class HomeView : SingletonMonoBehaviourFast<HomeView>
 
 	public void CheckBigImagePanel(){
 		if(_bigImagePanelObject != null && _bigInformationImage != null){
-			// Shown first and hidden again only when the index runs past popup_list. For example,
-			// with 2 popups the second tap hides it.
+			// Shown first and hidden again when popup_list is missing or the index runs past it. For
+			// example, with 2 popups the second tap hides it.
 			_bigImagePanelObject.SetActive(true);
 			if(null != Entity.ApiCommonDto.userHomeInfo.popup_list){
 				if(Entity.ApiCommonDto.userHomeInfo.popup_list.Count > _bigBannerShowCount){
@@ -230,6 +230,8 @@ public class HomeView : SingletonMonoBehaviourFast<HomeView>
 				}else{
 					_bigImagePanelObject.SetActive(false);
 				}
+			}else{
+				_bigImagePanelObject.SetActive(false);
 			}
 		}
 	}
