@@ -70,7 +70,7 @@ public class ListItemView : MonoBehaviour
                 }
             }else{
 			    new Manager.HttpTextureManager(this).LoadTexture(0, contentsPath, image);
-                if(infinitScrollOwner != null){
+                if(infinitScrollOwner != null && image.GetComponent<RawImage>().texture != null){
                     infinitScrollOwner.AddTextureCash("Item", contentsPath, image.GetComponent<RawImage>().texture);
                 }
             }    
