@@ -84,26 +84,27 @@ public class LoginBonusView : SingletonMonoBehaviourFast<LoginBonusView>
 	{
 		// Once the index passes the last group, the view closes and home is refreshed.
 		if (_bonusGroupList.Count > _nowShowBonusPanelIndex){
-			switch (int.Parse(_bonusGroupList[_nowShowBonusPanelIndex].bonus_type_id))
+			Entity.UserHomeDto.LoginBonusGroup showGroup = _bonusGroupList[_nowShowBonusPanelIndex];
+			_nowShowBonusPanelIndex += 1;
+			switch (int.Parse(showGroup.bonus_type_id))
 			{
 			case ((int)BONUS_TYPE_ID.LOGIN_BONUS):
 			// Both types share one path. The layout is chosen by item count: exactly 7 items uses
 			// the consecutive-login panel, any other count uses today's panel.
 			case ((int)BONUS_TYPE_ID.KEEP_LOGIN_BONUS):
                     // 7件の場合は継続ログインボーナス、それ以外は本日のログインボーナスとして表示
-                    if(_bonusGroupList[_nowShowBonusPanelIndex].bonus_list.Count == 7){
-                        LoginKeepPanelInit(_bonusGroupList[_nowShowBonusPanelIndex]);
+                    if(showGroup.bonus_list.Count == 7){
+                        LoginKeepPanelInit(showGroup);
                     }else{
-                        InitTodayLoginBonus(_bonusGroupList[_nowShowBonusPanelIndex]);
+                        InitTodayLoginBonus(showGroup);
                     }
                     break;
 			// A group type handled by no case still advances the index, so it is skipped without
 			// showing anything.
 			case ((int)BONUS_TYPE_ID.FRIEND_BONUS):
-                    FriendBonusInit(_bonusGroupList[_nowShowBonusPanelIndex]);
+                    FriendBonusInit(showGroup);
                     break;
 			}
-			_nowShowBonusPanelIndex += 1;
 		}else{
             ToHomeInit();
         }
