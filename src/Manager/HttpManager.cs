@@ -158,6 +158,7 @@ namespace Manager
 			_jsonData = JsonMapper.ToJson(sendValue).ToString();
 			_jsonData = AES256Cipher.AES_encrypt(_jsonData, "YOUR_32_CHARACTER_AES_KEY_HERE__");
 			_sendValue = sendValue;
+			request.Tag = new KeyValuePair<Dictionary<string, string>, string>(sendValue, _jsonData);
 			WWWForm form = new WWWForm();
 			form.AddField("json_data", _jsonData);
 			request.SetFields(form);
@@ -212,6 +213,7 @@ namespace Manager
 						{
 							log = "JsonError!";
 							Debug.LogError(error.Message);
+							result = false;
 							doneRetry = true;
 						}
 					}
@@ -257,7 +259,8 @@ namespace Manager
 				}
 				else
 				{
-					string apiName = _sendValue["api_name"];
+					var sent = (KeyValuePair<Dictionary<string, string>, string>)request.Tag;
+					string apiName = sent.Key["api_name"];
 					if (apiName == "user_gacha_exec" || apiName == "user_gift_get" || apiName == "user_item_sell" || apiName == "user_mission_reward" ||
 						apiName == "user_quest_continue" || apiName == "user_shop_buy" || apiName == "user_tutorial_update" || apiName == "user_unit_awake" ||
 						apiName == "user_unit_lvup" || apiName == "user_weapon_awake" || apiName == "user_weapon_lvup")
@@ -270,7 +273,7 @@ namespace Manager
 						_retryCount = 1;
 						Debug.Log("1回は自動で再処理");
 						WWWForm form = new WWWForm();
-						form.AddField("json_data", _jsonData);
+						form.AddField("json_data", sent.Value);
 						request.SetFields(form);
 						request.Timeout = TimeSpan.FromSeconds(30);
 						request.Send();
