@@ -61,9 +61,11 @@ public class NewsOnUpdateItem : UIBehaviour, IInfiniteScrollSetup
         var item = obj.GetComponentInChildren<NewsPanel>();
         if (item != null)
         {
-            // max can exceed the loaded news count, so indexes past the list are skipped.
+            // max can exceed the loaded news count, so rows past the list are hidden.
             if (NewsView.Instance._dataList.Count > itemCount) {
                 item.Init(NewsView.Instance._dataList[itemCount], itemCount);
+            } else {
+                obj.SetActive(false);
             }
         }
     }
