@@ -162,7 +162,7 @@ public class NewsView : SingletonMonoBehaviourFast<NewsView>
 
         // The header tab keeps its texture for as long as the view stays open. CloseNewsView
         // clears it, so a new random banner is picked and loaded only on the next opening.
-        if (_headerBannerTab.GetComponent<RawImage>().texture == null)
+        if (_headerBannerTab.GetComponent<RawImage>().texture == null && Entity.ApiCommonDto.userNewsInfo.news_list != null && Entity.ApiCommonDto.userNewsInfo.news_list.Count > 0)
 		{
 			// Find the first and last positions of headline banners in the full list. With none,
 			// both stay 0 and entry 0 is used.
@@ -190,7 +190,12 @@ public class NewsView : SingletonMonoBehaviourFast<NewsView>
 			// The int overload excludes the upper bound, hence +1. For banners at positions 2 and
 			// 5 it returns 2..5.
 			int selectRandomIndex = UnityEngine.Random.RandomRange(bannerStartIndex, bannerEndIndex + 1);
+			while (bannerStartIndex < bannerEndIndex && int.Parse(Entity.ApiCommonDto.userNewsInfo.news_list[selectRandomIndex].news_type_id) != (int)NEWS_TYPE_ID.HEAD_LINE_BANNER)
+			{
+				selectRandomIndex = UnityEngine.Random.RandomRange(bannerStartIndex, bannerEndIndex + 1);
+			}
 			indexCounter = 0;
+			_nowSelectHeadLineBannerIndex = 0;
 			// Adds one for each headline banner that comes before the chosen position.
 			foreach (var info in Entity.ApiCommonDto.userNewsInfo.news_list)
 			{
@@ -276,8 +281,15 @@ public class NewsView : SingletonMonoBehaviourFast<NewsView>
 			_BannerImage.GetComponent<RawImage>().texture = null;
 			_BannerImage.GetComponent<RawImage>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
 			_BannerImage.SetActive(true);
-			_emptyListMessage.SetActive(false);
-			ChangeBannerListPosition();
+			_emptyListMessage.SetActive(_dataList.Count == 0);
+			if (0 < _dataList.Count)
+			{
+				if (_dataList.Count <= _nowSelectHeadLineBannerIndex)
+				{
+					_nowSelectHeadLineBannerIndex = 0;
+				}
+				ChangeBannerListPosition();
+			}
 		}
 		else
 		{
