@@ -39,12 +39,12 @@ public class PinchZoom : MonoBehaviour
 
             // 距離
             float prevTouchDeltaMag = (touchZeroPrevPos - touchOnePrevPos).magnitude;
-            // Example: distance going from 100 to 110 gives -10, times 0.2 is -2 passed to
+            // Example: distance going from 100 to 110 gives 10, times 0.2 is 2 passed to
             // AddScale.
             float touchDeltaMag = (touchZero.position - touchOne.position).magnitude;
 
             // 距離の変化分
-            float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
+            float deltaMagnitudeDiff = touchDeltaMag - prevTouchDeltaMag;
             // 拡大
             AddScale(deltaMagnitudeDiff * orthoZoomSpeed);
             // ピンチ中
