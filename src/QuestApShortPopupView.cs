@@ -44,8 +44,7 @@ public class QuestApShortPopupView : QuestPopupBase
       GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._ApShortItem);
       gameObject.transform.SetParent(this._ParentApShortItem.transform, false);
       gameObject.SetActive(true);
-      // Stays null when the player has none of this id in _ItemList; the row is still created and
-      // given null.
+      // Stays null when the player has none of this id in _ItemList; such a row is then discarded.
       ItemEntity.ItemInfo itemInfo = null;
       foreach (ItemEntity.ItemInfo item in this._ItemList)
       {
@@ -54,6 +53,11 @@ public class QuestApShortPopupView : QuestPopupBase
           itemInfo = item;
           break;
         }
+      }
+      if (itemInfo == null)
+      {
+        UnityEngine.Object.Destroy(gameObject);
+        continue;
       }
       gameObject.GetComponent<QuestApShortItem>().Init(itemInfo, this._UserInfo);
       this._ApItemGameObject.Add(gameObject);
