@@ -245,6 +245,7 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
     this._ShopButton.SetActive(false);
     this._RankingButton.SetActive(false);
     this._RewardButton.SetActive(false);
+    this._DescriptionButton.SetActive(false);
     this._EventPushImage.SetActive(false);
     this._EventItemGetImage.SetActive(false);
     this._TapArea.SetActive(false);
