@@ -204,6 +204,7 @@ public class QuestPartySelectView : SingletonMonoBehaviourFast<QuestPartySelectV
 
         _BoostDescription.text = $"{boostItemInfo.item_name}を消費してこのバトルに限り下記取得を50%アップ。\nプレイヤー経験値・キャラクター経験値・ドロップアイテム・ゴールド";
 
+        _IsBoostOn = false;
         _BoostOffButton.SetActive(true);
         _BoostOnButton.SetActive(false);
 
