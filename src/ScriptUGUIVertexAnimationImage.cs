@@ -56,7 +56,7 @@ public class ScriptUGUIVertexAnimationImage : ScriptBaseControl
 		// ファイル名が指定されていない時はNULL画像を読み込む(スマホ画面と同サイズの塗りつぶし画像)
 		if (string.IsNullOrEmpty(_data._fileName))
 		{
-			gameObject.GetComponent<RawImage>().texture = null;
+			gameObject.AddComponent<RawImage>().texture = null;
 			gameObject.GetComponent<RawImage>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 			// The fill is the default size times _size, so a _size of 0.5 gives 960 by 540.
 			gameObject.GetComponent<RectTransform>().sizeDelta = new Vector3(NULL_IMAGE_DEFAULT_WIDTH * _data._size, NULL_IMAGE_DEFAULT_HEIGHT * _data._size);
