@@ -391,7 +391,7 @@ public class StrengthSceneWeaponController : MonoBehaviour
 		awakeSelectPage.SetActive(false);
 		awakeMaterialSelectPage.SetActive(true);
 
-		var list = ApiCommonDto.userStrengthInfo.weapon_list;
+		var list = SingletonMonoBehaviourFast<WeaponFilterController>.Instance.GetDataListSortAndFilter("Strength_WeaponAwakeMat", ApiCommonDto.userStrengthInfo.weapon_list, null);
 
 		// Ascending awake rank, rarity, level and skill level put the least developed weapon
 		// first, and that entry is toggled on by default. A non-numeric field makes int.Parse
