@@ -34,6 +34,7 @@ public class SupportCharaIcon : MonoBehaviour
 	public void Init( Entity.UnitEntity.UnitInfo info)
 	{
         _info = info;
+        _isSelected = false;
 
         _frame.GetComponent<Image>().sprite = Resources.GetSprite( "MainTexture/Common/CommonAtlas", "frame_" + info.rarity );
 
@@ -64,7 +65,7 @@ public class SupportCharaIcon : MonoBehaviour
                 }
             }
         }
-        if (_isSelected)
+        if (_isSelected && SupportCharacterView.Instance._selectCharaInfo == _info)
         {
             SupportCharacterView.Instance.ChangeSetButton(false);
         }
