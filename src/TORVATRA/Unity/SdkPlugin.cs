@@ -144,8 +144,7 @@ namespace TORVATRA.Unity
 
         internal static LoginInfo loginInfo {
             get {
-                _loginInfo = _loginInfo ?? nativeBridge.loginInfo;
-                return nativeBridge.loginInfo;
+                return _loginInfo ?? nativeBridge.loginInfo;
             }
             private set {
                 _loginInfo = value;
