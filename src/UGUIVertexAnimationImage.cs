@@ -219,6 +219,12 @@ public class UGUIVertexAnimationImage : Graphic
 	protected override void OnPopulateMesh(VertexHelper vh)
 	{
 		vh.Clear();
+		for (int i = 0; i < _list_backup.Count; i++)
+		{
+			UIVertex vert = _list_backup[i];
+			vert.color = color;
+			_list_backup[i] = vert;
+		}
 		vh.AddUIVertexStream(_list_backup, _list_index);
 	}
 
