@@ -337,7 +337,7 @@ public class UserStoryApi : SingletonMonoBehaviourFast<UserStoryApi>
 				// "75<size=30>.00%</size>".
 				_loadingMaxCount = _downloadList.Count;
 				//小数点第２.
-				string check = ((float)_loadingNowCount / (float)_loadingMaxCount * 100f).ToString("N2");
+				string check = ((float)_loadingNowCount / (float)_loadingMaxCount * 100f).ToString("N2", System.Globalization.CultureInfo.InvariantCulture);
 				//小数のフォント変更
 				string txt = string.Format("{0}<size=30>.{1}%</size>",check.Split('.')[0],check.Split('.')[1]);
 				CommonLoading.Instance.SetProgressText(txt);
@@ -400,7 +400,7 @@ public class UserStoryApi : SingletonMonoBehaviourFast<UserStoryApi>
 		{
 			// Downloads run one at a time, and the next one starts only from this handler.
 			_loadingNowCount++;
-			string check = ((float)_loadingNowCount / (float)_loadingMaxCount * 100f).ToString("N2");
+			string check = ((float)_loadingNowCount / (float)_loadingMaxCount * 100f).ToString("N2", System.Globalization.CultureInfo.InvariantCulture);
 			//小数のフォント変更
 			string txt = string.Format("{0}<size=30>.{1}%</size>",check.Split('.')[0],check.Split('.')[1]);
 			CommonLoading.Instance.SetProgressText(txt);
