@@ -389,6 +389,10 @@ public class WeaponItemView : MonoBehaviour
 				// the texture is loaded and then added to that cache.
 				if (infinitScrollOwner != null && infinitScrollOwner.ContainsTextureCash ("Weapon", imagePath)) {
 					image.GetComponent<RawImage> ().texture = infinitScrollOwner.GetTextureCash ("Weapon", imagePath);
+					//半透明設定
+					if (transparent) {
+						image.GetComponent<RawImage> ().color = new Color (1f, 1f, 1f, 0.5f);
+					}
 				} else {
 					new Manager.HttpTextureManager (this).LoadTexture (0, imagePath, image, true, delegate(bool arg0) {
 						if (infinitScrollOwner != null) {
