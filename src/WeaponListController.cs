@@ -93,7 +93,11 @@ public class WeaponListController : MonoBehaviour {
 
 				statusView.gameObject.SetActive (true);
 
-				ActiveEjectButtonButton ();
+				if (weapon.user_weapon_id == this.root_user_weapon_id) {
+					ActiveEjectButtonButton ();
+				} else {
+					ActiveSetButton ();
+				}
 			}
 			weaponItemViewCtrl.AddItemData (dataListIndex, itemData);
 			dataListIndex++;
