@@ -125,6 +125,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J3_AnotherWeaponChosenStillOffersSetAfterTheFilterDialog()
+        {
+            using var run = OpenDeck();
+            run.Must("tap DeckSceneManager.SelectWeaponDeck 0", "tap DeckWeaponView.OnOpneListView 1");
+            run.Must(Cell(run, "weaponItemViewCtrl", "ストームソード"), "tap WeaponListController.OpenFilterDialog", "tap WeaponFilterController/filterController:FilterController.Submit");
+            Assert.True(Shown(run, "weaponListController/setButton") && !Shown(run, "weaponListController/ejectButton"));
+        }
+
+        [Fact]
         public void J5_TheQuestsPartyCardOpensTheDeckOnThatParty()
         {
             using var run = new PlayerRun("user_device=returning");
