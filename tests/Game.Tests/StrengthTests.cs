@@ -198,6 +198,10 @@ namespace Game.Tests
             Assert.Single(run.Apis, "user_weapon_awake");
             Assert.Equal(new[] { "ギア突破ギア" }, Names(run, "weaponItemView"));
             Assert.Equal("40", Text(run, "awakeMaterialView/max_lv"));
+            // A filter set in the dialog applies to the materials: none of them has rarity 3.
+            run.Must("tap StrengthSceneWeaponController.OpenFilterDialog_AwakeMaterial", "click WeaponFilterController/filterController/togglerRaityList[2]",
+                "tap WeaponFilterController/filterController:FilterController.Submit");
+            Assert.Empty(Names(run, "weaponItemView"));
         }
     }
 }
