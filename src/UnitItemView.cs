@@ -393,6 +393,10 @@ public class UnitItemView : MonoBehaviour
             if(infinitScrollOwner != null && infinitScrollOwner.ContainsTextureCash("Unit", imagePath) == true)
             {
                 image.GetComponent<RawImage>().texture = infinitScrollOwner.GetTextureCash("Unit", imagePath);
+                if (transparent)
+                {
+                    image.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 0.5f);
+                }
             }
             else
             {
@@ -504,7 +508,7 @@ public class UnitItemView : MonoBehaviour
     public void LockParty(bool visible, bool interact)
     {
         // A row that cannot be toggled is also marked transparent, which dims its portrait on the
-        // next load.
+        // next Refresh.
         party_mark.gameObject.SetActive(visible);
         toggle.interactable = interact;
         transparent = !interact;
