@@ -723,7 +723,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
                     else
                     {
                         info.effectStart = 1;
-                        info.effectEnd = info.effectEnd - info.effectEnd;
+                        info.effectEnd = info.effectEnd - SingletonMonoBehaviourFast<BattleView>.Instance._turn + info.effectStart;
                     }
                 }
             }
