@@ -106,6 +106,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J2_GearGaugeCrossingALevelAddsItsOverflowOnce()
+        {
+            using var run = Battle();
+            Turn(run);
+            run.Must("tap _UnitGroupList[0]/_UnitPanel:BattleUnitPanel.OnSpecialSkillButton", "tap _UnitGroupList[1]/_UnitPanel:BattleUnitPanel.OnActiveSkill1Button");
+            Turn(run);
+            // 120, then 235 (the heal gives 15), then 285 + the turn's 60 crosses 300: 345, not 390.
+            Turn(run);
+            run.Must("wait 2", "tap BattleCommondView.OnGearReady", "tap BattleCommondView.OnGearBurst");
+            Assert.StartsWith("38<", Text(run, "BattleCommondView/_GearNoText"));
+        }
+
+        [Fact]
         public void J3_AutoLetsTheGambitChooseUntilItIsTurnedOff()
         {
             using var run = Battle();
