@@ -44,6 +44,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J1_ADrawButtonTheServerDisabledIsOnAgainForTheNextBanner()
+        {
+            using var run = OpenGacha("user_gacha=disabled");
+            run.Must("tap 100002:GachaListBanner.OnClick", "wait 1");
+            Assert.Contains("button=off", run.Dump("_ButtonTypeTwo/_GachaButton2"));
+            run.Must("tap 100001:GachaListBanner.OnClick", "wait 1", "click _ButtonTypeTwo/_GachaButton2", "wait 0.5");
+            Assert.Contains("CORE 350 -> 50", run.Dump("_AttentionText"));
+        }
+
+        [Fact]
         public void J2_TenDrawPlaysTheEffectShowsEveryPrizeAndTheCoreSpent()
         {
             using var run = OpenGacha();
