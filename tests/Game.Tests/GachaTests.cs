@@ -86,6 +86,14 @@ namespace Game.Tests
             run.Must("click _ButtonTypeTwo/_GachaButton2", "wait 0.5", "tap GachaExecView.OnClickOk", "wait 1", "tap GachaEffectView.OnClickPush", "wait 1.5");
             run.Must("tap GachaEffectView.OnClickEffectSkip", "wait 1.5");
             Assert.Contains("_CenterCardWeaponName text=\"ブロードソード\"", run.Dump("_GachaEffectView"));
+            // The sixth draw, ミナト (SSR), ends on the rainbow background (_Bg3), the SR ソラ, the eighth, on the red one (_Bg4).
+            for (int i = 0; i < 5; i++) run.Must("tap GachaEffectView.OnClickToNextGacha", "wait 0.5", "tap GachaEffectView.OnClickEffectSkip", "wait 1.5");
+            var ssr = run.Dump("_GachaEffectView");
+            Assert.Contains("ミナト", ssr);
+            Assert.Contains("  _Bg3\n", ssr);
+            Assert.DoesNotContain("_Bg4", ssr);
+            for (int i = 0; i < 2; i++) run.Must("tap GachaEffectView.OnClickToNextGacha", "wait 0.5", "tap GachaEffectView.OnClickEffectSkip", "wait 1.5");
+            Assert.Contains("  _Bg4\n", run.Dump("_GachaEffectView"));
             run.Must("tap GachaEffectView.OnAllSkipEffect", "wait 0.5");
             Assert.DoesNotContain("_GachaEffectView", run.Dump("SCENE_GACHA"));
             Assert.Equal(10, Count(run.Dump("_GachaResultView"), "_ResultCardItem(Clone)"));
