@@ -43,7 +43,9 @@ namespace Game.Tests
             Assert.Equal("やったね、ハルカ！　初めての勝利だよ。", Story(run));
             Battle(run);
             Assert.Equal("ハルカ、仲間を呼ぼう。", Story(run));
-            run.Must("until SCENE_GACHA 30", "wait 2", "tap GachaEffectView.OnClickPush", "wait 70", "tap GachaEffectView.OnClickToGachaResult", "wait 1",
+            run.Must("until SCENE_GACHA 30", "wait 2", "tap GachaEffectView.OnClickPush", "wait 1");
+            Assert.DoesNotContain("_TapAllSkip", run.Dump("_GachaEffectView"));
+            run.Must("wait 69", "tap GachaEffectView.OnClickToGachaResult", "wait 1",
                 "tap GachaResultView.OnClickToDetail", "wait 1", "tap GachaFirstUnitView.OnClick", "wait 1", "tap GachaFirstUnitView.OnClick");
             Assert.Equal("新しい仲間と一緒に行こう。", Story(run));
             run.Must("until SCENE_QUEST 30");
