@@ -55,6 +55,15 @@ namespace Game.Tests
             Assert.DoesNotContain("_LoginBonusView", run.Dump("SCENE_HOME"));
         }
 
+        [Fact]
+        public void J3_ALoginBonusGroupWithoutItemsIsPassedOver()
+        {
+            using var run = Home("user_home=emptybonus");
+            Assert.Contains("_supportNumberText text=\"12回\"", run.Dump("_LoginBonusView"));
+            run.Must("tap LoginBonusView.onTapToHome", "wait 0.5");
+            Assert.Contains("_HomeView", run.Dump("SCENE_HOME"));
+        }
+
         static int ShownBanner(PlayerRun run)
             => run.Dump("_PointerGroup").Split('\n').Where(l => l.Contains("toggle=")).ToList().FindIndex(l => l.Contains("toggle=on"));
 
