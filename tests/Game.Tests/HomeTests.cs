@@ -107,6 +107,22 @@ namespace Game.Tests
             Assert.Equal(1, run.Apis.Count(a => a == "user_news"));
         }
 
+        [Fact]
+        public void J5_NewsOpenedAgainStillShowsItsHeadlineTab()
+        {
+            using var run = Home();
+            for (int i = 0; i < 10; i++) run.Must("tap HomeView.OnNews", "wait 1", "click CommonMenuView/_BackButton", "wait 1");
+            Assert.DoesNotContain("Exception", run.Must("tap HomeView.OnNews", "wait 1", "tap NewsView.OnHeadLineBannerButton", "wait 1"));
+        }
+
+        [Fact]
+        public void J5_AnEmptyNewsListSaysSo()
+        {
+            using var run = Home("user_news=empty");
+            run.Must("tap HomeView.OnNews", "wait 1", "tap NewsView.OnHeadLineBannerButton", "wait 1");
+            Assert.Contains("お知らせはありません", run.Dump("_emptyListMessage"));
+        }
+
         [Theory]
         [InlineData("OnQuest", "user_quest_map")]
         [InlineData("OnEvent", "user_quest_event")]
