@@ -1859,7 +1859,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 
     public void UpdateBossSp(int nowSp) {
 		// Example: nowSp 37 of 80 gives "46.25", shown as "46" followed by ".25%" in smaller text.
-		string spPercent = (((float)nowSp / (float)_maxBossSp) * 100.0f).ToString("N2");
+		string spPercent = (((float)nowSp / (float)_maxBossSp) * 100.0f).ToString("N2", System.Globalization.CultureInfo.InvariantCulture);
 		_SpGaugeText.GetComponent<Text>().text = string.Format("{0}<size=20>.{1}%</size>", spPercent.Split('.')[0], spPercent.Split('.')[1]);
 
 		Vector2 maxGaugeSize = BattleConstants.GAUGE_SP_MAX_BOSS;
