@@ -156,7 +156,7 @@ namespace Game.Tests
         public void J5_ShortStaminaOffersTheItemsAndTheirUseRaisesTheHeader()
         {
             using var run = List();
-            run.Must("tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
+            run.Must("tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickBoostButton", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
             var popup = run.Dump("_QuestApShortPopupView");
             Assert.Contains("APが<color=#ffa200>5</color>足りません。", popup);
             Assert.Contains("_ApCountText text=\"45 > 55\"", popup);
