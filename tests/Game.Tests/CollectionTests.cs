@@ -128,6 +128,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CharacterStoryDownloadsWhereTheDecimalSeparatorIsAComma()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using var run = Enter();
+                run.Must("click storyPageToggle", "click charaStoryToggle", "click unitItemViewCtrl/0/toggle", "click characterStoryListRoot/itemPrefab(Clone)");
+                Assert.Equal("アオイはアオイに礼を言った。", PlayToEnd(run, 1));
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        }
+
+        [Fact]
         public void RefusedCollectionShowsTheServersMessageAndTheHomeStays()
         {
             using var run = new PlayerRun("user_device=returning", "user_collection=refused");
