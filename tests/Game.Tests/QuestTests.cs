@@ -175,6 +175,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShortStaminaWithoutAnEntryForOneItemOffersTheOthersAndTellsTheShortfall()
+        {
+            using var run = Home();
+            var items = run.Server.Load("user_quest")["data"]["item_list"].AsArray();
+            items.RemoveAt(2);
+            run.Server.State.Saved["item_list"] = items;
+            run.Must("tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
+                "tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
+            var popup = run.Dump("_QuestApShortPopupView");
+            Assert.Contains("APが<color=#ffa200>5</color>足りません。", popup);
+            Assert.Equal(2, Count(popup, "_ApShortItem(Clone)"));
+        }
+
+        [Fact]
         public void J6_AfterTheBattleTheGroupsListIsBackAndItsBackButtonGoesToTheMap()
         {
             using var run = Home();
