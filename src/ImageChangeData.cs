@@ -82,66 +82,66 @@ public class ImageChangeData : ScriptBaseData
 	public override void LoadFile(byte[] binarydata, ref int binarydataIndex)
 	{
 		_id = 3;
-		byte[] array = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array, 0, 4);
-		_clickFlag = BitConverter.ToInt32(array, 0);
+		byte[] flagBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, flagBytes, 0, 4);
+		_clickFlag = BitConverter.ToInt32(flagBytes, 0);
 		binarydataIndex += 4;
-		array = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array, 0, 4);
-		_selfDelete = BitConverter.ToInt32(array, 0);
+		flagBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, flagBytes, 0, 4);
+		_selfDelete = BitConverter.ToInt32(flagBytes, 0);
 		binarydataIndex += 4;
-		byte[] array2 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array2, 0, 4);
-		_namelength = BitConverter.ToInt32(array2, 0);
+		byte[] nameLengthBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, nameLengthBytes, 0, 4);
+		_namelength = BitConverter.ToInt32(nameLengthBytes, 0);
 		binarydataIndex += 4;
-		byte[] array3 = new byte[_namelength];
-		Array.Copy(binarydata, binarydataIndex, array3, 0, _namelength);
-		_objectName = Encoding.Unicode.GetString(array3);
+		byte[] nameBytes = new byte[_namelength];
+		Array.Copy(binarydata, binarydataIndex, nameBytes, 0, _namelength);
+		_objectName = Encoding.Unicode.GetString(nameBytes);
 		binarydataIndex += _namelength;
-		byte[] array4 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array4, 0, 4);
-		int count = BitConverter.ToInt32(array4, 0);
+		byte[] changeNameLengthBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, changeNameLengthBytes, 0, 4);
+		int changeNameLength = BitConverter.ToInt32(changeNameLengthBytes, 0);
 		binarydataIndex += 4;
-		byte[] array5 = new byte[count];
-		Array.Copy(binarydata, binarydataIndex, array5, 0, count);
-		_changeObjectName = Encoding.Unicode.GetString(array5);
-		binarydataIndex += count;
-		byte[] array6 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array6, 0, 4);
-		int num = BitConverter.ToInt32(array6, 0);
+		byte[] changeNameBytes = new byte[changeNameLength];
+		Array.Copy(binarydata, binarydataIndex, changeNameBytes, 0, changeNameLength);
+		_changeObjectName = Encoding.Unicode.GetString(changeNameBytes);
+		binarydataIndex += changeNameLength;
+		byte[] fileNameLengthBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, fileNameLengthBytes, 0, 4);
+		int fileNameLength = BitConverter.ToInt32(fileNameLengthBytes, 0);
 		binarydataIndex += 4;
 		// A zero file-name length is all WriteFile emits when there is no file. Returning leaves
 		// _filename, _filetypeID, _subFolder and _fileOption untouched (null on a new instance),
 		// with the index at the next record.
-		if (num == 0)
+		if (fileNameLength == 0)
 		{
 			return;
 		}
-		byte[] array7 = new byte[num];
-		Array.Copy(binarydata, binarydataIndex, array7, 0, num);
-		_filename = Encoding.GetEncoding("utf-8").GetString(array7);
-		binarydataIndex += num;
-		byte[] array8 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array8, 0, 4);
+		byte[] fileNameBytes = new byte[fileNameLength];
+		Array.Copy(binarydata, binarydataIndex, fileNameBytes, 0, fileNameLength);
+		_filename = Encoding.GetEncoding("utf-8").GetString(fileNameBytes);
+		binarydataIndex += fileNameLength;
+		byte[] fileTypeBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, fileTypeBytes, 0, 4);
 		// Stored as an integer, so text such as "007" comes back as "7".
-		_filetypeID = BitConverter.ToInt32(array8, 0).ToString();
+		_filetypeID = BitConverter.ToInt32(fileTypeBytes, 0).ToString();
 		binarydataIndex += 4;
-		byte[] array9 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array9, 0, 4);
-		int count2 = BitConverter.ToInt32(array9, 0);
+		byte[] subFolderLengthBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, subFolderLengthBytes, 0, 4);
+		int subFolderLength = BitConverter.ToInt32(subFolderLengthBytes, 0);
 		binarydataIndex += 4;
-		byte[] array10 = new byte[count2];
-		Array.Copy(binarydata, binarydataIndex, array10, 0, count2);
-		_subFolder = Encoding.GetEncoding("utf-8").GetString(array10);
-		binarydataIndex += count2;
-		byte[] array11 = new byte[4];
-		Array.Copy(binarydata, binarydataIndex, array11, 0, 4);
-		int count3 = BitConverter.ToInt32(array11, 0);
+		byte[] subFolderBytes = new byte[subFolderLength];
+		Array.Copy(binarydata, binarydataIndex, subFolderBytes, 0, subFolderLength);
+		_subFolder = Encoding.GetEncoding("utf-8").GetString(subFolderBytes);
+		binarydataIndex += subFolderLength;
+		byte[] fileOptionLengthBytes = new byte[4];
+		Array.Copy(binarydata, binarydataIndex, fileOptionLengthBytes, 0, 4);
+		int fileOptionLength = BitConverter.ToInt32(fileOptionLengthBytes, 0);
 		binarydataIndex += 4;
-		byte[] array12 = new byte[count3];
-		Array.Copy(binarydata, binarydataIndex, array12, 0, count3);
-		_fileOption = Encoding.GetEncoding("utf-8").GetString(array12);
-		binarydataIndex += count3;
+		byte[] fileOptionBytes = new byte[fileOptionLength];
+		Array.Copy(binarydata, binarydataIndex, fileOptionBytes, 0, fileOptionLength);
+		_fileOption = Encoding.GetEncoding("utf-8").GetString(fileOptionBytes);
+		binarydataIndex += fileOptionLength;
 	}
 
 	public override void LoadFileFromCSV(string[] csv_data)
