@@ -230,12 +230,12 @@ public class BattleTutorialView : SingletonMonoBehaviourFast<BattleTutorialView>
 	private void SetInCircle(GameObject circleObject)
 	{
 		this._circleObject = circleObject;
-		SkeletonGraphic component = this._circleObject.GetComponent<SkeletonGraphic>();
-		component.startingLoop = false;
-		component.startingAnimation = "in";
+		SkeletonGraphic skeletonGraphic = this._circleObject.GetComponent<SkeletonGraphic>();
+		skeletonGraphic.startingLoop = false;
+		skeletonGraphic.startingAnimation = "in";
 		this._circleObject.SetActive(true);
-		component.AnimationState.Complete += new AnimationState.TrackEntryDelegate(this.CircleLoop);
-		component.AnimationState.SetAnimation(0, "in", false);
+		skeletonGraphic.AnimationState.Complete += new AnimationState.TrackEntryDelegate(this.CircleLoop);
+		skeletonGraphic.AnimationState.SetAnimation(0, "in", false);
 	}
 	/// <summary>
 	/// Unsubscribes itself, so it runs once per SetInCircle. It reads _circleObject when the
@@ -243,9 +243,9 @@ public class BattleTutorialView : SingletonMonoBehaviourFast<BattleTutorialView>
 	/// </summary>
 	public void CircleLoop(TrackEntry trackEntry)
 	{
-		SkeletonGraphic component = this._circleObject.GetComponent<SkeletonGraphic>();
-		component.AnimationState.Complete -= new AnimationState.TrackEntryDelegate(this.CircleLoop);
-		component.AnimationState.SetAnimation(0, "loop", true);
+		SkeletonGraphic skeletonGraphic = this._circleObject.GetComponent<SkeletonGraphic>();
+		skeletonGraphic.AnimationState.Complete -= new AnimationState.TrackEntryDelegate(this.CircleLoop);
+		skeletonGraphic.AnimationState.SetAnimation(0, "loop", true);
 	}
 	/// <summary>
 	/// Acts on _circleObject. The button goes off first so it cannot be tapped during "out", and
@@ -254,19 +254,19 @@ public class BattleTutorialView : SingletonMonoBehaviourFast<BattleTutorialView>
 	private void SetOutCircle(GameObject circleObject)
 	{
 		this._circleObject.GetComponent<Button>().enabled = false;
-		SkeletonGraphic component = this._circleObject.GetComponent<SkeletonGraphic>();
-		component.AnimationState.SetAnimation(0, "loop", false);
-		component.AnimationState.ClearTrack(0);
-		component.AnimationState.Complete += new AnimationState.TrackEntryDelegate(this.CircleOut);
-		component.AnimationState.SetAnimation(0, "out", false);
+		SkeletonGraphic skeletonGraphic = this._circleObject.GetComponent<SkeletonGraphic>();
+		skeletonGraphic.AnimationState.SetAnimation(0, "loop", false);
+		skeletonGraphic.AnimationState.ClearTrack(0);
+		skeletonGraphic.AnimationState.Complete += new AnimationState.TrackEntryDelegate(this.CircleOut);
+		skeletonGraphic.AnimationState.SetAnimation(0, "out", false);
 	}
 	/// <summary>
 	/// Hides the circle and turns its button back on, so the next SetInCircle on it is tappable.
 	/// </summary>
 	public void CircleOut(TrackEntry trackEntry)
 	{
-		SkeletonGraphic component = this._circleObject.GetComponent<SkeletonGraphic>();
-		component.AnimationState.Complete -= new AnimationState.TrackEntryDelegate(this.CircleOut);
+		SkeletonGraphic skeletonGraphic = this._circleObject.GetComponent<SkeletonGraphic>();
+		skeletonGraphic.AnimationState.Complete -= new AnimationState.TrackEntryDelegate(this.CircleOut);
 		this._circleObject.SetActive(false);
 		this._circleObject.GetComponent<Button>().enabled = true;
 	}

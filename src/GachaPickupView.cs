@@ -20,34 +20,34 @@ public class GachaPickupView : SingletonMonoBehaviourFast<GachaPickupView>
 		// when playing.
 		if (this._PickupMovie != null && this._PickupMovie.activeSelf && this._PickupMovie.GetComponent<CriManaMovieControllerForUI>() != null)
 		{
-			CriManaMovieControllerForUI component = this._PickupMovie.GetComponent<CriManaMovieControllerForUI>();
-			if (this._playMovie && component.player.status == CriMana.Player.Status.Stop)
+			CriManaMovieControllerForUI movieController = this._PickupMovie.GetComponent<CriManaMovieControllerForUI>();
+			if (this._playMovie && movieController.player.status == CriMana.Player.Status.Stop)
 			{
-				component.player.Start();
+				movieController.player.Start();
 			}
-			else if (!this._playMovie && component.player.status == CriMana.Player.Status.Playing)
+			else if (!this._playMovie && movieController.player.status == CriMana.Player.Status.Playing)
 			{
-				component.player.Stop();
+				movieController.player.Stop();
 			}
 		}
 		// After loading, thumbnail movies are started and paused once playing to show a frame;
 		// _firstLoad clears as soon as any one of them reaches Playing.
 		if (this._firstLoad)
 		{
-			GameObject[] array = this._pickupItemList.ToArray();
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] pickupItems = this._pickupItemList.ToArray();
+			for (int i = 0; i < pickupItems.Length; i++)
 			{
-				if (array[i] != null && array[i].GetComponent<CriManaMovieControllerForUI>() != null)
+				if (pickupItems[i] != null && pickupItems[i].GetComponent<CriManaMovieControllerForUI>() != null)
 				{
-					CriManaMovieControllerForUI component2 = array[i].GetComponent<CriManaMovieControllerForUI>();
-					if (component2.player.status == CriMana.Player.Status.Stop)
+					CriManaMovieControllerForUI movieController = pickupItems[i].GetComponent<CriManaMovieControllerForUI>();
+					if (movieController.player.status == CriMana.Player.Status.Stop)
 					{
-						component2.player.Start();
+						movieController.player.Start();
 					}
-					else if (component2.player.status == CriMana.Player.Status.Playing)
+					else if (movieController.player.status == CriMana.Player.Status.Playing)
 					{
 						this._firstLoad = false;
-						component2.player.Pause(true);
+						movieController.player.Pause(true);
 					}
 				}
 			}
@@ -58,10 +58,10 @@ public class GachaPickupView : SingletonMonoBehaviourFast<GachaPickupView>
 	public void Init()
 	{
 		// Destroys thumbnails from an earlier Init before rebuilding.
-		GameObject[] array = this._pickupItemList.ToArray();
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] pickupItems = this._pickupItemList.ToArray();
+		for (int i = 0; i < pickupItems.Length; i++)
 		{
-			UnityEngine.Object.Destroy(array[i]);
+			UnityEngine.Object.Destroy(pickupItems[i]);
 		}
 		this._firstLoad = false;
 		this._playMovie = false;

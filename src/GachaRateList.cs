@@ -9,10 +9,10 @@ public class GachaRateList : MonoBehaviour
 	public void Init(GachaRarityType gachaRarityType, UserGachaDto.GachaRarityInfo gachaRarityInfo)
 	{
 		this._RateTitle.text = string.Format("出現{0}ギア", gachaRarityType.ToString());
-		int num = 0;
+		int itemCount = 0;
 		foreach (UserGachaDto.GachaLotoInfo gachaLotoInfo in gachaRarityInfo.loto_list)
 		{
-			num++;
+			itemCount++;
 			// _ItemGameObject is the template and also the height reference below.
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._ItemGameObject);
 			gameObject.SetActive(true);
@@ -21,11 +21,11 @@ public class GachaRateList : MonoBehaviour
 		}
 		// Height = item count × item height + 200; e.g. 5 items of 80 give 600, applied to both
 		// background and this object.
-		float num2 = (float)num * this._ItemGameObject.GetComponent<RectTransform>().sizeDelta.y + 200f;
+		float height = (float)itemCount * this._ItemGameObject.GetComponent<RectTransform>().sizeDelta.y + 200f;
 		Vector2 sizeDelta = this._RateBg.GetComponent<RectTransform>().sizeDelta;
-		this._RateBg.GetComponent<RectTransform>().sizeDelta = new Vector2(sizeDelta.x, num2);
+		this._RateBg.GetComponent<RectTransform>().sizeDelta = new Vector2(sizeDelta.x, height);
 		Vector2 sizeDelta2 = base.gameObject.GetComponent<RectTransform>().sizeDelta;
-		base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(sizeDelta2.x, num2);
+		base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(sizeDelta2.x, height);
 	}
 
 	[SerializeField]

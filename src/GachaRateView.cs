@@ -15,48 +15,48 @@ public class GachaRateView : SingletonMonoBehaviourFast<GachaRateView>
 		this.Reset();
 		// Reopening always starts scrolled to the top.
 		this._ItemScrollView.GetComponent<ScrollRect>().verticalNormalizedPosition = 1f;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		string text4 = string.Empty;
+		string ssrRate = string.Empty;
+		string srRate = string.Empty;
+		string rRate = string.Empty;
+		string nRate = string.Empty;
 		this._GachaTitle.text = string.Format("提供割合「{0}」", gachaName);
 		foreach (UserGachaDto.GachaRarityInfo gachaRarityInfo in ApiCommonDto.userGachaInfo.gacha_rate_info.gacha_rarity_list)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._RarityGameObject);
 			// rarity must parse as an integer, and each rarity may appear once, since
 			// Dictionary.Add throws on a duplicate key.
-			int num = int.Parse(gachaRarityInfo.rarity);
+			int rarity = int.Parse(gachaRarityInfo.rarity);
 			// Rarity 4 to 1 maps to sort keys 1 to 4 so SSR is listed first.
-			if (num != 1)
+			if (rarity != 1)
 			{
-				if (num != 2)
+				if (rarity != 2)
 				{
-					if (num != 3)
+					if (rarity != 3)
 					{
-						if (num == 4)
+						if (rarity == 4)
 						{
-							text = gachaRarityInfo.rate;
+							ssrRate = gachaRarityInfo.rate;
 							gameObject.GetComponent<GachaRateList>().Init(GachaRarityType.SSR, gachaRarityInfo);
 							this._RarityList.Add(1, gameObject);
 						}
 					}
 					else
 					{
-						text2 = gachaRarityInfo.rate;
+						srRate = gachaRarityInfo.rate;
 						gameObject.GetComponent<GachaRateList>().Init(GachaRarityType.SR, gachaRarityInfo);
 						this._RarityList.Add(2, gameObject);
 					}
 				}
 				else
 				{
-					text3 = gachaRarityInfo.rate;
+					rRate = gachaRarityInfo.rate;
 					gameObject.GetComponent<GachaRateList>().Init(GachaRarityType.R, gachaRarityInfo);
 					this._RarityList.Add(3, gameObject);
 				}
 			}
 			else
 			{
-				text4 = gachaRarityInfo.rate;
+				nRate = gachaRarityInfo.rate;
 				gameObject.GetComponent<GachaRateList>().Init(GachaRarityType.N, gachaRarityInfo);
 				this._RarityList.Add(4, gameObject);
 			}
@@ -64,21 +64,21 @@ public class GachaRateView : SingletonMonoBehaviourFast<GachaRateView>
 		// The summary runs SSR, SR, R, N whatever the server order, skipping rarities with no
 		// rate.
 		this._GachaRareText.text = string.Empty;
-		if (text != string.Empty)
+		if (ssrRate != string.Empty)
 		{
-			this._GachaRareText.text += string.Format("SSR：{0}\u3000", text);
+			this._GachaRareText.text += string.Format("SSR：{0}\u3000", ssrRate);
 		}
-		if (text2 != string.Empty)
+		if (srRate != string.Empty)
 		{
-			this._GachaRareText.text += string.Format("SR：{0}\u3000", text2);
+			this._GachaRareText.text += string.Format("SR：{0}\u3000", srRate);
 		}
-		if (text3 != string.Empty)
+		if (rRate != string.Empty)
 		{
-			this._GachaRareText.text += string.Format("R：{0}\u3000", text3);
+			this._GachaRareText.text += string.Format("R：{0}\u3000", rRate);
 		}
-		if (text4 != string.Empty)
+		if (nRate != string.Empty)
 		{
-			this._GachaRareText.text += string.Format("N：{0}\u3000", text4);
+			this._GachaRareText.text += string.Format("N：{0}\u3000", nRate);
 		}
 		// Parented in key order so the hierarchy runs from SSR to N.
 		foreach (KeyValuePair<int, GameObject> keyValuePair in from rare in this._RarityList

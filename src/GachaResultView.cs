@@ -22,19 +22,19 @@ public class GachaResultView : SingletonMonoBehaviourFast<GachaResultView>
 		SingletonMonoBehaviourFast<CriSoundManager>.Instance.PlayCue(2, "CS-SE-System", 102);
 		// Same test as GachaFirstUnitView: any result with a comment means there are units to
 		// introduce.
-		bool flag = false;
+		bool hasComment = false;
 		using (List<UserGachaDto.GachaExecInfo>.Enumerator enumerator = ApiCommonDto.userGachaExec.gacha_exec_list.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				if (!string.IsNullOrEmpty(enumerator.Current.comment))
 				{
-					flag = true;
+					hasComment = true;
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (hasComment)
 		{
 			// The story BGM sheet is registered before the switch so GachaFirstUnitView.Init can
 			// play it.
@@ -73,12 +73,12 @@ public class GachaResultView : SingletonMonoBehaviourFast<GachaResultView>
 			gameObject.SetActive(true);
 			// file_type_id must parse as an integer; values other than 10, 30 and 40 leave the
 			// card unconfigured.
-			int num = int.Parse(gachaExecInfo.file_type_id);
-			if (num != 10)
+			int fileTypeId = int.Parse(gachaExecInfo.file_type_id);
+			if (fileTypeId != 10)
 			{
-				if (num != 30)
+				if (fileTypeId != 30)
 				{
-					if (num == 40)
+					if (fileTypeId == 40)
 					{
 						gameObject.GetComponent<CommonIconView>().SetItemIcon(gachaExecInfo.item_image_id, gachaExecInfo.rarity, true);
 					}

@@ -150,27 +150,27 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
       this._EventItemBox.SetActive(true);
       // Only the first two items get rows; the counter rises before the check, so the loop breaks
       // on the third.
-      int num = 0;
+      int itemCount = 0;
       foreach (ItemEntity.ItemInfo itemInfo in ApiCommonDto.userQuestInfo.event_info.item_list)
       {
-        ++num;
-        if (num > 2)
+        ++itemCount;
+        if (itemCount > 2)
           break;
         GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._EventItem);
         gameObject.transform.SetParent(this._EventItemParent.transform, false);
         gameObject.SetActive(true);
         this.LoadItemImage(itemInfo.item_id, gameObject.transform.Find("ItemImage").gameObject);
-        List<string> stringList = new List<string>();
+        List<string> digits = new List<string>();
         // Count is padded to four digits, so 37 becomes "0037"; only the first four characters are
         // used, so 12345 shows as 1234.
         string str = int.Parse(itemInfo.item_count).ToString("D4");
         for (int index = 0; index < 4; ++index)
-          stringList.Add(str[index].ToString());
+          digits.Add(str[index].ToString());
         // Placeholders and arguments are both reversed, so digits keep their order with spaces:
         // "0037" shows as "x 0 0 3 7".
         string format = "<size=35>x</size> {3} {2} {1} {0}";
-        object[] objArray = new object[4]{ (object) stringList[3], (object) stringList[2], (object) stringList[1], (object) stringList[0] };
-        gameObject.transform.Find("ItemCount").GetComponent<Text>().text = string.Format(format, objArray);
+        object[] digitArgs = new object[4]{ (object) digits[3], (object) digits[2], (object) digits[1], (object) digits[0] };
+        gameObject.transform.Find("ItemCount").GetComponent<Text>().text = string.Format(format, digitArgs);
         this._EventItemList.Add(gameObject);
       }
     }
@@ -182,20 +182,20 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
     // number.
     if (string.IsNullOrEmpty(ApiCommonDto.userQuestInfo.event_info.parent_boss_info.max_hp))
       return;
-    decimal num1 = decimal.Parse(ApiCommonDto.userQuestInfo.event_info.parent_boss_info.hp);
-    decimal num2 = decimal.Parse(ApiCommonDto.userQuestInfo.event_info.parent_boss_info.max_hp);
+    decimal bossHp = decimal.Parse(ApiCommonDto.userQuestInfo.event_info.parent_boss_info.hp);
+    decimal bossMaxHp = decimal.Parse(ApiCommonDto.userQuestInfo.event_info.parent_boss_info.max_hp);
     this._EventBossHpParent.SetActive(true);
     // N0 inserts the current culture's group separators, and the loop puts a space before every
     // character: 12345 gives " 1 2 , 3 4 5".
-    string str1 = string.Format("{0:N0}", (object) num1);
+    string hpText = string.Format("{0:N0}", (object) bossHp);
     string empty = string.Empty;
-    foreach (char ch in str1)
+    foreach (char ch in hpText)
       empty = empty + " " + ch;
     this._EventBossHp.GetComponent<Text>().text = empty;
     // Gauge fill is hp over max_hp, e.g. 2500 / 10000 = 0.25; a max_hp of "0" throws
     // DivideByZeroException.
-    float num3 = (float) (num1 / num2);
-    this._EventBossHpGauge.GetComponent<Image>().fillAmount = num3;
+    float hpRate = (float) (bossHp / bossMaxHp);
+    this._EventBossHpGauge.GetComponent<Image>().fillAmount = hpRate;
   }
 
   private void SetScore()
@@ -208,9 +208,9 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
     else
     {
       this._EventScoreArea.SetActive(true);
-      string str1 = string.Format("{0:N0}", (object) int.Parse(ApiCommonDto.userQuestInfo.event_info.point));
+      string pointText = string.Format("{0:N0}", (object) int.Parse(ApiCommonDto.userQuestInfo.event_info.point));
       string empty = string.Empty;
-      foreach (char ch in str1)
+      foreach (char ch in pointText)
         empty = empty + " " + ch;
       this._EventScore.GetComponent<Text>().text = empty;
     }

@@ -238,16 +238,16 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
 	/// </summary>
 	protected List<UnitEntity.UnitInfo> FilterData(List<UnitEntity.UnitInfo> unit_list)
     {
-        int num = unit_list.Count;
+        int unitCount = unit_list.Count;
         List<UnitEntity.UnitInfo> list = new List<UnitEntity.UnitInfo>();
         UnitListFilter.Data filterData = this.filterController.GetFilterData.FilterData;
         foreach (UnitEntity.UnitInfo unitInfo in unit_list)
         {
-            bool flag = false;
+            bool rarityMatches = false;
             // When CheckAllOff reports the rarity toggles, every rarity passes.
             if (UnitListFilter.CheckAllOff(filterData.rarity))
             {
-                flag = true;
+                rarityMatches = true;
             }
             using (Dictionary<string, bool>.Enumerator enumerator2 = filterData.rarity.GetEnumerator())
             {
@@ -258,16 +258,16 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
                     // differs only in formatting from the unit's value does not match.
                     if (keyValuePair.Key == unitInfo.rarity && keyValuePair.Value)
                     {
-                        flag = true;
+                        rarityMatches = true;
                     }
                 }
             }
-            if (flag)
+            if (rarityMatches)
             {
-                bool flag2 = false;
+                bool attributeMatches = false;
                 if (UnitListFilter.CheckAllOff(filterData.attribute_id))
                 {
-                    flag2 = true;
+                    attributeMatches = true;
                 }
                 using (Dictionary<string, bool>.Enumerator enumerator2 = filterData.attribute_id.GetEnumerator())
                 {
@@ -276,20 +276,20 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
                                                 KeyValuePair<string, bool> keyValuePair2 = enumerator2.Current;
                         if (keyValuePair2.Key == unitInfo.attribute_id && keyValuePair2.Value)
                         {
-                            flag2 = true;
+                            attributeMatches = true;
                         }
                     }
                 }
 
 				
-                if (flag2)
+                if (attributeMatches)
                 {
-                    bool flag3 = false;
+                    bool weaponTypeMatches = false;
                     // When CheckAllOff reports the style_type_id toggles, every weapon type
                     // passes.
                     if (UnitListFilter.CheckAllOff(filterData.style_type_id))
                     {
-                        flag3 = true;
+                        weaponTypeMatches = true;
                     }
                     using (Dictionary<string, bool>.Enumerator enumerator2 = filterData.style_type_id.GetEnumerator())
                     {
@@ -300,11 +300,11 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
                             // weapon_type_id.
                             if (keyValuePair3.Key == unitInfo.weapon_type_id && keyValuePair3.Value)
                             {
-                                flag3 = true;
+                                weaponTypeMatches = true;
                             }
                         }
                     }
-                    if (flag3)
+                    if (weaponTypeMatches)
                     {
                         list.Add(unitInfo);
                     }
@@ -312,7 +312,7 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
             }
         }
         // For example, 40 units in and 31 kept gives 9 hidden.
-        this.filterMaskNum = num - list.Count;
+        this.filterMaskNum = unitCount - list.Count;
         return list;
     }
 
