@@ -463,7 +463,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
     	_chainCount = -1;
 		List<ActiveInfo> activeList = new List<ActiveInfo>();
 		List<ActiveInfo> spSkillList = new List<ActiveInfo>();
-    	string printAeriaL = "Unit \n";
+    	string actionOrderLog = "Unit \n";
 
     	int i = 0;
     	foreach (GameObject unitObj in _UnitGroupList) {
@@ -513,16 +513,16 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 				// パーティログ
 	    		switch (tmpActiveInfo.actionType) {
 	    			case BattleConstants.ACTION_ATTACK:
-	    				printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.ATTACK + "\n";
+	    				actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.ATTACK + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_ACTIVE_SKILL:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.ACTIVE_SKILL + "\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.ACTIVE_SKILL + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_SP_SKILL:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.SP_SKILL + "\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.SP_SKILL + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_NONE:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.NONE + "\n\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.NONE + "\n\n";
 	    			break;
 	    		}
 
@@ -531,7 +531,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 				if (i == 4) break;
 			}
     	}
-    	printAeriaL = printAeriaL + "Monster \n";
+    	actionOrderLog = actionOrderLog + "Monster \n";
 
     	foreach (GameObject monsterObj in _MonsterGroupList) {
     		if (0 < monsterObj.GetComponent<BattleMonster>().statusInfo.Hp) {
@@ -557,21 +557,21 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 				// モンスターログ
 	    		switch (tmpActiveInfo.actionType) {
 	    			case BattleConstants.ACTION_ATTACK:
-	    				printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.ATTACK + "\n";
+	    				actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.ATTACK + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_ACTIVE_SKILL:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.ACTIVE_SKILL + "\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.ACTIVE_SKILL + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_SP_SKILL:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.SP_SKILL + "\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.SP_SKILL + "\n";
 	    			break;
 	    			case BattleConstants.ACTION_NONE:
-						printAeriaL = printAeriaL + tmpActiveInfo.unitType + " : " + BattleAction.NONE + "\n\n";
+						actionOrderLog = actionOrderLog + tmpActiveInfo.unitType + " : " + BattleAction.NONE + "\n\n";
 	    			break;
 	    		}
 			}
     	}
-    	printAeriaL = printAeriaL + "Sort \n";
+    	actionOrderLog = actionOrderLog + "Sort \n";
 
 		// 優先順位整理
 		var activeOrder = spSkillList.OrderBy(a => a.unitType).ThenByDescending(a => a.agi);
@@ -585,7 +585,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 	    	_activeOrderList.Add(tmpSp);
 		}
 
-    	Debug.Log("行動順設定\n" + printAeriaL);
+    	Debug.Log("行動順設定\n" + actionOrderLog);
 
     	if (burstFlag) {
 			// 装備発動待ち時間

@@ -30,9 +30,9 @@ public class DeckEditor : MonoBehaviour {
   /// </summary>
   public void SetUnit() {
     UnitEntity.UnitInfo _selectUnit = null;
-    foreach(UnitEntity.UnitInfo hoge in ApiCommonDto.userDeckInfo.unit_list) {
-      if(hoge.unit_id == this.unit_id) {
-        _selectUnit = hoge;
+    foreach(UnitEntity.UnitInfo deckUnit in ApiCommonDto.userDeckInfo.unit_list) {
+      if(deckUnit.unit_id == this.unit_id) {
+        _selectUnit = deckUnit;
         break;
       }
     }
