@@ -295,7 +295,7 @@ public class BattleResultView : SingletonMonoBehaviourFast<BattleResultView> {
             _ApplyButton.GetComponent<Image>().enabled = true;
             _CancelButton.GetComponent<Image>().enabled = false;
         }else{
-            BattleSceneManager.Instance.GetComponent<UserFriendUpdateApi>().PostData(ApiCommonDto.userBattleResultInfo.friend_info.user_id, 1.ToString());
+            BattleSceneManager.Instance.GetComponent<UserFriendUpdateApi>().PostData(ApiCommonDto.userBattleResultInfo.friend_info.user_id, ((int)UserFriendUpdateApi.UpdateType.FRIEND_APPLY_SEND).ToString());
         }
     }
 

@@ -77,7 +77,7 @@ public class CommonMenuView : SingletonMonoBehaviourFast<CommonMenuView>
         // Opens the gacha scene with view type 2 and shop group "1". Both are set before the scene
         // change.
         ApiCommonDto.gachaViewType = 2;
-        ApiCommonDto._shopGroupId = 1.ToString();
+        ApiCommonDto._shopGroupId = ((int)UserShopDto.ShopGroupType.Core).ToString();
         NextSceneManager._nextSceneName = "SCENE_GACHA";
         NextSceneManager.Instance.NextView();
         

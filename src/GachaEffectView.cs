@@ -840,7 +840,7 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
     {
         // file_type_id is compared as a string: "30" gives a weapon icon, "10" a unit icon, and
         // anything else an item icon.
-        if (_GachaExecList[_GachaIndex].file_type_id == 30.ToString())
+        if (_GachaExecList[_GachaIndex].file_type_id == ((int)FileType.Weapon).ToString())
         {
             // 武器
             _CenterCardImage.GetComponent<CommonIconView>().SetWeaponIcon(
@@ -850,7 +850,7 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
                 "0",
                 true);
         }
-        else if (_GachaExecList[_GachaIndex].file_type_id == 10.ToString())
+        else if (_GachaExecList[_GachaIndex].file_type_id == ((int)FileType.Unit).ToString())
         {
             // キャラ
             _CenterCardImage.GetComponent<CommonIconView>().SetUnitIcon(

@@ -15,7 +15,7 @@ public class GachaRateListItem : MonoBehaviour
 		this._RateText.GetComponent<Text>().text = gachaLotoInfo.rate;
 		// file_type_id is compared as text: "30" is a weapon, plus a unit icon when unit_image_id
 		// is set; "10" is a unit; anything else is an item.
-		if (gachaLotoInfo.file_type_id == 30.ToString())
+		if (gachaLotoInfo.file_type_id == ((int)FileType.Weapon).ToString())
 		{
 			this._WeaponIcon.SetActive(true);
 			this._WeaponIcon.GetComponent<CommonIconView>().SetWeaponIcon(gachaLotoInfo.image_id, gachaRarityInfo.rarity, gachaLotoInfo.attribute_id, "0", true);
@@ -26,7 +26,7 @@ public class GachaRateListItem : MonoBehaviour
 				return;
 			}
 		}
-		else if (gachaLotoInfo.file_type_id == 10.ToString())
+		else if (gachaLotoInfo.file_type_id == ((int)FileType.Unit).ToString())
 		{
 			this._UnitIcon.SetActive(true);
 			this._UnitIcon.GetComponent<CommonIconView>().SetUnitIcon(gachaLotoInfo.unit_image_id, gachaRarityInfo.rarity, gachaLotoInfo.attribute_id, "0", true);

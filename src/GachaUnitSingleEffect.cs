@@ -468,19 +468,19 @@ public class GachaUnitSingleEffect : MonoBehaviour
 	{
 		// file_type_id is compared as a string. 13 uses the set's weapon image, 30 the weapon
 		// image, 10 the unit image, and anything else an item icon.
-		if (_GachaExecInfo.file_type_id == 13.ToString())
+		if (_GachaExecInfo.file_type_id == ((int)FileType.SetItem).ToString())
 		{
 			_CenterCardImage.GetComponent<CommonIconView>().SetWeaponIcon(setItemWeaponImageId,
 			                                        _GachaExecInfo.rarity,
 			                                        _GachaExecInfo.attribute_id, "0", true);
 		}
-		else if (_GachaExecInfo.file_type_id == 30.ToString())
+		else if (_GachaExecInfo.file_type_id == ((int)FileType.Weapon).ToString())
 		{
 			_CenterCardImage.GetComponent<CommonIconView>().SetWeaponIcon(_GachaExecInfo.weapon_image_id,
 			                                        _GachaExecInfo.rarity,
 			                                        _GachaExecInfo.attribute_id, "0", true);
 		}
-		else if (_GachaExecInfo.file_type_id == 10.ToString())
+		else if (_GachaExecInfo.file_type_id == ((int)FileType.Unit).ToString())
 		{
 			_CenterCardImage.GetComponent<CommonIconView>().SetUnitIcon(_GachaExecInfo.unit_image_id,
 			                                        _GachaExecInfo.rarity,

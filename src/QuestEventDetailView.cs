@@ -81,7 +81,7 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
   {
     SingletonMonoBehaviourFast<CriSoundManager>.Instance.PlayCue(2, "CS-SE-System", 102);
     // Shop group must be set before OnShop opens the shop.
-    ApiCommonDto._shopGroupId = 4.ToString();
+    ApiCommonDto._shopGroupId = ((int)UserShopDto.ShopGroupType.Event).ToString();
     SingletonMonoBehaviourFast<GlobalMenu>.Instance.OnShop();
   }
 

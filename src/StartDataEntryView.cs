@@ -90,7 +90,7 @@ public class StartDataEntryView : SingletonMonoBehaviourFast<StartDataEntryView>
 
         if (2 <= strInput.Length && strInput.Length <= 12)
         {
-            SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(2.ToString(), strInput);
+            SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(((int)TutorialStatus.DATA_ENTRY).ToString(), strInput);
         }
         else
         {

@@ -162,7 +162,7 @@ public class StartSceneManager : SingletonMonoBehaviourFast<StartSceneManager>
                 {
                     Manager.HttpManager.userName = SingletonMonoBehaviourFast<Helper.TorvatraApiHelper>.Instance.person.nickname;
 
-                    SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(2.ToString(), Manager.HttpManager.userName);
+                    SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(((int)TutorialStatus.DATA_ENTRY).ToString(), Manager.HttpManager.userName);
                 }
             }
             else
@@ -203,7 +203,7 @@ public class StartSceneManager : SingletonMonoBehaviourFast<StartSceneManager>
             }
             else
             {
-                SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(2.ToString(), Manager.HttpManager.userName);
+                SingletonMonoBehaviourFast<StartSceneManager>.Instance.GetComponent<UserTutorialUpdateApi>().PostData(((int)TutorialStatus.DATA_ENTRY).ToString(), Manager.HttpManager.userName);
             }
         }
         else
