@@ -23,14 +23,14 @@ public class BattleMenuView : SingletonMonoBehaviourFast<BattleMenuView>{
         GameObject obj; //ステータスパネル
         // Title panels are created without a name, so they keep the instantiated clone name and
         // never match a numeric id in UnSelect.
-        obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel")) as GameObject;
+        obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel"));
         obj.transform.SetParent(_StatusGroup.transform,false);
         obj.GetComponent<BattleStatusPanel>().SetTitle("キャラクター");
         // Init only appends panels. It relies on OnClose having emptied _StatusGroup, otherwise a
         // second call shows every entry twice.
         foreach(GameObject element in SingletonMonoBehaviourFast<BattleView>.Instance.UnitGroupList()){
             //ステータスパネル
-            obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel")) as GameObject;
+            obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel"));
             obj.transform.SetParent(_StatusGroup.transform,false);
             obj.name=""+num;
             // Name and attribute come from the battle data keyed by the unit's jsonKey, not by its
@@ -49,12 +49,12 @@ public class BattleMenuView : SingletonMonoBehaviourFast<BattleMenuView>{
         }
         //モンスターステータス表示
         //ステータスパネル
-        obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel")) as GameObject;
+        obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel"));
         obj.transform.SetParent(_StatusGroup.transform,false);
         obj.GetComponent<BattleStatusPanel>().SetTitle("モンスター");
         foreach(GameObject element in SingletonMonoBehaviourFast<BattleView>.Instance.MonsterGroupList()){
             //ステータスパネル
-            obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel")) as GameObject;
+            obj = (GameObject)Instantiate(Resources.Load ("Prefab/Battle/BattleStatusPanel"));
             obj.transform.SetParent(_StatusGroup.transform,false);
             // num is not reset here, so monster ids continue after the last character id.
             obj.name=""+num;

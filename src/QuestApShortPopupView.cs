@@ -64,7 +64,7 @@ public class QuestApShortPopupView : QuestPopupBase
     }
     // Shortfall is quest cost minus current stamina, shown as "0" when negative: cost 20 with 15
     // stamina shows 5, with 25 stamina shows 0.
-    this._QuestDescription.text = string.Format("「<color=#ffa200>{0}</color>」を開始するには\nAPが<color=#ffa200>{1}</color>足りません。", (object) this._QuestInfo.quest_title, int.Parse(this._QuestInfo.stamina) - this._CurerntStamina < 0 ? (object) "0" : (object) (int.Parse(this._QuestInfo.stamina) - this._CurerntStamina).ToString());
+    this._QuestDescription.text = string.Format("「<color=#ffa200>{0}</color>」を開始するには\nAPが<color=#ffa200>{1}</color>足りません。", this._QuestInfo.quest_title, int.Parse(this._QuestInfo.stamina) - this._CurerntStamina < 0 ? "0" : (int.Parse(this._QuestInfo.stamina) - this._CurerntStamina).ToString());
   }
 
   public void OnClickClose()

@@ -169,7 +169,7 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
         // Placeholders and arguments are both reversed, so digits keep their order with spaces:
         // "0037" shows as "x 0 0 3 7".
         string format = "<size=35>x</size> {3} {2} {1} {0}";
-        object[] digitArgs = new object[4]{ (object) digits[3], (object) digits[2], (object) digits[1], (object) digits[0] };
+        object[] digitArgs = new object[4]{ digits[3], digits[2], digits[1], digits[0] };
         gameObject.transform.Find("ItemCount").GetComponent<Text>().text = string.Format(format, digitArgs);
         this._EventItemList.Add(gameObject);
       }
@@ -187,7 +187,7 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
     this._EventBossHpParent.SetActive(true);
     // N0 inserts the current culture's group separators, and the loop puts a space before every
     // character: 12345 gives " 1 2 , 3 4 5".
-    string hpText = string.Format("{0:N0}", (object) bossHp);
+    string hpText = string.Format("{0:N0}", bossHp);
     string empty = string.Empty;
     foreach (char ch in hpText)
       empty = empty + " " + ch;
@@ -208,7 +208,7 @@ public class QuestEventDetailView : SingletonMonoBehaviourFast<QuestEventDetailV
     else
     {
       this._EventScoreArea.SetActive(true);
-      string pointText = string.Format("{0:N0}", (object) int.Parse(ApiCommonDto.userQuestInfo.event_info.point));
+      string pointText = string.Format("{0:N0}", int.Parse(ApiCommonDto.userQuestInfo.event_info.point));
       string empty = string.Empty;
       foreach (char ch in pointText)
         empty = empty + " " + ch;

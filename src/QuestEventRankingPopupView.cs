@@ -43,7 +43,7 @@ public class QuestEventRankingPopupView : QuestPopupBase
     this._EventInfo = eventInfo;
     // Reset leaves _QuestRankingTabType alone, so reopening shows the tab chosen last time.
     this.Reset();
-    this._Title.GetComponent<Text>().text = string.Format("{0} ランキング（{1}）", (object) SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.title, (object) SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.open_schedule);
+    this._Title.GetComponent<Text>().text = string.Format("{0} ランキング（{1}）", SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.title, SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.open_schedule);
     this.UpdateView();
   }
 

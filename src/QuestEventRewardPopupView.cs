@@ -49,7 +49,7 @@ public class QuestEventRewardPopupView : QuestPopupBase
     this._EventInfo = eventInfo;
     // Reset sets the tab to Ranking, so every Init opens on the ranking tab.
     this.Reset();
-    this._Title.GetComponent<Text>().text = string.Format("{0} 報酬一覧", (object) SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.title);
+    this._Title.GetComponent<Text>().text = string.Format("{0} 報酬一覧", SingletonMonoBehaviourFast<QuestSceneManager>.Instance._QuestGroupInfo.title);
     this.UpdateView();
   }
 

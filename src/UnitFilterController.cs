@@ -53,7 +53,7 @@ public class UnitFilterController : SingletonMonoBehaviourFast<UnitFilterControl
     }
         public ItemViewToggleStatusType GetToggleStatusType()
     {
-        return (ItemViewToggleStatusType)(int)this.filterController.GetFilterData.FilterData.statusToggle;
+        return (ItemViewToggleStatusType)this.filterController.GetFilterData.FilterData.statusToggle;
     }
     /// <summary>
     /// Init must come before Load so the filter data exists to be filled. The input list is never

@@ -73,7 +73,7 @@ namespace Helper
                         var jsonString = (string)eventArgs.Result;
                         if (jsonString != null)
                         {
-                            AccessToken accessToken = UnityEngine.JsonUtility.FromJson<AccessToken>((string)jsonString);
+                            AccessToken accessToken = UnityEngine.JsonUtility.FromJson<AccessToken>(jsonString);
                             // Login success does not report to StartSceneManager. It requests the
                             // OLG id, and the report comes from OlgIdProc.
                             Torvatra.OlgId.callGetOlgId(gameObject.name);
