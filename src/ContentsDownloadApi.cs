@@ -13,8 +13,7 @@ public class ContentsDownloadApi : SingletonMonoBehaviourFast<ContentsDownloadAp
     {
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
         map.Add("api_name", "contents_download");
@@ -27,8 +26,7 @@ public class ContentsDownloadApi : SingletonMonoBehaviourFast<ContentsDownloadAp
         Debug.Log("Api result : " + result);
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

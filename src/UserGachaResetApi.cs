@@ -18,8 +18,7 @@ public class UserGachaResetApi : SingletonMonoBehaviourFast<UserGachaResetApi>
 
         // Subscribed before Request, so the reply reaches this handler even if the request
         // completes at once.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -36,8 +35,7 @@ public class UserGachaResetApi : SingletonMonoBehaviourFast<UserGachaResetApi>
 
         // A fresh delegate for the same method still removes the subscription, because delegate
         // equality compares target and method. Removing it here keeps one reply from firing twice.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

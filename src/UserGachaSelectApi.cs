@@ -14,8 +14,7 @@ public class UserGachaSelectApi : SingletonMonoBehaviourFast<UserGachaSelectApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
         // Subscribe before sending, so even an immediate reply is handled.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -32,8 +31,7 @@ public class UserGachaSelectApi : SingletonMonoBehaviourFast<UserGachaSelectApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
         // Unsubscribed first thing, so this handler runs once per request.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

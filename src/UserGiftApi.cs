@@ -18,8 +18,7 @@ public class UserGiftApi : SingletonMonoBehaviourFast<UserGiftApi>
     {
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -33,8 +32,7 @@ public class UserGiftApi : SingletonMonoBehaviourFast<UserGiftApi>
         Debug.Log("Api result : " + result);
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

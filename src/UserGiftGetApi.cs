@@ -19,8 +19,7 @@ public class UserGiftGetApi : SingletonMonoBehaviourFast<UserGiftGetApi>
     {
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -35,8 +34,7 @@ public class UserGiftGetApi : SingletonMonoBehaviourFast<UserGiftGetApi>
         Debug.Log("Api result : " + result);
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

@@ -19,8 +19,7 @@ public class UserHelpApi : SingletonMonoBehaviourFast<UserHelpApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
         // Subscribe before Request so no completion is missed.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -35,8 +34,7 @@ public class UserHelpApi : SingletonMonoBehaviourFast<UserHelpApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
         // Removed at the start of the handler, so it does not stay subscribed after this reply.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

@@ -11,8 +11,7 @@ public class UserHomeApi : SingletonMonoBehaviourFast<UserHomeApi>
     {
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -33,8 +32,7 @@ public class UserHomeApi : SingletonMonoBehaviourFast<UserHomeApi>
         Debug.Log("Api result : " + result);
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

@@ -15,8 +15,7 @@ public class UserListApi : SingletonMonoBehaviourFast<UserListApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
         // Subscribe before sending, so the reply cannot be missed.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -31,8 +30,7 @@ public class UserListApi : SingletonMonoBehaviourFast<UserListApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
         // Unsubscribe on entry, so the handler runs once per request.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

@@ -13,9 +13,8 @@ public class UserMissionApi : SingletonMonoBehaviourFast<UserMissionApi>
     {
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
         // Subscribe before sending, so the reply cannot be missed.
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -30,8 +29,7 @@ public class UserMissionApi : SingletonMonoBehaviourFast<UserMissionApi>
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
         // Unsubscribe on entry, so the handler runs once per request.
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         bool isApiOk = false;
 

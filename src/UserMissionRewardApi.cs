@@ -23,8 +23,7 @@ public class UserMissionRewardApi : SingletonMonoBehaviourFast<UserMissionReward
         _missionId = missionId;
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(true);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete += OnLoadComplete;
 
         Dictionary<string, string> map = new Dictionary<string, string>();
 
@@ -39,8 +38,7 @@ public class UserMissionRewardApi : SingletonMonoBehaviourFast<UserMissionReward
         Debug.Log("Api result : " + result);
         SingletonMonoBehaviourFast<CommonLoading>.Instance.SetLoadingActive(false);
 
-        HttpManager.OnCompleteDelegate deleResult = OnLoadComplete;
-        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= deleResult;
+        SingletonMonoBehaviourFast<HttpManager>.Instance.OnLoadComplete -= OnLoadComplete;
 
         UserMissionReward data = null;
         bool isApiOk = false;
