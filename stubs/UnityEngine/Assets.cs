@@ -1,4 +1,4 @@
-// Stand-in for the engine's assets and their loading: Resources (rule 4 of DESIGN.md: a prefab path
+// Stand-in for the engine's assets and their loading: Resources (a prefab path
 // gives a content object holding the script class of its name; a texture, sprite, material, font or
 // audio path a blank asset; a text asset the data file the project ships), AssetBundle, and the
 // blank asset types. Nothing is drawn.

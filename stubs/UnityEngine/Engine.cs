@@ -1,6 +1,6 @@
 // The engine stand-in's runtime: the frame loop, the script lifecycle (Awake, OnEnable, Start,
 // Update, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke, Destroy, Instantiate, scene
-// loading, and the scene-content rules 1-7 of DESIGN.md that play the part of the engine's
+// loading, and the scene-content stand-ins that play the part of the engine's
 // scenes and prefabs. Plain, single-threaded and headless.
 using System;
 using System.Collections;
@@ -45,7 +45,7 @@ namespace StandIn
         public static float DeltaTime { get; private set; }
         /// <summary>The active scene's first frame has run its Start calls.</summary>
         internal static bool SceneStarted { get; private set; }
-        /// <summary>Raised after a scene has been loaded by rule 1.</summary>
+        /// <summary>Raised after a scene has been loaded (LoadSceneNow).</summary>
         public static event Action<string> SceneLoaded;
 
         /// <summary>Starts the engine on the game's script assemblies; clears every object of an earlier run.</summary>
@@ -294,7 +294,7 @@ namespace StandIn
             }
         }
 
-        /// <summary>Runs Start now, as it ran at its scene's start for a script the scene held (rule 5).</summary>
+        /// <summary>Runs Start now, as it ran at its scene's start for a script the scene held (one that a look-up added).</summary>
         internal static void StartNow(Behaviour b)
         {
             if (b.m_Started || !b.isActiveAndEnabled) return;
@@ -442,7 +442,7 @@ namespace StandIn
         // ---------------------------------------------------------------- destroy
 
         /// <summary>Keeps the object's root across scene loads; an object of the scene's content that is
-        /// not a root (a view made by rule 5) is first taken out as a root of its own.</summary>
+        /// not a root (a view that a look-up added) is first taken out as a root of its own.</summary>
         internal static void DontDestroyOnLoad(Object target)
         {
             var t = TransformOf(target);
@@ -732,7 +732,7 @@ namespace StandIn
 
         // ---------------------------------------------------------------- scenes
 
-        /// <summary>Asks for a scene load; it takes effect at the end of the frame (rule 7).</summary>
+        /// <summary>Asks for a scene load; it takes effect at the end of the frame.</summary>
         internal static AsyncOperation RequestScene(string name)
         {
             s_PendingScene = name;
@@ -740,10 +740,10 @@ namespace StandIn
             return s_PendingSceneOp;
         }
 
-        /// <summary>Loads a scene now (rule 1): destroys the roots that are not kept, makes a root
+        /// <summary>Loads a scene now: destroys the roots that are not kept, makes a root
         /// content object holding every script class named XScene* (each on a child of its own, named
         /// after it, as a scene holds each controller on its object), fills their fields, applies their
-        /// rule-6 values (once all are filled, so that a value may name another's field), then wakes them.</summary>
+        /// scene-values.txt values (once all are filled, so that a value may name another's field), then wakes them.</summary>
         public static void LoadSceneNow(string name)
         {
             foreach (var r in s_Roots.ToArray())

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events: UnityAction and UnityEvent. Listeners linked in the editor
-// (rule 6) are persistent: RemoveAllListeners keeps them, and they run before the code's own.
+// (read from scene-values.txt) are persistent: RemoveAllListeners keeps them, and they run before the code's own.
 using System;
 using System.Collections.Generic;
 using System.Linq;

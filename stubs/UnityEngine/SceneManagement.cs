@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: a load takes effect at the end of the frame (rule 7),
-// and loading SCENE_X plays the scene's part by rule 1 (StandIn.Engine.LoadSceneNow).
+// Stand-in for UnityEngine.SceneManagement: a load takes effect at the end of the frame,
+// and loading SCENE_X makes a root holding its XScene* script classes (StandIn.Engine.LoadSceneNow).
 using System;
 using System.Linq;
 using StandIn;

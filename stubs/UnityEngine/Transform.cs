@@ -25,7 +25,7 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) => Engine.SetParent(this, p, worldPositionStays);
 
-        /// <summary>A content object's child that the code looks up by index is made as the scene held it (rule 3).</summary>
+        /// <summary>A content object's child that the code looks up by index is made on look-up, as the scene held it.</summary>
         public Transform GetChild(int index)
         {
             if (index >= 0 && gameObject.m_IsContent)
