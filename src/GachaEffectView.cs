@@ -171,8 +171,8 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         CriSoundManager.Instance.PlayCue(2, "CS-SE-Other", 121);
 
         _TapArea.SetActive(false);
-        // All-skip becomes available once the circle sequence starts.
-        _TapAllSkip.SetActive(true);
+        // All-skip becomes available once the circle sequence starts, except during the tutorial.
+        _TapAllSkip.SetActive(!ApiCommonDto.tutorialFlag);
 
         _GachaEffectScequence1.GetComponent<GachaEffectScequence1>().StartCircleSequence();
     }
@@ -426,18 +426,18 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         Debug.Log("UpdateCardShowEffect" + " : " + count + "/" + _GachaIndex);
         
         _Bg2.SetActive(true);
-        // count indexes this draw's colour list. Red turns on _Bg3 and hides _Bg4, Rainbow does
+        // count indexes this draw's colour list. Red turns on _Bg4 and hides _Bg3, Rainbow does
         // the reverse, and any other colour leaves both as they were.
         switch (_GachaEffectCircleItemList[_GachaIndex]._GachaCardColorList[count])
         {
             case GachaCardColor.Red:
-                _Bg4.SetActive(false);
-                _Bg3.SetActive(true);
+                _Bg4.SetActive(true);
+                _Bg3.SetActive(false);
                 break;
 
             case GachaCardColor.Rainbow:
-                _Bg4.SetActive(true);
-                _Bg3.SetActive(false);
+                _Bg4.SetActive(false);
+                _Bg3.SetActive(true);
                 break;
 
             default:
@@ -546,13 +546,13 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
         switch (color[color.Count - 1])
         {
             case GachaCardColor.Red:
-                _Bg4.SetActive(false);
-                _Bg3.SetActive(true);
+                _Bg4.SetActive(true);
+                _Bg3.SetActive(false);
                 break;
 
             case GachaCardColor.Rainbow:
-                _Bg4.SetActive(true);
-                _Bg3.SetActive(false);
+                _Bg4.SetActive(false);
+                _Bg3.SetActive(true);
                 break;
 
             default:
@@ -840,7 +840,7 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
     {
         // file_type_id is compared as a string: "30" gives a weapon icon, "10" a unit icon, and
         // anything else an item icon.
-        if (_GachaExecList[_GachaIndex].file_type_id == 30.ToString())
+        if (_GachaExecList[_GachaIndex].file_type_id == ((int)FileType.Weapon).ToString())
         {
             // 武器
             _CenterCardImage.GetComponent<CommonIconView>().SetWeaponIcon(
@@ -850,7 +850,7 @@ public class GachaEffectView : SingletonMonoBehaviourFast<GachaEffectView>
                 "0",
                 true);
         }
-        else if (_GachaExecList[_GachaIndex].file_type_id == 10.ToString())
+        else if (_GachaExecList[_GachaIndex].file_type_id == ((int)FileType.Unit).ToString())
         {
             // キャラ
             _CenterCardImage.GetComponent<CommonIconView>().SetUnitIcon(

@@ -44,8 +44,7 @@ public class QuestApShortPopupView : QuestPopupBase
       GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._ApShortItem);
       gameObject.transform.SetParent(this._ParentApShortItem.transform, false);
       gameObject.SetActive(true);
-      // Stays null when the player has none of this id in _ItemList; the row is still created and
-      // given null.
+      // Stays null when the player has none of this id in _ItemList; such a row is then discarded.
       ItemEntity.ItemInfo itemInfo = null;
       foreach (ItemEntity.ItemInfo item in this._ItemList)
       {
@@ -55,12 +54,17 @@ public class QuestApShortPopupView : QuestPopupBase
           break;
         }
       }
+      if (itemInfo == null)
+      {
+        UnityEngine.Object.Destroy(gameObject);
+        continue;
+      }
       gameObject.GetComponent<QuestApShortItem>().Init(itemInfo, this._UserInfo);
       this._ApItemGameObject.Add(gameObject);
     }
     // Shortfall is quest cost minus current stamina, shown as "0" when negative: cost 20 with 15
     // stamina shows 5, with 25 stamina shows 0.
-    this._QuestDescription.text = string.Format("「<color=#ffa200>{0}</color>」を開始するには\nAPが<color=#ffa200>{1}</color>足りません。", (object) this._QuestInfo.quest_title, int.Parse(this._QuestInfo.stamina) - this._CurerntStamina < 0 ? (object) "0" : (object) (int.Parse(this._QuestInfo.stamina) - this._CurerntStamina).ToString());
+    this._QuestDescription.text = string.Format("「<color=#ffa200>{0}</color>」を開始するには\nAPが<color=#ffa200>{1}</color>足りません。", this._QuestInfo.quest_title, int.Parse(this._QuestInfo.stamina) - this._CurerntStamina < 0 ? "0" : (int.Parse(this._QuestInfo.stamina) - this._CurerntStamina).ToString());
   }
 
   public void OnClickClose()

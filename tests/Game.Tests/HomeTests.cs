@@ -55,6 +55,15 @@ namespace Game.Tests
             Assert.DoesNotContain("_LoginBonusView", run.Dump("SCENE_HOME"));
         }
 
+        [Fact]
+        public void J3_ALoginBonusGroupWithoutItemsIsPassedOver()
+        {
+            using var run = Home("user_home=emptybonus");
+            Assert.Contains("_supportNumberText text=\"12回\"", run.Dump("_LoginBonusView"));
+            run.Must("tap LoginBonusView.onTapToHome", "wait 0.5");
+            Assert.Contains("_HomeView", run.Dump("SCENE_HOME"));
+        }
+
         static int ShownBanner(PlayerRun run)
             => run.Dump("_PointerGroup").Split('\n').Where(l => l.Contains("toggle=")).ToList().FindIndex(l => l.Contains("toggle=on"));
 
@@ -96,6 +105,22 @@ namespace Game.Tests
             run.Must("tap NewsView.OnEventCanpaignButton", "wait 1");
             Assert.Contains("お知らせはありません", run.Dump("_emptyListMessage"));
             Assert.Equal(1, run.Apis.Count(a => a == "user_news"));
+        }
+
+        [Fact]
+        public void J5_NewsOpenedAgainStillShowsItsHeadlineTab()
+        {
+            using var run = Home();
+            for (int i = 0; i < 10; i++) run.Must("tap HomeView.OnNews", "wait 1", "click CommonMenuView/_BackButton", "wait 1");
+            Assert.DoesNotContain("Exception", run.Must("tap HomeView.OnNews", "wait 1", "tap NewsView.OnHeadLineBannerButton", "wait 1"));
+        }
+
+        [Fact]
+        public void J5_AnEmptyNewsListSaysSo()
+        {
+            using var run = Home("user_news=empty");
+            run.Must("tap HomeView.OnNews", "wait 1", "tap NewsView.OnHeadLineBannerButton", "wait 1");
+            Assert.Contains("お知らせはありません", run.Dump("_emptyListMessage"));
         }
 
         [Theory]

@@ -156,7 +156,7 @@ namespace Game.Tests
         public void J5_ShortStaminaOffersTheItemsAndTheirUseRaisesTheHeader()
         {
             using var run = List();
-            run.Must("tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
+            run.Must("tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickBoostButton", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
             var popup = run.Dump("_QuestApShortPopupView");
             Assert.Contains("APが<color=#ffa200>5</color>足りません。", popup);
             Assert.Contains("_ApCountText text=\"45 > 55\"", popup);
@@ -172,6 +172,20 @@ namespace Game.Tests
 
             run.Must("click _CenterButtonGroup/_CenterButton", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "until SCENE_BATTLE 30");
             Assert.Equal(("100103", "0", "0", "0"), (Sent(run, "user_quest_start")["quest_id"], Sent(run, "user_quest_start")["friend_user_id"], Sent(run, "user_quest_start")["unit_id"], Sent(run, "user_quest_start")["ticket_flag"]));
+        }
+
+        [Fact]
+        public void ShortStaminaWithoutAnEntryForOneItemOffersTheOthersAndTellsTheShortfall()
+        {
+            using var run = Home();
+            var items = run.Server.Load("user_quest")["data"]["item_list"].AsArray();
+            items.RemoveAt(2);
+            run.Server.State.Saved["item_list"] = items;
+            run.Must("tap GlobalMenu.OnQuest", "until SCENE_QUEST 30", "wait 1", "tap _QuestMapPointerButton(Clone)#1:QuestMapPointerButton.OnClickButton", "wait 1",
+                "tap _QuestListButton(Clone)#3:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 0.5");
+            var popup = run.Dump("_QuestApShortPopupView");
+            Assert.Contains("APが<color=#ffa200>5</color>足りません。", popup);
+            Assert.Equal(2, Count(popup, "_ApShortItem(Clone)"));
         }
 
         [Fact]
