@@ -27,7 +27,6 @@ namespace Manager
 		private HTTPRequest _request = null;
 		private HTTPResponse _response = null;
 		private int _retryCount = 0;
-		private Dictionary<string, string> _sendValue;
 
 		/// <summary>
 		/// 処理が完了したときに実行されるdelegateの定義
@@ -157,7 +156,6 @@ namespace Manager
 			_retryCount = 0;
 			_jsonData = JsonMapper.ToJson(sendValue).ToString();
 			_jsonData = AES256Cipher.AES_encrypt(_jsonData, "YOUR_32_CHARACTER_AES_KEY_HERE__");
-			_sendValue = sendValue;
 			request.Tag = new KeyValuePair<Dictionary<string, string>, string>(sendValue, _jsonData);
 			WWWForm form = new WWWForm();
 			form.AddField("json_data", _jsonData);
