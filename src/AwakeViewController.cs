@@ -161,20 +161,9 @@ public class AwakeViewController : MonoBehaviour
             {
                 newMaxLevel.text = ApiCommonDto.unitAwakeInfo.unit_awake_info.max_lv;
             }
-            int resGold = 0;
-            if (!string.IsNullOrEmpty(unitAwakeInfo.unit_awake_info.gold))
-            {
-                resGold = int.Parse(unitAwakeInfo.unit_awake_info.gold);
-            }
-            // User gold is parsed without an empty check, so it must hold a number.
-            if (int.Parse(ApiCommonDto.userStrengthInfo.user_info.gold) < resGold)
+            if (!CheckGold(unitAwakeInfo.unit_awake_info.gold))
             {
                 r_status = false;
-                goldText.color = new Color(1f, 0f, 0f);
-            }
-            else
-            {
-                goldText.color = new Color(1f, 1f, 1f);
             }
             awakeButton.interactable = r_status;
             gameObject.SetActive(true);
@@ -226,21 +215,32 @@ public class AwakeViewController : MonoBehaviour
                 r_status = false;
             }
         }
-        int resGold = 0;
-        if (!string.IsNullOrEmpty(weaponAwakeInfo.weapon_awake_info.gold))
-        {
-            resGold = int.Parse(weaponAwakeInfo.weapon_awake_info.gold);
-        }
-        if (int.Parse(ApiCommonDto.userStrengthInfo.user_info.gold) < resGold)
+        if (!CheckGold(weaponAwakeInfo.weapon_awake_info.gold))
         {
             r_status = false;
-            goldText.color = new Color(1f, 0f, 0f);
-        }
-        else
-        {
-            goldText.color = new Color(1f, 1f, 1f);
         }
         awakeButton.interactable = r_status;
+    }
+
+    /// <summary>
+    /// Colours the cost red when the player's gold is below it (an empty cost needs none) and
+    /// tells whether the gold is enough.
+    /// </summary>
+    private bool CheckGold(string gold)
+    {
+        int resGold = 0;
+        if (!string.IsNullOrEmpty(gold))
+        {
+            resGold = int.Parse(gold);
+        }
+        // User gold is parsed without an empty check, so it must hold a number.
+        if (int.Parse(ApiCommonDto.userStrengthInfo.user_info.gold) < resGold)
+        {
+            goldText.color = new Color(1f, 0f, 0f);
+            return false;
+        }
+        goldText.color = new Color(1f, 1f, 1f);
+        return true;
     }
 
     public void StrengthUnit()
