@@ -41,10 +41,7 @@ public class QuestApShortPopupView : QuestPopupBase
     this.Reset();
     foreach (string itemId in this._ApRecoverItemList)
     {
-      GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._ApShortItem);
-      gameObject.transform.SetParent(this._ParentApShortItem.transform, false);
-      gameObject.SetActive(true);
-      // Stays null when the player has none of this id in _ItemList; such a row is then discarded.
+      // Stays null when the player has none of this id in _ItemList; no row is made for it then.
       ItemEntity.ItemInfo itemInfo = null;
       foreach (ItemEntity.ItemInfo item in this._ItemList)
       {
@@ -56,9 +53,11 @@ public class QuestApShortPopupView : QuestPopupBase
       }
       if (itemInfo == null)
       {
-        UnityEngine.Object.Destroy(gameObject);
         continue;
       }
+      GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._ApShortItem);
+      gameObject.transform.SetParent(this._ParentApShortItem.transform, false);
+      gameObject.SetActive(true);
       gameObject.GetComponent<QuestApShortItem>().Init(itemInfo, this._UserInfo);
       this._ApItemGameObject.Add(gameObject);
     }
