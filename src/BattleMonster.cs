@@ -263,7 +263,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
         _spfxEffect = GameObject.Instantiate(bundle.LoadAsset<GameObject>(monsterInfo.image_id + "_ef"));
         _spfxEffect.GetComponent<SPFXInstance>().SetVfxbTextAsset(string.Empty, textAsset);
         _spfxEffect.transform.SetParent(_MonsterEffect.transform, false);
-        _spfxEffect.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        _spfxEffect.transform.localRotation = Quaternion.identity;
 
         _spfxEffect.SetActive(true);
 
@@ -306,7 +306,7 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
         _spfxEffect = GameObject.Instantiate(bundle.LoadAsset<GameObject>(monsterInfo.image_id + "_ef"));
         _spfxEffect.GetComponent<SPFXInstance>().SetVfxbTextAsset(string.Empty, textAsset);
         _spfxEffect.transform.SetParent(_MonsterEffect.transform, false);
-        _spfxEffect.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        _spfxEffect.transform.localRotation = Quaternion.identity;
 
         _spfxEffect.SetActive(true);
     }

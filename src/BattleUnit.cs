@@ -220,7 +220,7 @@ public class BattleUnit : MonoBehaviour {
 		_spfxEffect = Instantiate(SPFXEffect) as GameObject;
 		_spfxEffect.GetComponent<SPFXInstance>().SetVfxbTextAsset( string.Empty, vfxb );
 		_spfxEffect.transform.SetParent( _UnitEffect.transform, false );
-		_spfxEffect.transform.localRotation = new Quaternion(0f,0f,0f,0f);
+		_spfxEffect.transform.localRotation = Quaternion.identity;
 		_spfxEffect.SetActive( true );
 
 		//ステータス登録

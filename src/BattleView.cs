@@ -673,7 +673,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
     	if (isFlip) {
 			_BattleLimitBg.transform.localRotation = new Quaternion(0f, 180f, 0f, 0f);
 		} else {
-    		_BattleLimitBg.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+    		_BattleLimitBg.transform.localRotation = Quaternion.identity;
     	}
 
 		_BattleLimitBg.GetComponent<SPFXInstance>().KickTrigger(attributeId);

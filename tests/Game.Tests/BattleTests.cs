@@ -90,6 +90,8 @@ namespace Game.Tests
             var sp = Turn(run);
             Assert.Matches(@"Action : 100101\s+\[log\] ActionStart 3", sp);
             Assert.StartsWith("50<", Text(run, "_UnitGroupList[0]/_UnitPanel/_SpGaugeText"));
+            // The SP skill's background, like each unit's and monster's effect, is set to no rotation, not to a zero quaternion.
+            Assert.DoesNotContain(Engine.AllObjects(true), g => UnityEngine.Quaternion.Dot(g.transform.localRotation, g.transform.localRotation) == 0);
 
             Turn(run);
             Turn(run);
