@@ -80,9 +80,9 @@ public class UserQuestStartApi : SingletonMonoBehaviourFast<UserQuestStartApi> {
                 return;
             }
         }
-        // Marks the stored battle as starting, whichever scene opens next.
-        ApiCommonDto.userBattleInfo.view_info.battleStatus = BattleStatus.BATTLE_START;
         if (isJsonResult) {
+            // Marks the stored battle as starting, whichever scene opens next.
+            ApiCommonDto.userBattleInfo.view_info.battleStatus = BattleStatus.BATTLE_START;
             // The story plays only when a story id is set (not "0") and clear_count is 0. An id of
             // "0" or a clear_count of 1 goes straight to battle.
             if (ApiCommonDto.userBattleInfo.view_info.wave_start_story_id != "0" && ApiCommonDto.userBattleInfo.view_info.clear_count == 0) {

@@ -240,6 +240,11 @@ namespace Game.Tests
             Assert.Contains("このクエストには挑戦できません", run.Dump("_SystemPopup"));
             run.Must("click _CenterButtonGroup/_CenterButton", "wait 1", "until SCENE_QUEST 30", "wait 1");
             Assert.Contains("_QuestTitle text=\"2-1 霧の入口\"", run.Dump("_QuestListView"));
+
+            // With the server gone, the start fails after its retry and says so.
+            run.Server.Dispose();
+            run.Must("tap _QuestListButton(Clone)#1:QuestListButton.OnClickButton", "wait 0.5", "tap QuestSupportSelectView.OnClickNonSupport", "wait 0.5", "tap QuestPartySelectView.OnClickToBattle", "wait 2");
+            Assert.Contains("データの取得に失敗しました", run.Dump("_SystemPopup"));
         }
 
         [Fact]
