@@ -291,19 +291,22 @@ public class BattleCommondView :  SingletonMonoBehaviourFast<BattleCommondView> 
                 tempAdd = 0;
             }
             // The upper bounds are inclusive here, so a drain starting exactly at 600 or 300
-            // counts as leaving that level. _orverCharge comes out negative. Example: 650 - 150
-            // gives tempAdd 500 and _orverCharge -100.
+            // counts as leaving that level. A drain that crosses 600 or 300 stops one below it, the
+            // top of the lower level in GearCharge, and keeps the rest in _orverCharge (negative)
+            // for GearCharge to feed back. Example: 650 - 150 stores 599 and keeps -99.
             if (600 <= _beforeCharge && _beforeCharge <= 900 &&
                 tempAdd < 600)
             {
-                _orverCharge = tempAdd - 600;
+                _orverCharge = tempAdd - 599;
                 addCharge -= _orverCharge;
+                tempAdd = 599;
             }
             else if (300 <= _beforeCharge && _beforeCharge <= 600 &&
                 tempAdd < 300)
             {
-                _orverCharge = tempAdd - 300;
+                _orverCharge = tempAdd - 299;
                 addCharge -= _orverCharge;
+                tempAdd = 299;
             }
             else if (0 <= _beforeCharge && _beforeCharge <= 300 &&
                 tempAdd < 0)

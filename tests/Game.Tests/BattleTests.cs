@@ -108,7 +108,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J2_GearGaugeCrossingALevelAddsItsOverflowOnce()
+        public void J2_GearGaugeCrossingALevelCountsItsOverflowOnce()
         {
             using var run = Battle();
             Turn(run);
@@ -118,6 +118,11 @@ namespace Game.Tests
             Turn(run);
             run.Must("wait 2", "tap BattleCommondView.OnGearReady", "tap BattleCommondView.OnGearBurst");
             Assert.StartsWith("38<", Text(run, "BattleCommondView/_GearNoText"));
+            // The burst drains 150 a turn (the first one clears the wave first): 345 crosses 300 to 195, not 90.
+            Turn(run);
+            Turn(run);
+            run.Must("wait 2");
+            Assert.StartsWith("21<", Text(run, "BattleCommondView/_GearNoText"));
         }
 
         [Fact]
