@@ -1824,14 +1824,14 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 
 		// ダメージと回復の値はマイナスでわかるので絶対値取得（プラス入りたくないんだよ）
 		if (hpType == BattleConstants.UPDATE_DAMAGE_DOWN) {
-			// Both damage and heal leave param as its absolute value; any other hpType leaves it
-			// unchanged.
+			// Damage leaves param as its absolute value, which shrinks the gauge, and a heal as its
+			// negative, which grows it; any other hpType leaves it unchanged.
 			if (param < 0) {
 				param = param * -1;
 			}
 		} else if (hpType == BattleConstants.UPDATE_HEAL_UP) {
 			param = param * -1;
-			if (param < 0) {
+			if (0 < param) {
 				param = param * -1;
 			}
 		}
