@@ -987,7 +987,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_PARTY).Where(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Hp > 0).OrderByDescending(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.MaxHp).ToList();
     			break;
     			case 7:
-					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_PARTY).Where(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Hp > 0).OrderBy(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Agi).ToList();
+					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_PARTY).Where(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Hp > 0).OrderBy(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Atk).ToList();
     			break;
     			case 8:
 					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_PARTY).Where(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Hp > 0).OrderByDescending(a => a.gameObj.GetComponent<BattleUnit>().statusInfo.Atk).ToList();
@@ -1039,7 +1039,7 @@ public class BattleView : SingletonMonoBehaviourFast<BattleView> {
 					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_ENEMY).Where(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Hp > 0).OrderByDescending(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.MaxHp).ToList();
     			break;
     			case 7:
-					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_ENEMY).Where(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Hp > 0).OrderBy(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Agi).ToList();
+					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_ENEMY).Where(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Hp > 0).OrderBy(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Atk).ToList();
     			break;
     			case 8:
 					tmpAliveList = _activeOrderList.Where(a => a.unitType == BattleConstants.UNIT_TYPE_ENEMY).Where(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Hp > 0).OrderByDescending(a => a.gameObj.GetComponent<BattleMonster>().statusInfo.Atk).ToList();

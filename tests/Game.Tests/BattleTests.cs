@@ -126,6 +126,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J2_AMonsterAimingAtTheLowestAttackStrikesThatUnitAndNotTheSlowest()
+        {
+            // ソラ has the lowest attack (500), ハルト the lowest speed (70 in this variant).
+            using var run = Battle("user_quest_start=atklow");
+            Turn(run);
+            Assert.Equal("1481", Text(run, "_UnitGroupList[2]/_UnitPanel/_HpGaugeText"));
+            Assert.Equal("1100", Text(run, "_UnitGroupList[1]/_UnitPanel/_HpGaugeText"));
+        }
+
+        [Fact]
         public void J3_AutoLetsTheGambitChooseUntilItIsTurnedOff()
         {
             using var run = Battle();
