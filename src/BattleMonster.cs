@@ -302,6 +302,15 @@ public void Init(Entity.UnitEntity.MonsterInfo monsterInfo, int jsonKey)
 
         AssetBundle bundle = Resources.LoadAssetBundle(path);
 
+        if (bundle == null)
+        {
+            Debug.LogError("AssetBundle not found.");
+            // ロードに失敗
+            SingletonMonoBehaviourFast<CommonLoading>.Instance.SystemPopup("データ取得エラー", "データの取得に失敗しました\n\n通信状態をご確認の上\n再度お試しください",
+                Entity.ApiCommonDto.DataLoadError, null, true, "OK", "キャンセル");
+            return;
+        }
+
         TextAsset textAsset = bundle.LoadAsset<TextAsset>(monsterInfo.image_id + "_ef.vfxb");
         _spfxEffect = GameObject.Instantiate(bundle.LoadAsset<GameObject>(monsterInfo.image_id + "_ef"));
         _spfxEffect.GetComponent<SPFXInstance>().SetVfxbTextAsset(string.Empty, textAsset);

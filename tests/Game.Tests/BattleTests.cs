@@ -136,6 +136,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMissingSharedMonsterEffectShowsTheLoadErrorAndGoesToTheTitle()
+        {
+            using var run = new PlayerRun("user_device=returning");
+            run.Must("wait 3", "tap StartButton.OnClick", "until SCENE_HOME 30");
+            // Folder 11 holds the downloaded effect bundles that texture monsters share.
+            System.IO.Directory.Delete(System.IO.Path.Combine(run.DataFolder, "persistent", "11"), true);
+            run.Must("tap GlobalMenu.OnBattleDebug", "until SCENE_BATTLE 30", "wait 1");
+            Assert.Contains("データ取得エラー", run.Dump("_SystemPopup"));
+            run.Must("click _CenterButtonGroup/_CenterButton", "until SCENE_START 30");
+        }
+
+        [Fact]
         public void J3_AutoLetsTheGambitChooseUntilItIsTurnedOff()
         {
             using var run = Battle();
